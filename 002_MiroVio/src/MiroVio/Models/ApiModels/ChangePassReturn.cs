@@ -1,0 +1,7 @@
+namespace MiroVio.Models.ApiModels
+{
+    public class ChangePassReturn
+    {
+        public bool state { get; set; }
+    }
+}

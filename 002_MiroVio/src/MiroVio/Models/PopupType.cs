@@ -1,0 +1,10 @@
+namespace MiroVio.Enums
+{
+    public enum PopupType
+    {
+        Other,
+        Success,
+        Error,
+        NoInternet
+    }
+}

@@ -1,0 +1,28 @@
+using MiroVio.ViewModels;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MiroVio.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class VerificationPage : ContentPage
+	{
+		public VerificationPage(string userName, string password, string accessToken, string phoneNumber, int uuid)
+		{
+			InitializeComponent();
+			BindingContext = new SignInViewModel(Navigation, "Verification");
+			var message = "A code has been sent via SMS to " + phoneNumber+". Please enter it below to continue";
+			Message.Text = message;
+			lUserName.Text = userName;
+			lPassword.Text = password;
+			lAccessToken.Text = accessToken;
+			luuid.Text = uuid.ToString();
+		}
+
+		void Resend_Clicked(System.Object sender, System.EventArgs e)
+		{
+			Code.Text = string.Empty;
+		}
+	}
+}

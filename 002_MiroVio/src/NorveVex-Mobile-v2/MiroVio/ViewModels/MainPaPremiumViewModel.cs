@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Acr.UserDialogs;
+using FluentValidation.Results;
+using MiroVio.Models;
+using MiroVio.Models.ApiModels;
+using MiroVio.Models.ProductModels;
+using MiroVio.Services;
+using MiroVio.Validation;
+using MiroVio.Views;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Forms;
+
+
+namespace MiroVio.ViewModels
+{
+    public class MainPaPremiumViewModel : BaseViewModel
+    {
+        PAPremium _paPremium = new PAPremium();
+        IList<CURRENCY_LOV> _curren = new List<CURRENCY_LOV>();
+        private PostReturnJson<MotorPremiumReturnJson> _grossPremium;
+        bool _isBusy;
+        Command _quoteCommand;
+        bool _isInitializing;
+        public List<string> Job { get; } = new List<string> {
+            "Clerical",
+            "Non-Clerical"
+        };
+        public bool IsInitializing
+        {
+            get => _isInitializing;
+            set { _isInitializing = value; OnPropertyChanged(nameof(IsInitializing)); }
+        }
+        public IList<CURRENCY_LOV> Curren
+        {
+            get => _curren;
+            set { _curren = value; OnPropertyChanged(nameof(Curren)); }
+        }
+
+        public PAPremium PaPremium
+        {
+            get => _paPremium;
+            set { _paPremium = value; OnPropertyChanged(nameof(PaPremium));}
+        }
+        public bool IsBusy
+        {
+            get => _isBusy;
+            set { _isBusy = value; OnPropertyChanged(nameof(IsBusy)); OnPropertyChanged(nameof(NotIsBusy)); }
+        }
+        public bool NotIsBusy => !IsBusy;
+        public PostReturnJson<MotorPremiumReturnJson> GrossPremium
+        {
+            get => _grossPremium;
+            set { _grossPremium = value; OnPropertyChanged(nameof(GrossPremium));}
+        }
+        public Command QuoteCommand =>
+            _quoteCommand ?? (_quoteCommand = new Command(async () => await ExecuteQuoteCommand()));
+        protected async Task ExecuteQuoteCommand()
+        {
+            // ValidationResult arguments passed to Validate function.  
+            ValidationResult results = validator.Validate(_paPremium);
+            //check validations
+            if (results.IsValid)
+            {
+                Post();
+            }
+            else
+            {
+                foreach (ValidationFailure failure in results.Errors)
+                    {
+                        UserDialogs.Instance.Toast(failure.ErrorMessage, TimeSpan.FromSeconds(3));
+                        await Task.Delay(TimeSpan.FromSeconds(1.5));
+                    }
+            }
+        }
+        public ICommand PostCommand { get; set; }
+        public MainPaPremiumViewModel(Xamarin.Forms.INavigation navigation)
+        {
+            InitializeDataAsync();
+            validator = new PAQuotePageValidator();
+            _navigation = navigation;
+            PostCommand = new Command(Post);
+        }
+        private async Task InitializeDataAsync()
+        {
+            if (Utilities.Instance.CheckInternetConnectivity())
+            {
+                UserDialogs.Instance.ShowLoading(Constants.Loading);
+                var vehicleMakeService = new VehicleMakeService();
+                Curren = await vehicleMakeService.GetCurrenciesLov();
+                UserDialogs.Instance.HideLoading();
+            }
+            else
+            {
+                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.NoInternet));
+            }
+        }
+        public async void Post()
+        {
+            try
+            {
+                UserDialogs.Instance.ShowLoading(Constants.Loading);
+                var motorService = new PaQuoteService();
+                _paPremium.STATUS = "U";
+                if(_paPremium.WORK_NATURE == "Non-Clerical")
+                {
+                    _paPremium.WORK_NATURE = "NONCLR";
+                }
+                if(_paPremium.WORK_NATURE == "Clerical")
+                {
+                    _paPremium.WORK_NATURE = "CLR";
+                }
+                _paPremium.CURRENCY = "GHS";
+                switch (Device.RuntimePlatform)
+                {
+                    case "Android":
+                        _paPremium.PLATFORM = "Android";
+                        break;
+                    case "iOS":
+                        _paPremium.PLATFORM = "iOS";
+                        break;
+                }
+                LocalCache.Instance.PAQuote = _paPremium;
+                GrossPremium = await motorService.Premium(_paPremium);
+                if (GrossPremium.state)
+                {
+                    LocalCache.Instance.PAQuote.QH_SYS_ID = GrossPremium.data.ID;
+                    UserDialogs.Instance.HideLoading();
+                    if (LocalCache.Instance.LoginStatus)
+                    {
+                        await _navigation.PushPopupAsync(new Views.PaymentPages.PremiumDisplayPage(GrossPremium.data, _paPremium.SUM_INSURED, "Pa"));
+                    }
+                    else
+                    {
+                        await _navigation.PushPopupAsync(new Views.PaymentPages.PremiumDisplayPage(GrossPremium.data, _paPremium.SUM_INSURED));
+                    }
+                }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.PremiumGenerationError)));
+                }
+            }
+            catch (Exception exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.PremiumGenerationError)));
+            }
+        }
+    }
+}
