@@ -10,7 +10,7 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
 
-namespace Plugin.RestClient
+namespace MiroVio.Plugin.RestClient
 {
     public class RestClient<INPUT_TYPE, OUTPUT_TYPE>
     {
@@ -106,7 +106,7 @@ namespace Plugin.RestClient
 
         }
 
-        public static async Task<PostUserReturnJson<ReturnUserData>> UpdateUserInfoAsync(string url, USER_INFO data, string token)
+        public static async Task<PostUserReturnJson<ReturnUserData>> UpdateUserInfoAsync(string url, ReturnUserData data, string token)
         {
             var client = new HttpClient();
             client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);

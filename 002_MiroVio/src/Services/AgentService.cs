@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using MiroVio.Models.AgentModels;
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.Lovs;
-using Plugin.RestClient;
+using MiroVio.Plugin.RestClient;
 using Flurl;
 using Flurl.Http;
 
@@ -44,7 +44,7 @@ namespace MiroVio.Services
         }
         public async Task<List<makelov>> GetAgents(Url url, string token)
         {
-            List<USER_INFO> users = await url.WithOAuthBearerToken(token).GetAsync().ReceiveJson<List<USER_INFO>>();
+            List<ReturnUserData> users = await url.WithOAuthBearerToken(token).GetAsync().ReceiveJson<List<ReturnUserData>>();
             List<makelov> agents = new List<makelov>();
             if(users.Any())
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MiroVio.Models.Entities;
-using Plugin.RestClient;
+using MiroVio.Plugin.RestClient;
 using System.Threading.Tasks;
 using MiroVio.Models.Lovs;
 

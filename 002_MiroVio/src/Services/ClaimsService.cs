@@ -2,7 +2,7 @@ using System;
 using MiroVio.Models.ApiModels;
 using System.Threading.Tasks;
 using MiroVio.Models.Entities;
-using Plugin.RestClient;
+using MiroVio.Plugin.RestClient;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 

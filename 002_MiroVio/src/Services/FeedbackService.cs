@@ -1,6 +1,6 @@
 using System;
 using MiroVio.Models.ApiModels;
-using Plugin.RestClient;
+using MiroVio.Plugin.RestClient;
 using System.Threading.Tasks;
 
 

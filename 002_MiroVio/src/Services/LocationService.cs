@@ -1,6 +1,5 @@
 using MiroVio.Models.ApiModels;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 using System;
 using System.Threading.Tasks;
 

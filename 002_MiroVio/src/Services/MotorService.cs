@@ -1,6 +1,5 @@
 using MiroVio.Models.ProductModels;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 using System;
 using MiroVio.Models.ApiModels;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 using System;
 using MiroVio.Models.Entities;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 using System.Threading.Tasks;
 
 namespace MiroVio.Services

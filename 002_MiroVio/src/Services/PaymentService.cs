@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.PaymentModels;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 
 namespace MiroVio.Services
 {
@@ -26,17 +25,17 @@ namespace MiroVio.Services
             }
         }
 
-        public async Task<ConfirmPay> Confirm(string polId, ConfirmPayJson json)
+        public async Task<PolicyConfirmReturnJson> Confirm(string polId, ConfirmPayJson json)
         {
             try
             {
-                var result = await RestClient<ConfirmPayJson, ConfirmPay>.PostAsync(APIs.ConfirmUrl + polId, json);
+                var result = await RestClient<ConfirmPayJson, PolicyConfirmReturnJson>.PostAsync(APIs.ConfirmUrl + polId, json);
                 return result;
             }
             catch (Exception e)
             {
                 var m = e.Message;
-                return new ConfirmPay { state = false, message = e.Message };
+                return new PolicyConfirmReturnJson { state = false, message = e.Message };
             }
         }
 

@@ -1,7 +1,6 @@
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.Entities;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 using System;
 using System.Threading.Tasks;
 

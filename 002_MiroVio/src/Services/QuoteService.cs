@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.Entities;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 using System.Collections.Generic;
 
 namespace MiroVio.Services

@@ -1,7 +1,6 @@
 using MiroVio.Models;
 using MiroVio.Models.ApiModels;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 using System;
 using System.Threading.Tasks;
 

@@ -2,17 +2,16 @@ using System;
 using System.Threading.Tasks;
 using MiroVio.Models.ApiModels;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 
 namespace MiroVio.Services
 {
     public class SignupService
     {
-        public async Task<PostUserReturnJson<ReturnUserData>> Register(USER_INFO jsonSignup)
+        public async Task<PostUserReturnJson<ReturnUserData>> Register(ReturnUserData jsonSignup)
         {
             try
             {
-                var result = await RestClient<USER_INFO, PostUserReturnJson<ReturnUserData>>.PostAsync(APIs.SignupUrl, jsonSignup);
+                var result = await RestClient<ReturnUserData, PostUserReturnJson<ReturnUserData>>.PostAsync(APIs.SignupUrl, jsonSignup);
                 return result;
             }
             catch (Exception e)
@@ -22,11 +21,11 @@ namespace MiroVio.Services
 
         }
 
-        public async Task<PostUserReturnJson<ReturnUserData>> Update(USER_INFO jsonSignup, string token)
+        public async Task<PostUserReturnJson<ReturnUserData>> Update(ReturnUserData jsonSignup, string token)
         {
             try
             {
-                var result = await RestClient<USER_INFO, PostUserReturnJson<ReturnUserData>>.UpdateUserInfoAsync(APIs.UpdateUserUrl, jsonSignup, token);
+                var result = await RestClient<ReturnUserData, PostUserReturnJson<ReturnUserData>>.UpdateUserInfoAsync(APIs.UpdateUserUrl, jsonSignup, token);
                 return result;
             }
             catch (Exception)

@@ -1,4 +1,3 @@
-using MiroVio.Resources;
 using System;
 using System.Collections.Generic;
 using MiroVio.Plugin.RestClient;
@@ -31,9 +30,9 @@ namespace MiroVio.Services
             return result;
         }
 
-        public async Task<IList<CURRENCY_LOV>> GetCurrenciesLov()
+        public async Task<IList<makelov>> GetCurrenciesLov()
         {
-            var result = await RestClient<int, CURRENCY_LOV>
+            var result = await RestClient<int, makelov>
                 .GetListAsync(APIs.GetCurrencyUrl);
             return result;
         }

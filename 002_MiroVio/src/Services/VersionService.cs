@@ -1,6 +1,5 @@
 using System;
 using MiroVio.Plugin.RestClient;
-using MiroVio.Resources;
 using MiroVio.Models.ApiModels;
 using System.Threading.Tasks;
 

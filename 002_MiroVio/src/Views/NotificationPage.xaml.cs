@@ -11,7 +11,7 @@ using Rg.Plugins.Popup.Pages;
 namespace MiroVio.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class NotificationPage : PopupPage
+    public partial class NotificationPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         public NotificationPage(PushNotificationReceivedEventArgs notification)
         {

@@ -1,5 +1,4 @@
 using System;
-using MiroVio.AppClasses;
 using MiroVio.Models;
 using MiroVio.Services;
 using MiroVio.ViewModels;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MiroVio.Models.SeedData;
 using System;
 
 namespace MiroVio.Models.Entities

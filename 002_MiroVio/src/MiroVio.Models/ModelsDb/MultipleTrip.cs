@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MiroVio.Models.SeedData;
 
 namespace MiroVio.Models.Entities
 {

@@ -4,7 +4,7 @@ using System;
 
 namespace MiroVio.Validation
 {
-    class SignupPageValidator : AbstractValidator<USER_INFO>
+    class SignupPageValidator : AbstractValidator<ReturnUserData>
     {
         public SignupPageValidator()
         {

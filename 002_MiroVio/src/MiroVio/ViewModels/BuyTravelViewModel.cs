@@ -42,7 +42,7 @@ namespace MiroVio.ViewModels
 		private Command _buyTravelCommand;
 		private PaymentLogReturn _payReturn = new PaymentLogReturn();
 		private bool _isInitializing;
-		private IList<CURRENCY_LOV> _curren;
+		private IList<makelov> _curren;
 		private IList<makelov> _travelTypes = new List<makelov>();
 		private ObservableCollection<Dependent> _dependents;
 		private ObservableCollection<MultipleTrip> _multipleTrips;
@@ -126,7 +126,7 @@ namespace MiroVio.ViewModels
 			}
 		}
 
-		public IList<CURRENCY_LOV> Curren
+		public IList<makelov> Curren
         {
             get
             {

@@ -5,29 +5,8 @@ using Syncfusion.XForms.Buttons;
 
 namespace MiroVio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignupPage : ContentPage
     {
-        public SignupPage()
-        {
-            try
-            {
-
-                InitializeComponent();
-                SubscribeCommands();
-                
-            }
-            catch (System.Exception ex)
-            {
-                DependencyService.Get<ILogManager>().AddException(ex, "Signup");
-            }
-        }
-        public void SubscribeCommands()
-        {
-            
-            BindingContext = new SignupViewModel();
-
-        }
 
         private void InitializeComponent()
         {
@@ -206,19 +185,6 @@ namespace MiroVio.Views
                 return (Style)value;
             }
             return (Style)Application.Current.Resources[key];
-        }
-
-        private void ConfirmPassword_Unfocused(object sender, FocusEventArgs e)
-        {
-
-            var confirmpassword = (this.BindingContext as SignupViewModel);
-
-            if (confirmpassword.SignupData.password != confirmpassword.SignupData.confirmPassword && ComonHelper.PasswordIsSubmit && confirmpassword.SignupData.password != null && confirmpassword.SignupData.confirmPassword != null)
-            {
-                Password.Focus();
-                ConfirmPassword.Unfocus();
-                return;
-            }
         }
 
     }

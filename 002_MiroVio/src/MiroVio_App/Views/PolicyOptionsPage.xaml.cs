@@ -9,7 +9,7 @@ using MiroVio.Models.Entities;
 namespace MiroVio.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PolicyOptionsPage : PopupPage
+    public partial class PolicyOptionsPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         public PolicyOptionsPage(INS_POLICY_HEAD policy)
         {

@@ -5,7 +5,6 @@ using Flurl;
 using Flurl.Http;
 using MiroVio.Enums;
 using MiroVio.Models.ApiModels;
-using MiroVio.Models.HelperModels;
 using MiroVio.Models.Lovs;
 using MiroVio.Models.PaymentModels;
 using MiroVio.Services;
@@ -54,7 +53,7 @@ namespace MiroVio.ViewModels
         PaymentLogReturn _paymentReturn = new PaymentLogReturn();
         PayReturnJson<InvoiceReturnJson> _payToken;
         PayData _payData = new PayData();
-        ConfirmPay _confrimPay = new ConfirmPay();
+        PolicyConfirmReturnJson _confrimPay = new PolicyConfirmReturnJson();
         ConfirmPayJson _confirmPayJson = new ConfirmPayJson();
         ReceiptJson _receipt = new ReceiptJson();
         ReceiptResponse _receiptResponse = new ReceiptResponse();
@@ -196,7 +195,7 @@ namespace MiroVio.ViewModels
             }
         }
 
-        public ConfirmPay ConfirmPay
+        public PolicyConfirmReturnJson ConfirmPay
         {
             get => _confrimPay;
             set
@@ -445,7 +444,7 @@ namespace MiroVio.ViewModels
                     var userinfo = await APIs.GetUserInfo.SetQueryParam("id", $"${LocalCache.Instance.UserId}")
                                        .WithOAuthBearerToken(token)
                                        .GetAsync()
-                                       .ReceiveJson<USER_INFO>();
+                                       .ReceiveJson<ReturnUserData>();
 
                     if (userinfo != null)
                     {

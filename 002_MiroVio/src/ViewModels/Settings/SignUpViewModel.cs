@@ -31,8 +31,8 @@ namespace MiroVio.ViewModels
         private Command _cancelLoginCommand;
         public List<string> Gender { get; } = new List<string> { "Male", "Female" };
 
-        private USER_INFO _signupData = new USER_INFO();
-        public USER_INFO SignupData
+        private ReturnUserData _signupData = new ReturnUserData();
+        public ReturnUserData SignupData
         {
             get => _signupData;
             set
@@ -90,9 +90,9 @@ namespace MiroVio.ViewModels
 
         private Command _updateProfileCommand;
 
-        private USER_INFO _userInfo = new USER_INFO();
+        private ReturnUserData _userInfo = new ReturnUserData();
 
-        public USER_INFO UserInfo
+        public ReturnUserData UserInfo
         {
             get => _userInfo;
             set
@@ -171,7 +171,7 @@ namespace MiroVio.ViewModels
 
 
                     _signupData.gender = (SignupData.gender == "Male") ? "M" : "F";
-                    _signupData.confirmphoneNumber = SignupData.phoneNumber;
+                    _signupData.confirmPhoneNumber = SignupData.phoneNumber;
                     _signupData.userName = SignupData.email ?? SignupData.phoneNumber;
                     _signupData.clientUrl = "https://www.insurer-portal.example/eportal";
                     _signupData.channel = "CUST";

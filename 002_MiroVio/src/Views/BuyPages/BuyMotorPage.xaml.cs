@@ -69,7 +69,7 @@ namespace MiroVio.Views.BuyPages
 
             if (CurrencyPicker.SelectedIndex != -1)
             {
-                var currency = (CURRENCY_LOV) picker.ItemsSource[selectedIndex];
+                var currency = (makelov) picker.ItemsSource[selectedIndex];
                 CurrencyLabel.Text = currency.CODE;
             }
         }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MiroVio.Common;
 using MiroVio.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Syncfusion.XForms.Buttons;
@@ -94,7 +93,7 @@ namespace MiroVio.Views.BuyPages
             int selectedIndex = picker.SelectedIndex;
             if (CurrencyPicker.SelectedIndex != -1)
             {
-                var currency = (Models.CURRENCY_LOV)picker.ItemsSource[selectedIndex];
+                var currency = (Models.Lovs.makelov)picker.ItemsSource[selectedIndex];
                 this.CurrencyLabel.Text = currency.CODE;
             }
 

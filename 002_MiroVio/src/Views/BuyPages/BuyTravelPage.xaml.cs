@@ -1,9 +1,4 @@
-using MiroVio.Controls;
-using MiroVio.Controls.Connect;
-using MiroVio.Controls.InputFields;
-using MiroVio.Helpers;
 using MiroVio.Models;
-using MiroVio.Models.GRC;
 using MiroVio.ViewModels;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;

@@ -19,6 +19,7 @@ namespace MiroVio.Views.Menus
             InitializeComponent();
             
             BindingContext = new CarouselViewModel(Navigation);
+            Carousel.ItemTemplate = new DataTemplate(LoadDataTemplate);
             
             BtnSignIn.HorizontalTextAlignment = TextAlignment.Center;
             BtnSignOut.HorizontalTextAlignment = TextAlignment.Center;

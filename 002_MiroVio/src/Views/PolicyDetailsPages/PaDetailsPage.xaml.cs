@@ -10,7 +10,7 @@ using Rg.Plugins.Popup.Services;
 namespace MiroVio.Views.PolicyDetailsPages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PaDetailsPage : PopupPage
+    public partial class PaDetailsPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         private Frame MainFrame;
         private Frame PersonalFrame;

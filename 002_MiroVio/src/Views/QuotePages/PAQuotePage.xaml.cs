@@ -5,9 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MiroVio.ViewModels;
 using MiroVio.Services;
-using MiroVio.DTOModels;
 using MiroVio.Models;
-using MiroVio.Views.AccidentPages;
 
 namespace MiroVio.Views.QuotePages
 {
@@ -19,9 +17,9 @@ namespace MiroVio.Views.QuotePages
             InitializeComponent();
             BindingContext = new MainPaPremiumViewModel(Navigation);
             Utilities.Instance.iOSUIChange(true, null, FormFrame);
-            FullName.Text = Models.LocalCache.Instance.FullName;
-            EMail.Text = Models.LocalCache.Instance.UserEmail;
-            Contact.Text = Models.LocalCache.Instance.UserTel;
+            FullName.Text = LocalCache.Instance.FullName;
+            EMail.Text = LocalCache.Instance.UserEmail;
+            Contact.Text = LocalCache.Instance.UserTel;
 
             StartDate.YearItemsSource = Utilities.GetPolicyYears();
             EndDate.YearItemsSource = Utilities.GetPolicyYears();
@@ -39,7 +37,7 @@ namespace MiroVio.Views.QuotePages
 
             if (CurrencyPicker.SelectedIndex != -1)
             {
-                CURRENCY_LOV currency = (CURRENCY_LOV)picker.ItemsSource[selectedIndex];
+                Models.Lovs.makelov currency = (Models.Lovs.makelov)picker.ItemsSource[selectedIndex];
                 CurrencyLabel.Text = currency.CODE;
             }
         }

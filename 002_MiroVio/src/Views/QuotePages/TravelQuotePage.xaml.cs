@@ -49,7 +49,7 @@ namespace MiroVio.Views.QuotePages
             
             if (CurrencyPicker.SelectedIndex != -1)
             {
-                var sMake = (CURRENCY_LOV)picker.ItemsSource[getIndex];
+                var sMake = (makelov)picker.ItemsSource[getIndex];
                 CurrencyLabel.Text = sMake.CODE;
 
             }

@@ -7,33 +7,10 @@ using System.IO;
 
 namespace MiroVio.Views.iOSPages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 #pragma warning disable CA1001 // Types that own disposable fields should be disposable
     public partial class iOSLandingPage : ContentPage
 #pragma warning restore CA1001 // Types that own disposable fields should be disposable
     {
-        private readonly LandingPageModel landingPageModel = new LandingPageModel();
-
-        public iOSLandingPage()
-        {
-            BindingContext = landingPageModel;
-
-            try
-            {
-                InitializeComponent();
-            }
-            catch (Exception ex)
-            {
-                var errorlogPath = Path.Combine(MobileConstants.Shared.GetMyDocumentDirectory(), "Error.txt");
-
-                using (StreamWriter writer = new StreamWriter(errorlogPath, true))
-                {
-                    writer.WriteLine(string.Format("Page: iOSLandingPage \t| error: {0} ", ex.Message));
-                    writer.WriteLine(string.Format("---------------------------------------"));
-                }
-            }
-        }
-
         private Style FindStyle(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))

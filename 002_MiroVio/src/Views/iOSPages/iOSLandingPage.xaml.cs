@@ -21,6 +21,7 @@ namespace MiroVio.Views.iOSPages
         {
             InitializeComponent();
             BindingContext = new CarouselViewModel(Navigation);
+            Carousel.ItemTemplate = CreateCarouselItemTemplate();
             if (page != null)
             {
                 Navigate(page);

@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 namespace MiroVio.Views.PasswordPages
 {
     [XamlCompilation( XamlCompilationOptions.Compile )]
-    public partial class ChangePasswordPage : PopupPage
+    public partial class ChangePasswordPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         public ChangePasswordPage()
         {

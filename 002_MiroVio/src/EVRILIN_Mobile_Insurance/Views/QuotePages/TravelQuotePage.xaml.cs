@@ -1,18 +1,11 @@
-using MiroVio.Views.HomePages;
-using MiroVio.Views.MotorPages;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MiroVio.Views.QuotePages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class TravelQuotePage : ContentPage
 	{
-		public TravelQuotePage()
-		{
-			InitializeComponent ();
-		}
 
 		private object LoadDestinationTemplate()
 		{

@@ -1,4 +1,4 @@
-using MiroVio.ViewModels.QuoteViewModels;
+using MiroVio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -7,12 +7,12 @@ namespace MiroVio.Views.QuotePages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RequestQuotePage : ContentPage
 	{
-        RequestQuoteViewModel ViewModel => BindingContext as RequestQuoteViewModel;
+        QuoteRequestViewModel ViewModel => BindingContext as QuoteRequestViewModel;
 
         public RequestQuotePage ()
 		{
 			InitializeComponent ();
-			BindingContext = new RequestQuoteViewModel(Navigation);
+			BindingContext = new QuoteRequestViewModel(Navigation);
 		}
 
         protected override bool OnBackButtonPressed()

@@ -1,4 +1,3 @@
-using MiroVio.Models.SeedData;
 using System;
 using System.Collections.Generic;
 

@@ -3,10 +3,8 @@ using MiroVio.Models;
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.Entities;
 using MiroVio.Services;
-using MiroVio.ViewModels.Base;
 using MiroVio.Views;
 using MiroVio.Views.Menus;
-using MiroVio.Views.Settings;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Extensions;
 using System;
@@ -32,7 +30,7 @@ namespace MiroVio.ViewModels
 
         private Command _changePassCommand;
 
-        private USER_INFO _userSettings = new USER_INFO();
+        private ReturnUserData _userSettings = new ReturnUserData();
         private ChangePassReturn _changePassword = new ChangePassReturn();
         private ChangePassJson _changePassBody = new ChangePassJson();
         private PostUserReturnJson<ReturnUserData> _sSignedup;
@@ -71,7 +69,7 @@ namespace MiroVio.ViewModels
             Update();
         }
 
-        public USER_INFO UserSettings
+        public ReturnUserData UserSettings
         {
             get { return _userSettings; }
             set { _userSettings = value; OnPropertyChanged("UserSettings"); }

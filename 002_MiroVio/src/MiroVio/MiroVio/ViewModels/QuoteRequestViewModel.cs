@@ -5,7 +5,6 @@ using MiroVio.Models.ApiModels;
 using MiroVio.Models.Entities;
 using MiroVio.Services;
 using MiroVio.Validation;
-using MiroVio.ViewModels.Base;
 using MiroVio.Views;
 using MiroVio.Views.QuotePages;
 using Plugin.Connectivity;

@@ -1,11 +1,9 @@
 using Acr.UserDialogs;
 using MiroVio.Enums;
-using MiroVio.Methods;
 using MiroVio.Models;
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.ProductModels;
 using MiroVio.Services;
-using MiroVio.ViewModels.Base;
 using MiroVio.Views;
 using MiroVio.Views.BuyPages;
 using MiroVio.Views.QuotePages;

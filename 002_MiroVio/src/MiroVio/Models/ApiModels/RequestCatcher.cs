@@ -1,8 +1,10 @@
+using MiroVio.Models.PaymentModels;
+
 namespace MiroVio.Models.ApiModels
 {
     public class RequestCatcher
     {
         public bool state { get; set; }
-        public MMData data { get; set; }
+        public PaymentStatusV2 data { get; set; }
     }
 }

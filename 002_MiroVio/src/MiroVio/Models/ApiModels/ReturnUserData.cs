@@ -25,7 +25,7 @@ namespace MiroVio.Models.ApiModels
         public string USR_RECOV_TOKEN { get; set; }
         public string USR_LGIN_STATUS { get; set; }
 
-        public int uuid { get; set; }
+        public int? uuid { get; set; }
         public string id { get; set; }
         public string firstName { get; set; }
         public string lastName { get; set; }
@@ -50,6 +50,10 @@ namespace MiroVio.Models.ApiModels
         public string branch { get; set; }
         public string agencyCode { get; set; }
         public string profilePicture { get; set; }
+        public bool emailConfirmed { get; set; }
+        public string twoFactorYN { get; set; }
+        public string clientUrl { get; set; }
+        public string platform { get; set; }
 
     }
 

@@ -35,8 +35,8 @@ namespace MiroVio.ViewModels
                 OnPropertyChanged("IsInitializing");
             }
         }
-        IList<CURRENCY_LOV> _curren = new List<CURRENCY_LOV>();
-        public IList<CURRENCY_LOV> Curren
+        IList<makelov> _curren = new List<makelov>();
+        public IList<makelov> Curren
         {
             get
             {

@@ -7,7 +7,6 @@ using Syncfusion.XForms.Buttons;
 using MiroVio.Models;
 using MiroVio.Models.ApiModels;
 using MiroVio.Services;
-using MiroVio.Models.Interface;
 using Plugin.Settings.Abstractions;
 using FluentValidation.Internal;
 using Plugin.Connectivity;
@@ -15,7 +14,6 @@ using MiroVio.Models.Entities;
 using MiroVio.Models.Lovs;
 using System.Linq;
 using MiroVio.Models.ProductModels;
-using MiroVio.CustomTemplate;
 using FluentValidation;
 
 using Application = Xamarin.Forms.Application;
@@ -349,7 +347,7 @@ namespace MiroVio.Views.BuyPages
 
             if (CurrencyPicker.SelectedIndex != -1)
             {
-                var selectedItem = (CURRENCY_LOV)picker.ItemsSource[selectedIndex];
+                var selectedItem = (makelov)picker.ItemsSource[selectedIndex];
                 CurrencyLabel.Text = selectedItem.CODE;
             }
 

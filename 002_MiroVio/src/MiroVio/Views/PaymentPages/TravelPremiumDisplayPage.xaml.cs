@@ -1,5 +1,3 @@
-using MiroVio.Logic.Services;
-using MiroVio.Logic.Services.IServices;
 using MiroVio.ViewModels;
 using MiroVio.Views.Menus;
 using MiroVio.Views.iOSPages;
@@ -14,7 +12,7 @@ using Rg.Plugins.Popup.Extensions;
 namespace MiroVio.Views.PaymentPages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TravelPremiumDisplayPage: PopupPage
+    public partial class TravelPremiumDisplayPage: Rg.Plugins.Popup.Pages.PopupPage
     {
         private string _page;
 

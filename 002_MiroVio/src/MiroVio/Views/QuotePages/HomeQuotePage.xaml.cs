@@ -128,7 +128,7 @@ namespace MiroVio.Views.QuotePages
             int selectedIndex = picker.SelectedIndex;
             if (CurrencyPicker.SelectedIndex != -1)
             {
-                CURRENCY_LOV selectedItem = (CURRENCY_LOV)picker.ItemsSource[selectedIndex];
+                makelov selectedItem = (makelov)picker.ItemsSource[selectedIndex];
                 CurrencyLabel.Text = selectedItem.CODE;
             }
         }

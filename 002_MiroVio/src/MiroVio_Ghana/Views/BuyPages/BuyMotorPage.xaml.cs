@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using MiroVio.Controls;
 using MiroVio.Models;
 using MiroVio.Models.Entities;
 using MiroVio.ViewModels;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static MiroVio.Common.GlobalSetting;
 
 namespace MiroVio.Views
 {

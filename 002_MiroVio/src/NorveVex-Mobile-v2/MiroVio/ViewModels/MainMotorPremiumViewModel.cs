@@ -22,7 +22,7 @@ namespace MiroVio.ViewModels
         MotorPremium _motorPremium = new MotorPremium();
         IList<makelov> _mProducts = new List<makelov>();
         IList<makelov> _mRisks = new List<makelov>();
-        IList<CURRENCY_LOV> _curren = new List<CURRENCY_LOV>();
+        IList<makelov> _curren = new List<makelov>();
         private PostReturnJson<MotorPremiumReturnJson> _grossPremium;
         bool _isBusy;
         Command _quoteCommand;
@@ -49,7 +49,7 @@ namespace MiroVio.ViewModels
             get => _mRisks;
             set { _mRisks = value; OnPropertyChanged(nameof(MRisks)); }
         }
-        public IList<CURRENCY_LOV> Curren
+        public IList<makelov> Curren
         {
             get => _curren;
             set { _curren = value; OnPropertyChanged(nameof(Curren)); }

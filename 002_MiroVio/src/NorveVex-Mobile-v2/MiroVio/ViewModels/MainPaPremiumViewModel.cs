@@ -19,7 +19,7 @@ namespace MiroVio.ViewModels
     public class MainPaPremiumViewModel : BaseViewModel
     {
         PAPremium _paPremium = new PAPremium();
-        IList<CURRENCY_LOV> _curren = new List<CURRENCY_LOV>();
+        IList<Models.Lovs.makelov> _curren = new List<Models.Lovs.makelov>();
         private PostReturnJson<MotorPremiumReturnJson> _grossPremium;
         bool _isBusy;
         Command _quoteCommand;
@@ -33,7 +33,7 @@ namespace MiroVio.ViewModels
             get => _isInitializing;
             set { _isInitializing = value; OnPropertyChanged(nameof(IsInitializing)); }
         }
-        public IList<CURRENCY_LOV> Curren
+        public IList<Models.Lovs.makelov> Curren
         {
             get => _curren;
             set { _curren = value; OnPropertyChanged(nameof(Curren)); }

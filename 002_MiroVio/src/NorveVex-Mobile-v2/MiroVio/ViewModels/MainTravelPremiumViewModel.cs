@@ -24,7 +24,7 @@ namespace MiroVio.ViewModels
     {
         int tripCounter = 0;
         TravelPremium _travelPremium = new TravelPremium();
-        IList<CURRENCY_LOV> _curren = new List<CURRENCY_LOV>();
+        IList<makelov> _curren = new List<makelov>();
         IList<makelov> _travelTypes = new List<makelov>();
         IList<makelov> _destinationTypes = new List<makelov>();
         private PostReturnJson<TravelPremiumReturnJson> _grossPremium;
@@ -79,7 +79,7 @@ namespace MiroVio.ViewModels
             }
         }
 
-        public IList<CURRENCY_LOV> Curren
+        public IList<makelov> Curren
         {
             get => _curren;
             set { _curren = value; OnPropertyChanged(nameof(Curren)); }

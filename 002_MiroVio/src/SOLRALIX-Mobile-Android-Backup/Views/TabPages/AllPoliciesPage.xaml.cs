@@ -1,4 +1,3 @@
-using MiroVio.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,14 +5,8 @@ using Xamarin.Forms;
 using static MiroVio.Services.PolicyService;
 using MiroVio.Models.Entities;
 using MiroVio.Services;
-using MiroVio.Common.Models;
 using Acr.UserDialogs;
-using MiroVio.Models.Entities.Aggregates;
-using MiroVio.Models.Entities.Support;
-using MiroVio.Models.Entities.Replications;
-using static MiroVio.Common.Enums;
 using Plugin.Connectivity;
-using MiroVio.Views.Popups;
 using Rg.Plugins.Popup.Extensions;
 using MiroVio.Models;
 
@@ -21,17 +14,6 @@ namespace MiroVio.Views.TabPages
 {
 	public partial class AllPoliciesPage : ContentView
 	{
-		public AllPoliciesPage ()
-		{
-            try
-            {
-                InitializeComponent();    
-            }
-            catch (Exception ex)
-            {
-
-            }
-		}
 
         public async void _LoadPolicies()
         {

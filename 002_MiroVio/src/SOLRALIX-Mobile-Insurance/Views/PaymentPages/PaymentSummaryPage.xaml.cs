@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 namespace MiroVio.Views.PaymentPages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PaymentSummaryPage : PopupPage
+    public partial class PaymentSummaryPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         public PaymentSummaryPage()
         {

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MiroVio.Custom;
 using MiroVio.ViewModels;
 using System;
 using System.Linq;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json.Linq;
 using System.Runtime.Serialization.Json;
 using Rg.Plugins.Popup.Services;
-using MiroVio.Views.Popups;
 using SfPullToRefresh = Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh;
 using MiroVio.Models;
 using Syncfusion.ListView.XForms;
@@ -16,7 +14,6 @@ using Acr.UserDialogs;
 
 namespace MiroVio.Views.TabPages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AllPoliciesPage : ContentView
     {
 
@@ -24,13 +21,6 @@ namespace MiroVio.Views.TabPages
         public static SfListView ProdList;
         public static SfPullToRefresh pullToRefresh;
         public static Frame NoPoliciesFrame;
-
-        PoliciesPageViewModel viewModel;
-
-        public AllPoliciesPage()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -255,47 +245,10 @@ namespace MiroVio.Views.TabPages
             rootLayout.Children.Add(BusyIndicator);
             rootLayout.Children.Add(NoPoliciesFrame);
 
-            var itemTemplateLoader = new PolicyItemTemplateLoader();
-            itemTemplateLoader.root = this;
-            var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, ProdList, pullToRefresh, rootLayout, this };
+            var itemTemplate = new DataTemplate(CreatePolicyCell);
             ProdList.ItemTemplate = itemTemplate;
 
             Content = rootLayout;
-        }
-
-        protected override void OnPropertyChanged(string propertyName = null)
-        {
-            base.OnPropertyChanged(propertyName);
-
-            if (propertyName == AllPoliciesPage.BindingContextProperty.PropertyName)
-            {
-                //if we haven't yet set up the bindingcontext in xaml, then set it to the instance of the view model
-                if (BindingContext == null)
-                {
-                    BindingContext = viewModel = App.policiesPageViewModel;
-                }
-                else
-                {
-                    viewModel = BindingContext as PoliciesPageViewModel;
-                }
-
-                viewModel.LoadPoliciesData(); //Load Policy data when the content is loaded.
-            }
-        }
-
-        private async void PullToRefresh_OnRefreshing(object sender, EventArgs e)
-        {
-            if (pullToRefresh.IsRefreshing)
-            {
-               await viewModel.LoadPoliciesData();
-                pullToRefresh.IsRefreshing = false;
-            }
-        }
-
-        private async void ProdList_OnItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
-        {
-            viewModel.SelectedPolicy = e.ItemData as ProductDisplayModel;
         }
 
     }

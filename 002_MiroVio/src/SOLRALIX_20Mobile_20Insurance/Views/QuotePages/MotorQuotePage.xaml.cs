@@ -255,7 +255,7 @@ namespace MiroVio.Views.QuotePages
             if (CurrencyPicker.SelectedIndex != -1)
             {
                 // Perform logic on the item you get here
-                CURRENCY_LOV selectedItem = (CURRENCY_LOV)picker.ItemsSource[selectedIndex];
+                makelov selectedItem = (makelov)picker.ItemsSource[selectedIndex];
                 CurrencyLabel.Text = selectedItem.CODE;
             }
 

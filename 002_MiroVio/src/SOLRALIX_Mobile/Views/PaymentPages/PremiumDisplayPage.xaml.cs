@@ -1,7 +1,5 @@
 using Acr.UserDialogs;
-using MiroVio.icare_api_services;
 using MiroVio.Models;
-using MiroVio.Quotes;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
@@ -13,8 +11,7 @@ using Xamarin.Forms.Xaml;
 
 namespace MiroVio.Views.PaymentPages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PremiumDisplayPage : PopupPage
+    public partial class PremiumDisplayPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         private Frame MainFrame;
         private Image CloseBtn;
@@ -29,15 +26,6 @@ namespace MiroVio.Views.PaymentPages
         private Label SiCurrencyLabel;
         private Label Si;
         private Button CancelBtn;
-
-        public PremiumDisplayPage()
-        {
-            InitializeComponent();
-            Discount.Text = UserProfile.CurrencyPrefixCode + " " + Math.Round(App.Quote.QuoteDiscounts, 2) + " " + UserProfile.CurrencySuffixCode;
-            Premium.Text = UserProfile.CurrencyPrefixCode + " " + Math.Round(App.Quote.QuoteAmount, 2) + " " + UserProfile.CurrencySuffixCode;
-            Si.Text = UserProfile.CurrencyPrefixCode + " " + Math.Round(Convert.ToDouble(App.Quote.sum_insured), 2) + " " + UserProfile.CurrencySuffixCode;
-            Payable.Text = UserProfile.CurrencyPrefixCode + " " + Math.Round(App.Quote.QuotePayable, 2) + " " + UserProfile.CurrencySuffixCode;
-        }
 
         private void InitializeComponent()
         {
@@ -298,147 +286,5 @@ namespace MiroVio.Views.PaymentPages
             };
         }
 
-        private async void Button_OnClicked(object sender, EventArgs e)
-        {
-            if (!CrossConnectivity.Current.IsConnected)
-            {
-                await DisplayAlert("", "Sorry, cannot start transaction. Please check your network & try again", "OK");
-                return;
-            }
-            UserDialogs.Instance.ShowLoading("Loading");
-            await App.RestApi.OfflineProcessForQuote_afterwards(App.Quote);
-            ProductProposalModel productProposalModel = new ProductProposalModel()
-            {
-                remark = "Submitted From Offline mode",
-                insure_amount = App.Quote.sum_insured,
-                net_premium = App.Quote.NetPremium,
-                pool_risk = App.Quote.RiskPool,
-                population_risk = App.Quote.risk_factor,
-                pc_comm_amt = App.Quote.percentage_val,
-                open_cover_type = App.Quote.open_cover_type,
-                is_open_cover = string.IsNullOrEmpty(App.Quote.is_open_cover) || App.Quote.is_open_cover == "0" ? "N" : "Y",
-                is_policy_covered = string.IsNullOrEmpty(App.Quote.is_policy_covered) || App.Quote.is_policy_covered == "0" ? "N" : "Y",
-
-                risk_data = App.ProductProposalViewModel.ProductProposal.risk_data,
-                currency_code = App.Quote.CommissionAmount,
-                is_trader = str_is_trader,
-                agent_id = SQliteManager.getAgent().member_code,
-                contribution = str_contribution,
-                vat_amt = Vatamt,
-                branch_id = UserProfile.BranchId,
-                quote_expiry_date = App.Quote.ExpiryDate,
-                online_quote_id = App.Quote.OnlineUniqueID,
-                is_external_customer = string.IsNullOrEmpty(App.Quote.IsExternal) ? "F" : "L"
-            };
-
-            Retry quoteTransactionRetry = new Retry(CloseQuotationsRunner, new Counter(5), new WaitCounter(new NTimeSpan(0, 0, 5)));
-
-            Api_Response api_Response = await quoteTransactionRetry.Start(default(Api_Response), productProposalModel, "retryquotestaus");
-
-
-            if (api_Response != null)
-            {
-                UserDialogs.Instance.HideLoading();
-            }
-
-            switch (api_Response?.status_code)
-            {
-                case 200:
-                case 201:
-                    {
-                        try
-                        {
-                            string folderName = UserProfile.email_id;
-                            string pdfFilename = productProposalModel.policy_no + ".pdf";
-
-                            var folder = api_Response.policy_url;
-                            var dataToBeSaved = api_Response.file_data;
-
-                            var folderPath = await GetQuotePdf(folderName, pdfFilename, dataToBeSaved, folder);
-
-                            await Navigation.PopPopupAsync();
-                            await Navigation.PushAsync(new SuccessPage(productProposalModel.policy_no, productProposalModel.customer_code,
-                                productProposalModel.email, api_Response.is_trans_offline == "Y", productProposalModel.insure_amount, folderPath, true));
-                        }
-                        catch (Exception exception)
-                        {
-                            await Navigation.PopPopupAsync();
-                            await Navigation.PushAsync(new TransactionFailedPage(productProposalModel.policy_no));
-                        }
-                    }
-                    break;
-
-                case 302:
-                    {
-                        await Navigation.PopPopupAsync();
-                        await Navigation.PushAsync(new TransactionFailedPage(productProposalModel.policy_no));
-                    }
-                    break;
-
-                case 2009:
-                    {
-                        await Navigation.PopPopupAsync();
-                        await Navigation.PushAsync(new TransactionFailedPage(productProposalModel.policy_no));
-                    }
-                    break;
-                case 2000:
-                    {
-                        await Navigation.PopPopupAsync();
-                        await Navigation.PushAsync(new TransactionFailedPage(productProposalModel.policy_no));
-                    }
-                    break;
-                case 102:
-                    {
-                        await Navigation.PopPopupAsync();
-                        await Navigation.PushAsync(new TransactionFailedPage(productProposalModel.policy_no));
-                    }
-                    break;
-
-                default:
-                    {
-                        await Navigation.PopPopupAsync();
-                        await Navigation.PushAsync(new TransactionFailedPage(productProposalModel.policy_no));
-                    }
-                    break;
-            }
-        }
-        public async Task<string> GetQuotePdf(string folderName, string pdfFilename, string data, string quotePdfPath)
-        {
-            //Lets create bytes of our PDF file with base64 formatted string
-            var bytes = Convert.FromBase64String(data);
-
-            var folderPath = IHELPER.DependencyService.Get<IHELPER.ISaveAndOpenPdfProvider>().SavePdf(quotePdfPath, pdfFilename, folderName, bytes);
-
-            return folderPath;
-        }
-
-        private async void CancelBtn_OnClicked(object sender, EventArgs e)
-        {
-            UserDialogs.Instance.ShowLoading("Loading");
-            try
-            {
-                Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
-            }
-            catch (Exception ex)
-            {
-
-            }
-            await Navigation.PopPopupAsync();
-            UserDialogs.Instance.HideLoading();
-        }
-
-        /// <summary>
-        /// Validating contact information
-        /// </summary>
-        private void validate_contact_info()
-        {
-            contact_info columns = SQliteManager.get_contact_info();
-            phone_no = columns.phone;
-            if (columns.email == null || columns.email == "" || columns.email == "undefined" || columns.email == " " || columns.email == "null")
-            {
-                DisplayAlert("", "Email not available. Please enter your email in your customer information.", "Ok");
-            }
-            email = columns.email;
-        }
     }
 }

@@ -1,20 +1,12 @@
 using System;
 using Acr.UserDialogs;
 using FluentValidation.Results;
-using MiroVio.CustomUiComponents;
-using MiroVio.GeneratedSourceCode;
-using MiroVio.Helpers;
-using MiroVio.Models.CalloutModels;
 using MiroVio.Models.ProductModels;
-using MiroVio.Validations;
 using MiroVio.ViewModels;
-using MiroVio.Views.SummaryPages;
 using RestSharp;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static MiroVio.Helpers.Utilities;
-using static MiroVio.Models.CalloutModels.RequestProductCallbackServiceCallout;
 
 namespace MiroVio.Views.BuyPages
 {

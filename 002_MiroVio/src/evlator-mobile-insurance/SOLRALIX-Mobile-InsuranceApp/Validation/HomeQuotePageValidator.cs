@@ -1,6 +1,5 @@
 using FluentValidation;
 using MiroVio.Models.ProductModels;
-using MiroVio.Models.Utilities;
 using System;
 using Xamarin.Forms;
 

@@ -11,7 +11,7 @@ using Device = Xamarin.Forms.Device;
 namespace MiroVio.Views.PaymentPages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PremiumDisplayPage : PopupPage
+    public partial class PremiumDisplayPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         private string _page;
 

@@ -1,5 +1,3 @@
-using MiroVio.Constants;
-using MiroVio.Helpers;
 using MiroVio.Models;
 
 using Acr.UserDialogs;
@@ -13,13 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace MiroVio.Views.TabPages
 {
-	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class AllPoliciesPage : ContentView
 	{
-		public AllPoliciesPage ()
-		{
-			InitializeComponent ();
-		}
 
 		private ViewCell CreatePolicyCell ()
 		{

@@ -5,7 +5,6 @@ using MiroVio.Services;
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.Entities;
 using MiroVio.Views.BuyPages;
-using MiroVio.Converters;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 

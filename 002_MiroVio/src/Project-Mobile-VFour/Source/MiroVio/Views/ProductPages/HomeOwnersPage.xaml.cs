@@ -8,7 +8,7 @@ using Rg.Plugins.Popup.Extensions;
 namespace MiroVio.Views.ProductPages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class HomeOwnersPage : PopupPage
+    public partial class HomeOwnersPage : Rg.Plugins.Popup.Pages.PopupPage
     {
         public HomeOwnersPage()
         {

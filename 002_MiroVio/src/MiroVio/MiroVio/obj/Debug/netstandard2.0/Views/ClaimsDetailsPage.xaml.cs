@@ -5,7 +5,7 @@ using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 
 namespace MiroVio.Views {
-    public partial class ClaimsDetailsPage : PopupPage {
+    public partial class ClaimsDetailsPage : Rg.Plugins.Popup.Pages.PopupPage {
 
         [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent() {

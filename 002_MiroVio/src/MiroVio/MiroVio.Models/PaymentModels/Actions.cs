@@ -1,0 +1,6 @@
+namespace MiroVio.Models.PaymentModels
+{
+    public class Actions
+    {
+    }
+}

@@ -1,0 +1,260 @@
+// Stand-in for Acr.UserDialogs 7.x (namespace Acr.UserDialogs): alerts and confirms open as prompts on the
+// device (DeviceHost.Prompt, answered with `answer`), toasts go to DeviceHost.Toast and the loading indicator
+// to DeviceHost.Loading.
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms.Internals;
+
+namespace Acr.UserDialogs
+{
+    public enum MaskType
+    {
+        None,
+        Clear,
+        Black,
+        Gradient
+    }
+
+    public class AlertConfig
+    {
+        public static string DefaultOkText { get; set; } = "Ok";
+
+        public string Title { get; set; }
+
+        public string Message { get; set; }
+
+        public string OkText { get; set; } = DefaultOkText;
+
+        public Action OnAction { get; set; }
+    }
+
+    public class ConfirmConfig
+    {
+        public static string DefaultOkText { get; set; } = "Ok";
+
+        public static string DefaultCancelText { get; set; } = "Cancel";
+
+        public string Title { get; set; }
+
+        public string Message { get; set; }
+
+        public string OkText { get; set; } = DefaultOkText;
+
+        public string CancelText { get; set; } = DefaultCancelText;
+    }
+
+    public interface IProgressDialog : IDisposable
+    {
+        string Title { get; set; }
+
+        bool IsShowing { get; }
+
+        void Show();
+
+        void Hide();
+    }
+
+    public interface IUserDialogs
+    {
+        IDisposable Alert(string message, string title = null, string okText = null);
+
+        IDisposable Alert(AlertConfig config);
+
+        Task<bool> ConfirmAsync(ConfirmConfig config, CancellationToken? cancelToken = null);
+
+        IDisposable Toast(string title, TimeSpan? dismissTimer = null);
+
+        void ShowLoading(string title = null, MaskType? maskType = null);
+
+        void HideLoading();
+
+        IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null);
+    }
+
+    public static class UserDialogs
+    {
+        public static IUserDialogs Instance { get; set; } = new DeviceUserDialogs();
+
+        // Android's UserDialogs.Init(activity), called from MainActivity.OnCreate: the dialogs need no activity here.
+        public static void Init(global::Android.App.Activity activity)
+        {
+            if (activity == null)
+            {
+                throw new ArgumentNullException(nameof(activity));
+            }
+        }
+    }
+
+    internal sealed class DeviceUserDialogs : IUserDialogs
+    {
+        // Acr's ProgressDialogConfig.DefaultTitle.
+        internal const string DefaultLoadingTitle = "Loading";
+
+        public IDisposable Alert(string message, string title = null, string okText = null)
+        {
+            return Alert(new AlertConfig
+            {
+                Message = message,
+                Title = title,
+                OkText = okText ?? AlertConfig.DefaultOkText
+            });
+        }
+
+        public IDisposable Alert(AlertConfig config)
+        {
+            if (config == null)
+            {
+                throw new ArgumentNullException(nameof(config));
+            }
+            var okText = config.OkText ?? AlertConfig.DefaultOkText;
+            // Open work for the device until OnAction has run, so the screen is not printed in between.
+            var context = DeviceHost.IsInvokeRequired ? null : SynchronizationContext.Current;
+            context?.OperationStarted();
+            var answer = DeviceHost.Prompt(config.Title, config.Message, okText);
+            var prompt = FindPrompt(config.Title, config.Message);
+            answer.ContinueWith(
+                task => DeviceHost.BeginInvoke(() =>
+                {
+                    try
+                    {
+                        if (task.Status == TaskStatus.RanToCompletion)
+                        {
+                            config.OnAction?.Invoke();
+                        }
+                    }
+                    finally
+                    {
+                        context?.OperationCompleted();
+                    }
+                }),
+                TaskScheduler.Default);
+            return new PromptCloser(prompt, okText);
+        }
+
+        public Task<bool> ConfirmAsync(ConfirmConfig config, CancellationToken? cancelToken = null)
+        {
+            if (config == null)
+            {
+                throw new ArgumentNullException(nameof(config));
+            }
+            var okText = config.OkText ?? ConfirmConfig.DefaultOkText;
+            var cancelText = config.CancelText ?? ConfirmConfig.DefaultCancelText;
+            // The cancelling button goes last: the device's back answers with it.
+            var answer = DeviceHost.Prompt(config.Title, config.Message, okText, cancelText);
+            if (cancelToken.HasValue && cancelToken.Value.CanBeCanceled)
+            {
+                var prompt = FindPrompt(config.Title, config.Message);
+                cancelToken.Value.Register(() => DeviceHost.BeginInvoke(() => new PromptCloser(prompt, cancelText).Dispose()));
+            }
+            return answer.ContinueWith(
+                task => task.Result == okText,
+                TaskContinuationOptions.ExecuteSynchronously);
+        }
+
+        public IDisposable Toast(string title, TimeSpan? dismissTimer = null)
+        {
+            DeviceHost.Toast(title);
+            return new NoOp();
+        }
+
+        public void ShowLoading(string title = null, MaskType? maskType = null)
+        {
+            DeviceHost.Loading = title ?? DefaultLoadingTitle;
+        }
+
+        public void HideLoading()
+        {
+            DeviceHost.Loading = null;
+        }
+
+        public IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null)
+        {
+            var dialog = new DeviceProgressDialog(title ?? DefaultLoadingTitle);
+            if (show)
+            {
+                dialog.Show();
+            }
+            return dialog;
+        }
+
+        // The prompt just opened: the last open one with this title and message.
+        private static DevicePrompt FindPrompt(string title, string message)
+        {
+            return DeviceHost.Prompts.LastOrDefault(p => p.Title == title && p.Message == message);
+        }
+
+        private sealed class PromptCloser : IDisposable
+        {
+            private readonly DevicePrompt _prompt;
+            private readonly string _button;
+
+            public PromptCloser(DevicePrompt prompt, string button)
+            {
+                _prompt = prompt;
+                _button = button;
+            }
+
+            public void Dispose()
+            {
+                if (_prompt != null && DeviceHost.Prompts.Contains(_prompt))
+                {
+                    _prompt.Answer(_button);
+                }
+            }
+        }
+
+        private sealed class NoOp : IDisposable
+        {
+            public void Dispose()
+            {
+            }
+        }
+    }
+
+    internal sealed class DeviceProgressDialog : IProgressDialog
+    {
+        private string _title;
+
+        public DeviceProgressDialog(string title)
+        {
+            _title = title;
+        }
+
+        public string Title
+        {
+            get => _title;
+            set
+            {
+                _title = value;
+                if (IsShowing)
+                {
+                    DeviceHost.Loading = value ?? DeviceUserDialogs.DefaultLoadingTitle;
+                }
+            }
+        }
+
+        public bool IsShowing { get; private set; }
+
+        public void Show()
+        {
+            IsShowing = true;
+            DeviceHost.Loading = _title ?? DeviceUserDialogs.DefaultLoadingTitle;
+        }
+
+        public void Hide()
+        {
+            if (IsShowing)
+            {
+                IsShowing = false;
+                DeviceHost.Loading = null;
+            }
+        }
+
+        public void Dispose()
+        {
+            Hide();
+        }
+    }
+}

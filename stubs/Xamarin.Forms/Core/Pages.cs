@@ -1,0 +1,937 @@
+// Stand-in for Xamarin.Forms: pages (Page, ContentPage, NavigationPage, MasterDetailPage), toolbar items and
+// INavigation with the appearing/disappearing lifecycle. Alerts and action sheets are answered on the device.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms
+{
+    public interface INavigation
+    {
+        IReadOnlyList<Page> ModalStack { get; }
+
+        IReadOnlyList<Page> NavigationStack { get; }
+
+        void InsertPageBefore(Page page, Page before);
+
+        Task<Page> PopAsync();
+
+        Task<Page> PopAsync(bool animated);
+
+        Task<Page> PopModalAsync();
+
+        Task<Page> PopModalAsync(bool animated);
+
+        Task PopToRootAsync();
+
+        Task PopToRootAsync(bool animated);
+
+        Task PushAsync(Page page);
+
+        Task PushAsync(Page page, bool animated);
+
+        Task PushModalAsync(Page page);
+
+        Task PushModalAsync(Page page, bool animated);
+
+        void RemovePage(Page page);
+    }
+
+    public interface IPageContainer<out T> where T : Page
+    {
+        T CurrentPage { get; }
+    }
+
+    public class NavigationEventArgs : EventArgs
+    {
+        public NavigationEventArgs(Page page)
+        {
+            Page = page ?? throw new ArgumentNullException(nameof(page));
+        }
+
+        public Page Page { get; }
+    }
+
+    // An element's Navigation. Each call looks up the tree from the element for the NavigationPage to act on:
+    // a NavigationPage, or a MasterDetailPage's Detail when that is one (the menu and its pages push into the
+    // detail). With none (a page outside any NavigationPage, or a modal page), stack operations throw as
+    // Xamarin.Forms on Android does ("PushAsync is not supported globally on Android, please use a
+    // NavigationPage."). Modal operations always act on the application's modal stack.
+    internal sealed class NavigationProxy : INavigation
+    {
+        readonly Element _owner;
+
+        public NavigationProxy(Element owner)
+        {
+            _owner = owner;
+        }
+
+        public IReadOnlyList<Page> ModalStack => Application.Current?.ModalPages.ToList() ?? new List<Page>();
+
+        public IReadOnlyList<Page> NavigationStack => FindNavigationPage()?.Stack.ToList() ?? new List<Page>();
+
+        public void InsertPageBefore(Page page, Page before)
+        {
+            Required(nameof(InsertPageBefore)).InsertPageBeforeCore(page, before);
+        }
+
+        public Task<Page> PopAsync()
+        {
+            return PopAsync(true);
+        }
+
+        public Task<Page> PopAsync(bool animated)
+        {
+            return Required(nameof(PopAsync)).PopAsyncCore(animated);
+        }
+
+        public Task<Page> PopModalAsync()
+        {
+            return PopModalAsync(true);
+        }
+
+        public Task<Page> PopModalAsync(bool animated)
+        {
+            return Task.FromResult(RequiredApplication().PopModal());
+        }
+
+        public Task PopToRootAsync()
+        {
+            return PopToRootAsync(true);
+        }
+
+        public Task PopToRootAsync(bool animated)
+        {
+            return Required(nameof(PopToRootAsync)).PopToRootAsyncCore(animated);
+        }
+
+        public Task PushAsync(Page page)
+        {
+            return PushAsync(page, true);
+        }
+
+        public Task PushAsync(Page page, bool animated)
+        {
+            return Required(nameof(PushAsync)).PushAsyncCore(page, animated);
+        }
+
+        public Task PushModalAsync(Page page)
+        {
+            return PushModalAsync(page, true);
+        }
+
+        public Task PushModalAsync(Page page, bool animated)
+        {
+            RequiredApplication().PushModal(page);
+            return Task.CompletedTask;
+        }
+
+        public void RemovePage(Page page)
+        {
+            Required(nameof(RemovePage)).RemovePageCore(page);
+        }
+
+        NavigationPage FindNavigationPage()
+        {
+            for (Element element = _owner; element != null; element = element.Parent)
+            {
+                if (element is NavigationPage navigationPage)
+                {
+                    return navigationPage;
+                }
+                if (element is MasterDetailPage masterDetail && masterDetail.Detail is NavigationPage detail)
+                {
+                    return detail;
+                }
+            }
+            return null;
+        }
+
+        NavigationPage Required(string operation)
+        {
+            NavigationPage navigationPage = FindNavigationPage();
+            if (navigationPage == null)
+            {
+                throw new InvalidOperationException($"{operation} is not supported globally on Android, please use a NavigationPage.");
+            }
+            return navigationPage;
+        }
+
+        static Application RequiredApplication()
+        {
+            return Application.Current ?? throw new InvalidOperationException("There is no Application to show the page on.");
+        }
+    }
+
+    public class Page : VisualElement
+    {
+        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Page), null);
+
+        public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource),
+            typeof(Page), null);
+
+        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
+
+        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
+
+        readonly ToolbarItemCollection _toolbarItems;
+        bool _hasAppeared;
+
+        public Page()
+        {
+            _toolbarItems = new ToolbarItemCollection(this);
+        }
+
+        public event EventHandler Appearing;
+
+        public event EventHandler Disappearing;
+
+        public string Title
+        {
+            get => (string)GetValue(TitleProperty);
+            set => SetValue(TitleProperty, value);
+        }
+
+        public ImageSource IconImageSource
+        {
+            get => (ImageSource)GetValue(IconImageSourceProperty);
+            set => SetValue(IconImageSourceProperty, value);
+        }
+
+        [Obsolete("Icon is obsolete as of 4.0.0. Please use IconImageSource instead.")]
+        public FileImageSource Icon
+        {
+            get => IconImageSource as FileImageSource;
+            set => IconImageSource = value;
+        }
+
+        public bool IsBusy
+        {
+            get => (bool)GetValue(IsBusyProperty);
+            set => SetValue(IsBusyProperty, value);
+        }
+
+        public Thickness Padding
+        {
+            get => (Thickness)GetValue(PaddingProperty);
+            set => SetValue(PaddingProperty, value);
+        }
+
+        public IList<ToolbarItem> ToolbarItems => _toolbarItems;
+
+        // True between SendAppearing and SendDisappearing: the page is on the screen.
+        internal bool HasAppeared => _hasAppeared;
+
+        public Task DisplayAlert(string title, string message, string cancel)
+        {
+            return DeviceHost.Prompt(title, message, cancel);
+        }
+
+        public async Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
+        {
+            if (cancel == null)
+            {
+                throw new ArgumentNullException(nameof(cancel));
+            }
+            string answer = accept == null ? await DeviceHost.Prompt(title, message, cancel) : await DeviceHost.Prompt(title, message, accept, cancel);
+            return accept != null && answer == accept;
+        }
+
+        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
+        {
+            var all = new List<string>();
+            if (buttons != null)
+            {
+                all.AddRange(buttons.Where(b => b != null));
+            }
+            if (destruction != null)
+            {
+                all.Add(destruction);
+            }
+            if (cancel != null)
+            {
+                all.Add(cancel);
+            }
+            return DeviceHost.Prompt(title, null, all.ToArray());
+        }
+
+        // The platform calls these as the page comes on and goes off the screen; containers pass them on
+        // to the pages they show.
+        public void SendAppearing()
+        {
+            if (_hasAppeared)
+            {
+                return;
+            }
+            _hasAppeared = true;
+            OnAppearing();
+            Appearing?.Invoke(this, EventArgs.Empty);
+            foreach (Page child in ShownChildren())
+            {
+                child?.SendAppearing();
+            }
+        }
+
+        public void SendDisappearing()
+        {
+            if (!_hasAppeared)
+            {
+                return;
+            }
+            foreach (Page child in ShownChildren())
+            {
+                child?.SendDisappearing();
+            }
+            _hasAppeared = false;
+            OnDisappearing();
+            Disappearing?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool SendBackButtonPressed()
+        {
+            return OnBackButtonPressed();
+        }
+
+        protected virtual void OnAppearing()
+        {
+        }
+
+        protected virtual void OnDisappearing()
+        {
+        }
+
+        // Default: a modal page closes itself; any other page leaves the back press to the system.
+        protected virtual bool OnBackButtonPressed()
+        {
+            if (!(Parent is Application application) || ReferenceEquals(this, application.MainPage))
+            {
+                return false;
+            }
+            if (application.ModalPages.LastOrDefault() == this)
+            {
+                application.PopModal();
+                return true;
+            }
+            return false;
+        }
+
+        // The pages this container shows on the screen with it.
+        internal virtual IEnumerable<Page> ShownChildren()
+        {
+            yield break;
+        }
+
+        internal override IEnumerable<BindableObject> OtherBindingChildren()
+        {
+            foreach (ToolbarItem item in _toolbarItems)
+            {
+                yield return item;
+            }
+            if (NavigationPage.GetTitleView(this) is View titleView)
+            {
+                yield return titleView;
+            }
+        }
+
+        sealed class ToolbarItemCollection : Collection<ToolbarItem>
+        {
+            readonly Page _owner;
+
+            public ToolbarItemCollection(Page owner)
+            {
+                _owner = owner;
+            }
+
+            protected override void InsertItem(int index, ToolbarItem item)
+            {
+                base.InsertItem(index, item ?? throw new ArgumentNullException(nameof(item)));
+                item.Parent = _owner;
+            }
+
+            protected override void SetItem(int index, ToolbarItem item)
+            {
+                Detach(this[index]);
+                base.SetItem(index, item);
+                item.Parent = _owner;
+            }
+
+            protected override void RemoveItem(int index)
+            {
+                Detach(this[index]);
+                base.RemoveItem(index);
+            }
+
+            protected override void ClearItems()
+            {
+                foreach (ToolbarItem item in this)
+                {
+                    Detach(item);
+                }
+                base.ClearItems();
+            }
+
+            void Detach(ToolbarItem item)
+            {
+                if (ReferenceEquals(item.Parent, _owner))
+                {
+                    item.Parent = null;
+                }
+            }
+        }
+    }
+
+    public class TemplatedPage : Page
+    {
+    }
+
+    [ContentProperty("Content")]
+    public class ContentPage : TemplatedPage
+    {
+        public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentPage), null,
+            propertyChanged: (bindable, oldValue, newValue) => ((Element)bindable).ReplaceLogicalChild((Element)oldValue, (Element)newValue));
+
+        public View Content
+        {
+            get => (View)GetValue(ContentProperty);
+            set => SetValue(ContentProperty, value);
+        }
+    }
+
+    public class NavigationPage : Page, IPageContainer<Page>
+    {
+        public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool),
+            typeof(NavigationPage), true);
+
+        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool),
+            typeof(NavigationPage), true);
+
+        public static readonly BindableProperty BackButtonTitleProperty = BindableProperty.CreateAttached("BackButtonTitle", typeof(string),
+            typeof(NavigationPage), null);
+
+        public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(NavigationPage), null,
+            propertyChanged: (bindable, oldValue, newValue) =>
+            {
+                if (oldValue is View oldView && ReferenceEquals(oldView.Parent, bindable))
+                {
+                    oldView.Parent = null;
+                }
+                if (newValue is View newView && bindable is Element owner)
+                {
+                    newView.Parent = owner;
+                }
+            });
+
+        public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color),
+            typeof(NavigationPage), Color.Default);
+
+        public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create(nameof(BarTextColor), typeof(Color), typeof(NavigationPage),
+            Color.Default);
+
+        static readonly BindablePropertyKey CurrentPagePropertyKey = BindableProperty.CreateReadOnly(nameof(CurrentPage), typeof(Page),
+            typeof(NavigationPage), null);
+
+        public static readonly BindableProperty CurrentPageProperty = CurrentPagePropertyKey.BindableProperty;
+
+        static readonly BindablePropertyKey RootPagePropertyKey = BindableProperty.CreateReadOnly(nameof(RootPage), typeof(Page), typeof(NavigationPage), null);
+
+        public static readonly BindableProperty RootPageProperty = RootPagePropertyKey.BindableProperty;
+
+        readonly List<Page> _stack = new List<Page>();
+
+        public NavigationPage()
+        {
+        }
+
+        public NavigationPage(Page root)
+        {
+            PushPage(root ?? throw new ArgumentNullException(nameof(root)));
+        }
+
+        public event EventHandler<NavigationEventArgs> Pushed;
+
+        public event EventHandler<NavigationEventArgs> Popped;
+
+        public event EventHandler<NavigationEventArgs> PoppedToRoot;
+
+        public Color BarBackgroundColor
+        {
+            get => (Color)GetValue(BarBackgroundColorProperty);
+            set => SetValue(BarBackgroundColorProperty, value);
+        }
+
+        public Color BarTextColor
+        {
+            get => (Color)GetValue(BarTextColorProperty);
+            set => SetValue(BarTextColorProperty, value);
+        }
+
+        public Page CurrentPage => (Page)GetValue(CurrentPageProperty);
+
+        public Page RootPage => (Page)GetValue(RootPageProperty);
+
+        internal IReadOnlyList<Page> Stack => _stack;
+
+        public static bool GetHasNavigationBar(BindableObject page)
+        {
+            return (bool)page.GetValue(HasNavigationBarProperty);
+        }
+
+        public static void SetHasNavigationBar(BindableObject page, bool value)
+        {
+            page.SetValue(HasNavigationBarProperty, value);
+        }
+
+        public static bool GetHasBackButton(Page page)
+        {
+            return (bool)page.GetValue(HasBackButtonProperty);
+        }
+
+        public static void SetHasBackButton(Page page, bool value)
+        {
+            page.SetValue(HasBackButtonProperty, value);
+        }
+
+        public static string GetBackButtonTitle(BindableObject page)
+        {
+            return (string)page.GetValue(BackButtonTitleProperty);
+        }
+
+        public static void SetBackButtonTitle(BindableObject page, string value)
+        {
+            page.SetValue(BackButtonTitleProperty, value);
+        }
+
+        public static View GetTitleView(BindableObject bindable)
+        {
+            return (View)bindable.GetValue(TitleViewProperty);
+        }
+
+        public static void SetTitleView(BindableObject bindable, View value)
+        {
+            bindable.SetValue(TitleViewProperty, value);
+        }
+
+        public Task PushAsync(Page page)
+        {
+            return PushAsync(page, true);
+        }
+
+        public Task PushAsync(Page page, bool animated)
+        {
+            return PushAsyncCore(page, animated);
+        }
+
+        public Task<Page> PopAsync()
+        {
+            return PopAsync(true);
+        }
+
+        public Task<Page> PopAsync(bool animated)
+        {
+            return PopAsyncCore(animated);
+        }
+
+        public Task PopToRootAsync()
+        {
+            return PopToRootAsync(true);
+        }
+
+        public Task PopToRootAsync(bool animated)
+        {
+            return PopToRootAsyncCore(animated);
+        }
+
+        internal override IEnumerable<Page> ShownChildren()
+        {
+            yield return CurrentPage;
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            if (CurrentPage != null && CurrentPage.SendBackButtonPressed())
+            {
+                return true;
+            }
+            if (_stack.Count > 1)
+            {
+                PopAsyncCore(true);
+                return true;
+            }
+            return base.OnBackButtonPressed();
+        }
+
+        internal Task PushAsyncCore(Page page, bool animated)
+        {
+            if (page == null)
+            {
+                throw new ArgumentNullException(nameof(page));
+            }
+            if (page.Parent != null || _stack.Contains(page))
+            {
+                throw new InvalidOperationException("Page must not already have a parent.");
+            }
+            Page previous = CurrentPage;
+            bool shown = HasAppeared;
+            if (shown)
+            {
+                previous?.SendDisappearing();
+            }
+            PushPage(page);
+            if (shown)
+            {
+                page.SendAppearing();
+            }
+            Pushed?.Invoke(this, new NavigationEventArgs(page));
+            return Task.CompletedTask;
+        }
+
+        internal Task<Page> PopAsyncCore(bool animated)
+        {
+            if (_stack.Count <= 1)
+            {
+                return Task.FromResult<Page>(null);
+            }
+            Page page = _stack[_stack.Count - 1];
+            bool shown = HasAppeared;
+            if (shown)
+            {
+                page.SendDisappearing();
+            }
+            _stack.RemoveAt(_stack.Count - 1);
+            RemoveLogicalChild(page);
+            SetValue(CurrentPagePropertyKey, _stack[_stack.Count - 1]);
+            if (shown)
+            {
+                CurrentPage.SendAppearing();
+            }
+            Popped?.Invoke(this, new NavigationEventArgs(page));
+            return Task.FromResult(page);
+        }
+
+        internal Task PopToRootAsyncCore(bool animated)
+        {
+            if (_stack.Count <= 1)
+            {
+                return Task.CompletedTask;
+            }
+            Page top = CurrentPage;
+            bool shown = HasAppeared;
+            if (shown)
+            {
+                top.SendDisappearing();
+            }
+            while (_stack.Count > 1)
+            {
+                Page page = _stack[_stack.Count - 1];
+                _stack.RemoveAt(_stack.Count - 1);
+                RemoveLogicalChild(page);
+            }
+            SetValue(CurrentPagePropertyKey, _stack[0]);
+            if (shown)
+            {
+                CurrentPage.SendAppearing();
+            }
+            PoppedToRoot?.Invoke(this, new NavigationEventArgs(top));
+            return Task.CompletedTask;
+        }
+
+        internal void InsertPageBeforeCore(Page page, Page before)
+        {
+            if (page == null)
+            {
+                throw new ArgumentNullException(nameof(page));
+            }
+            if (before == null)
+            {
+                throw new ArgumentNullException(nameof(before));
+            }
+            int index = _stack.IndexOf(before);
+            if (index < 0)
+            {
+                throw new ArgumentException("before must be a child of the NavigationPage", nameof(before));
+            }
+            if (_stack.Contains(page))
+            {
+                throw new ArgumentException("Cannot insert page which is already in the navigation stack");
+            }
+            _stack.Insert(index, page);
+            InsertLogicalChild(index, page);
+            if (index == 0)
+            {
+                SetValue(RootPagePropertyKey, page);
+            }
+        }
+
+        internal void RemovePageCore(Page page)
+        {
+            if (page == null)
+            {
+                throw new ArgumentNullException(nameof(page));
+            }
+            if (ReferenceEquals(page, CurrentPage) && ReferenceEquals(page, RootPage))
+            {
+                throw new InvalidOperationException("Cannot remove root page when it is also the currently displayed page.");
+            }
+            if (ReferenceEquals(page, CurrentPage))
+            {
+                PopAsyncCore(false);
+                return;
+            }
+            if (!_stack.Remove(page))
+            {
+                throw new ArgumentException("Page to remove must be contained on this Navigation Page");
+            }
+            RemoveLogicalChild(page);
+            SetValue(RootPagePropertyKey, _stack[0]);
+        }
+
+        void PushPage(Page page)
+        {
+            _stack.Add(page);
+            AddLogicalChild(page);
+            if (_stack.Count == 1)
+            {
+                SetValue(RootPagePropertyKey, page);
+            }
+            SetValue(CurrentPagePropertyKey, page);
+        }
+    }
+
+    public class MasterDetailPage : Page
+    {
+        public static readonly BindableProperty IsGestureEnabledProperty = BindableProperty.Create(nameof(IsGestureEnabled), typeof(bool),
+            typeof(MasterDetailPage), true);
+
+        public static readonly BindableProperty IsPresentedProperty = BindableProperty.Create(nameof(IsPresented), typeof(bool), typeof(MasterDetailPage),
+            false, BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) =>
+                ((MasterDetailPage)bindable).IsPresentedChanged?.Invoke(bindable, EventArgs.Empty));
+
+        public static readonly BindableProperty MasterBehaviorProperty = BindableProperty.Create(nameof(MasterBehavior), typeof(MasterBehavior),
+            typeof(MasterDetailPage), MasterBehavior.Default);
+
+        Page _master;
+        Page _detail;
+
+        public event EventHandler IsPresentedChanged;
+
+        public Page Master
+        {
+            get => _master;
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException(nameof(value));
+                }
+                if (value.Title == null)
+                {
+                    throw new InvalidOperationException("Title property must be set on Master page");
+                }
+                Replace(ref _master, value);
+            }
+        }
+
+        public Page Detail
+        {
+            get => _detail;
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException(nameof(value));
+                }
+                Replace(ref _detail, value);
+            }
+        }
+
+        public bool IsGestureEnabled
+        {
+            get => (bool)GetValue(IsGestureEnabledProperty);
+            set => SetValue(IsGestureEnabledProperty, value);
+        }
+
+        public bool IsPresented
+        {
+            get => (bool)GetValue(IsPresentedProperty);
+            set => SetValue(IsPresentedProperty, value);
+        }
+
+        public MasterBehavior MasterBehavior
+        {
+            get => (MasterBehavior)GetValue(MasterBehaviorProperty);
+            set => SetValue(MasterBehaviorProperty, value);
+        }
+
+        internal override IEnumerable<Page> ShownChildren()
+        {
+            yield return _master;
+            yield return _detail;
+        }
+
+        // Back closes the open menu first, then goes to the detail's pages.
+        protected override bool OnBackButtonPressed()
+        {
+            if (IsPresented)
+            {
+                if (_master != null && _master.SendBackButtonPressed())
+                {
+                    return true;
+                }
+                IsPresented = false;
+                return true;
+            }
+            if (_detail != null && _detail.SendBackButtonPressed())
+            {
+                return true;
+            }
+            return base.OnBackButtonPressed();
+        }
+
+        void Replace(ref Page field, Page value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            if (ReferenceEquals(field, value))
+            {
+                return;
+            }
+            OnPropertyChanging(propertyName);
+            Page old = field;
+            bool shown = HasAppeared;
+            if (shown)
+            {
+                old?.SendDisappearing();
+            }
+            field = value;
+            ReplaceLogicalChild(old, value);
+            if (shown)
+            {
+                value.SendAppearing();
+            }
+            OnPropertyChanged(propertyName);
+        }
+    }
+
+    public class BaseMenuItem : Element
+    {
+        internal BaseMenuItem()
+        {
+        }
+    }
+
+    public class MenuItem : BaseMenuItem
+    {
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(MenuItem), null);
+
+        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(MenuItem), null);
+
+        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object),
+            typeof(MenuItem), null);
+
+        public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource),
+            typeof(MenuItem), null);
+
+        public static readonly BindableProperty IsDestructiveProperty = BindableProperty.Create(nameof(IsDestructive), typeof(bool), typeof(MenuItem), false);
+
+        public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(MenuItem), true);
+
+        public event EventHandler Clicked;
+
+        public string Text
+        {
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
+        }
+
+        public ICommand Command
+        {
+            get => (ICommand)GetValue(CommandProperty);
+            set => SetValue(CommandProperty, value);
+        }
+
+        public object CommandParameter
+        {
+            get => GetValue(CommandParameterProperty);
+            set => SetValue(CommandParameterProperty, value);
+        }
+
+        public ImageSource IconImageSource
+        {
+            get => (ImageSource)GetValue(IconImageSourceProperty);
+            set => SetValue(IconImageSourceProperty, value);
+        }
+
+        public bool IsDestructive
+        {
+            get => (bool)GetValue(IsDestructiveProperty);
+            set => SetValue(IsDestructiveProperty, value);
+        }
+
+        public bool IsEnabled
+        {
+            get => (bool)GetValue(IsEnabledProperty);
+            set => SetValue(IsEnabledProperty, value);
+        }
+
+        // What a tap on the item does: the command (when it can execute), then Clicked.
+        public void Activate()
+        {
+            if (!IsEnabled)
+            {
+                return;
+            }
+            ICommand command = Command;
+            if (command != null && command.CanExecute(CommandParameter))
+            {
+                command.Execute(CommandParameter);
+            }
+            OnClicked();
+        }
+
+        protected virtual void OnClicked()
+        {
+            Clicked?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class ToolbarItem : MenuItem
+    {
+        public static readonly BindableProperty OrderProperty = BindableProperty.Create(nameof(Order), typeof(ToolbarItemOrder), typeof(ToolbarItem),
+            ToolbarItemOrder.Default, validateValue: (bindable, value) => Enum.IsDefined(typeof(ToolbarItemOrder), value));
+
+        public static readonly BindableProperty PriorityProperty = BindableProperty.Create(nameof(Priority), typeof(int), typeof(ToolbarItem), 0);
+
+        public ToolbarItem()
+        {
+        }
+
+        public ToolbarItem(string name, string icon, Action activated, ToolbarItemOrder order = ToolbarItemOrder.Default, int priority = 0)
+        {
+            Text = name;
+            if (!string.IsNullOrEmpty(icon))
+            {
+                IconImageSource = icon;
+            }
+            if (activated != null)
+            {
+                Clicked += (sender, e) => activated();
+            }
+            Order = order;
+            Priority = priority;
+        }
+
+        public ToolbarItemOrder Order
+        {
+            get => (ToolbarItemOrder)GetValue(OrderProperty);
+            set => SetValue(OrderProperty, value);
+        }
+
+        public int Priority
+        {
+            get => (int)GetValue(PriorityProperty);
+            set => SetValue(PriorityProperty, value);
+        }
+    }
+}
