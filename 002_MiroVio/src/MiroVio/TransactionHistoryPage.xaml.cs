@@ -49,6 +49,7 @@ namespace MiroVio.Views
                     result = result.OrderByDescending(p => p.BR_CRTE_DATE).ToList();
 
                     LocalCache.Instance.Payments = result;
+                    PaymentsList.ItemsSource = result;
                     NoPaymentsFrame.IsVisible = false;
                     PaymentsList.IsVisible = true;
                 }

@@ -110,9 +110,11 @@ CancelBtn.CornerRadius = 15;
                     break;
                 case "Home":
                     this.ProductName.Text = "Home Owners";
+                    LocalCache.Instance.PolicyType = "Home Owners";
                     break;
                 case "Pa":
                     this.ProductName.Text = "Personal Accident";
+                    LocalCache.Instance.PolicyType = "Personal Accident";
                     break;
             }
             

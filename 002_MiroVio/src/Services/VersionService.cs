@@ -2,6 +2,7 @@ using System;
 using MiroVio.Plugin.RestClient;
 using MiroVio.Models.ApiModels;
 using System.Threading.Tasks;
+using Version = MiroVio.Models.Entities.Version;
 
 namespace MiroVio.Services
 {

@@ -348,7 +348,7 @@ namespace MiroVio.ViewModels
         {
             try
             {
-                if (_signInData.code != string.Empty)
+                if (!string.IsNullOrEmpty(_otp))
                 {
                     if (Utilities.Instance.CheckInternetConnectivity())
                     {

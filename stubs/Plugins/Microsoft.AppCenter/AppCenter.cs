@@ -6,7 +6,7 @@ namespace Microsoft.AppCenter
 {
     public static class AppCenter
     {
-        public static void Start(string appSecret, params Type[] services)
+        public static void Start(params Type[] services)
         {
         }
     }

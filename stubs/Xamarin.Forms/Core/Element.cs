@@ -74,6 +74,7 @@ namespace Xamarin.Forms
                 SetInheritedBindingContext(this, value?.BindingContext);
                 OnParentSet();
                 OnPropertyChanged();
+                (this as NavigableElement)?.PushPending();
             }
         }
 
@@ -220,6 +221,11 @@ namespace Xamarin.Forms
 
         // A page's Navigation forwards, when called, to the nearest NavigationPage up the tree (see NavigationProxy).
         public INavigation Navigation => _navigation ?? (_navigation = new NavigationProxy(this));
+
+        internal void PushPending()
+        {
+            _navigation?.PushPending();
+        }
 
         public Style Style
         {

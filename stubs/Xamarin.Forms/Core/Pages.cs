@@ -60,10 +60,12 @@ namespace Xamarin.Forms
     // a NavigationPage, or a MasterDetailPage's Detail when that is one (the menu and its pages push into the
     // detail). With none (a page outside any NavigationPage, or a modal page), stack operations throw as
     // Xamarin.Forms on Android does ("PushAsync is not supported globally on Android, please use a
-    // NavigationPage."). Modal operations always act on the application's modal stack.
+    // NavigationPage."). Modal operations always act on the application's modal stack. A page not yet in any tree
+    // keeps its pushes until it is put in one, as Xamarin.Forms does.
     internal sealed class NavigationProxy : INavigation
     {
         readonly Element _owner;
+        readonly List<Page> _pending = new List<Page>();
 
         public NavigationProxy(Element owner)
         {
@@ -116,7 +118,31 @@ namespace Xamarin.Forms
 
         public Task PushAsync(Page page, bool animated)
         {
+            if (_owner.Parent == null && FindNavigationPage() == null)
+            {
+                _pending.Add(page);
+                return Task.CompletedTask;
+            }
             return Required(nameof(PushAsync)).PushAsyncCore(page, animated);
+        }
+
+        // After the operation that put the page in a tree, the pushes it kept are made.
+        internal void PushPending()
+        {
+            if (_pending.Count == 0)
+            {
+                return;
+            }
+            DeviceHost.BeginInvoke(() =>
+            {
+                NavigationPage navigationPage = FindNavigationPage();
+                while (navigationPage != null && _pending.Count > 0)
+                {
+                    Page page = _pending[0];
+                    _pending.RemoveAt(0);
+                    navigationPage.PushAsyncCore(page, false);
+                }
+            });
         }
 
         public Task PushModalAsync(Page page)

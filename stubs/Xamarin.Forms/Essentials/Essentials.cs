@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Essentials: Connectivity reports the device's network (MIROVIO_OFFLINE=1: none;
-// otherwise the machine's state), and the Android Platform hooks a head calls.
+// otherwise the machine's state), AppInfo the installed app's build number (Android's version code: the major
+// version of the head's assembly, 1 unless the head sets another), and the Android Platform hooks a head calls.
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms.Internals;
@@ -55,6 +56,12 @@ namespace Xamarin.Essentials
             {
             }
         }
+    }
+
+    public static class AppInfo
+    {
+        public static string BuildString =>
+            (Xamarin.Forms.Platform.Android.AndroidDevice.Activity?.GetType().Assembly.GetName().Version?.Major ?? 1).ToString();
     }
 
     public static class Platform

@@ -56,9 +56,10 @@ namespace Xamarin.Forms.Internals
         {
             get
             {
-                if (Environment.GetEnvironmentVariable("MIROVIO_OFFLINE") == "1")
+                string offline = Environment.GetEnvironmentVariable("MIROVIO_OFFLINE");
+                if (offline == "1" || offline == "0")
                 {
-                    return false;
+                    return offline == "0";
                 }
                 try
                 {

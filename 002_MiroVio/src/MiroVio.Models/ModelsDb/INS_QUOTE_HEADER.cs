@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using Xamarin.Forms;
 using System.Collections.Generic;
 
 namespace MiroVio.Models.Entities
@@ -35,6 +36,7 @@ namespace MiroVio.Models.Entities
         public  List<INS_TRAVEL_QUOTE> INS_TRAVEL_QUOTE { get; set; }
         public  List<INS_PA_QUOTE> INS_PA_QUOTE { get; set; }
         public bool HasShadow { get; set; }
+        public Color BorderColor { get; set; }
         public string FormattedDate { get; set; }
         public string FormattedStartDate { get; set; }
         public string FormattedEndDate { get; set; }

@@ -598,6 +598,10 @@ namespace MiroVio.ViewModels
                         _travelPaymentData.SiCurrency = siCurr;
                         _travelPaymentData.SumInsured = _grossPremium.data.SiMob.ToString("N");
                         LocalCache.Instance.TravelPamentPageData = _travelPaymentData;
+                        LocalCache.Instance.PaymmentPageData = new PaymentPageData
+                        {
+                            Json = new MotorPremiumReturnJson { ID = GrossPremium.data.ID, NetPremFC = GrossPremium.data.NetPremFC, CURRENCY = GrossPremium.data.CURRENCY, CURRENCY_RATE = GrossPremium.data.CURRENCY_RATE }
+                        };
                         if (LocalCache.Instance.TravelQuote != null)
                         {
                             //begin quote conversion
@@ -605,6 +609,7 @@ namespace MiroVio.ViewModels
                                             .GetJsonAsync<Response<int>>()).state == true)
                             {
                                 UserDialogs.Instance.HideLoading();
+                                LocalCache.Instance.TravelQuote = null;
                                 //go to payment page
                                 await _navigation.PushPopupAsync(new TravelPremiumDisplayPage(_grossPremium.data.NetPremFC.ToString("N"),
                                     _grossPremium.data.SiMob.ToString("N"), siCurr, "TravelPayment"));
@@ -612,6 +617,7 @@ namespace MiroVio.ViewModels
                             else
                             {
                                 UserDialogs.Instance.HideLoading();
+                                LocalCache.Instance.TravelQuote = null;
                                 //we are not bothering
                                 UserDialogs.Instance.Toast("Something went wrong while updating the quote status");
                                 await _navigation.PushPopupAsync(new TravelPremiumDisplayPage(_grossPremium.data.NetPremFC.ToString("N"),

@@ -45,11 +45,11 @@ namespace MiroVio.ViewModels
 			}
 		}
 
-		public Command TapCommand => _tapCommand ??= new Command(async () =>
+		public Command TapCommand => _tapCommand ??= new Command(async item =>
 		{
-			if (_carouselItem != null)
+			if (item is CarouselItem tapped)
 			{
-				switch (_carouselItem.Type)
+				switch (tapped.Type)
 				{
 					case "Chat":
 						try

@@ -7,6 +7,11 @@ namespace MiroVio.Views
 {
     public partial class SignupPage : ContentPage
     {
+        private StDatePicker DateOfBirth;
+        private StackLayout Gender;
+        private Entry Password;
+        private Entry ConfirmPassword;
+        private Frame FormFrame;
 
         private void InitializeComponent()
         {

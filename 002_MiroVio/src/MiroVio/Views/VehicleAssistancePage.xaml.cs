@@ -11,7 +11,7 @@ namespace MiroVio.Views
         public VehicleAssistancePage()
         {
             InitializeComponent();
-            BindingContext = new VehicleAssistanceViewModel();
+            BindingContext = new VehicleAssistanceViewModel { Navigation = Navigation };
             Utilities.Instance.iOSUIChange(true, new List<Frame> { FormFrame }, null);
         }
     }

@@ -8,7 +8,7 @@ namespace MiroVio.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class VerificationPage : ContentPage
 	{
-		public VerificationPage(string userName, string password, string accessToken, string phoneNumber, int uuid)
+		public VerificationPage(string userName, string password, string accessToken, string phoneNumber, int? uuid)
 		{
 			InitializeComponent();
 			BindingContext = new SignInViewModel(Navigation, "Verification");

@@ -88,7 +88,7 @@ namespace MiroVio.ViewModels
         #endregion
 
         #region View Model Constructor
-        public PaymentViewModel(Xamarin.Forms.INavigation navigation, bool initialize)
+        public PaymentViewModel(Xamarin.Forms.INavigation navigation, bool initialize = true)
         {
             if (initialize)
             {

@@ -329,6 +329,7 @@ namespace MiroVio.ViewModels
                             _signupData.id = LocalCache.Instance.Id;
                             _signupData.userName = LocalCache.Instance.UserName;
                             _signupData.platform = Device.RuntimePlatform;
+                            _signupData.gender = (SignupData.gender == "Male") ? "M" : "F";
                             var result = await serv.Update(_signupData, token);
                             UserDialogs.Instance.HideLoading();
 

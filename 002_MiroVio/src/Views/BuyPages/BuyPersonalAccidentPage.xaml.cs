@@ -40,12 +40,15 @@ namespace MiroVio.Views.BuyPages
             this.StartDate.SetDate(pp.START_DATE);
             this.EndDate.SetDate(pp.END_DATE);
             JobPicker.SelectedItem = pp.WORK_NATURE == "CLR" ? "Clerical" : "Non-Clerical";
+            LocalCache.Instance.ContinueUnderwriting = false;
+            LocalCache.Instance.PAQuote = null;
         }
 
         public BuyPersonalAccidentPage(Models.Entities.INS_POLICY_HEAD policy)
         {
             InitializeComponent();
             BindingContext = new BuyPAViewModel(Navigation);
+            ((BuyPAViewModel)BindingContext).PaPremium.POL_ID = policy.PH_SYS_ID;
             Utilities.Instance.iOSUIChange(true, null, this.FormFrame);
 
             this.StartDate.YearItemsSource = Utilities.GetPolicyYears();

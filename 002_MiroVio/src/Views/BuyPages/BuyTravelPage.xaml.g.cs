@@ -8,6 +8,8 @@ namespace MiroVio.Views.BuyPages {
 
         private sealed partial class gb {
 
+            internal object[] parentValues;
+
             internal object LoadDataTemplate() {
                 Grid DataTemplateRoot = new Grid();
                 ViewCell DataTemplateRoot1 = new ViewCell();

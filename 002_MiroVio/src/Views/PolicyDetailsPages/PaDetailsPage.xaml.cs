@@ -29,6 +29,15 @@ namespace MiroVio.Views.PolicyDetailsPages
         {
             InitializeComponent();
             BindingContext = Common.ExpandedPolicyDetails;
+            Name.SetBinding(Label.TextProperty, "PH_CUST_NAME");
+            Mobile.SetBinding(Label.TextProperty, "PH_CUST_PHONE");
+            Email.SetBinding(Label.TextProperty, "PH_CUST_EMAIL");
+            Occupation.SetBinding(Label.TextProperty, "PH_OCCUPATION");
+            WorkNature.Text = Common.ExpandedPolicyDetails.INS_PA_RISK?.FirstOrDefault()?.PR_WORK_NATURE;
+            SI.SetBinding(Label.TextProperty, "PH_SI");
+            Currency.SetBinding(Label.TextProperty, "PH_CUR_CODE");
+            StartDate.SetBinding(Label.TextProperty, "FormattedStartDate");
+            EndDate.SetBinding(Label.TextProperty, "FormattedEndDate");
         }
         private async void Close_OnTapped(object sender, EventArgs e)
         {

@@ -17,6 +17,7 @@ namespace MiroVio.Views.QuotePages
             InitializeComponent();
             this.BindingContext = new MainTravelPremiumViewModel(Navigation);
             multipleTripsListView.IsVisible = false;
+            tripsList.ItemTemplate = new DataTemplate(LoadDestinationTemplate);
             FullName.Text = LocalCache.Instance.FullName;
             Email.Text = LocalCache.Instance.UserEmail;
             Contact.Text = LocalCache.Instance.UserTel;

@@ -97,6 +97,11 @@ namespace MiroVio.Views.iOSPages
                         UserDialogs.Instance.Toast("Please login to continue your purchase", TimeSpan.FromSeconds(3));
                         break;
 
+                    case "Vehicle":
+                        await Navigation.PushAsync(new SigninPage());
+                        UserDialogs.Instance.Toast("Please login to continue your request", TimeSpan.FromSeconds(3));
+                        break;
+
                     case "Claims":
                         await Navigation.PushAsync(new ClaimsPage());
                         break;

@@ -9,6 +9,17 @@ namespace MiroVio.Views.PaymentPages
     /// </summary>
     public partial class PaymentPage : ContentPage
     {
+        private Label ProductName, lPCurrency, l6, SumInsText, SiCurr, Si, l1, l2, l3, l4, l5, lPID, lCurren, polType, delivYN, referBranch, custBranch, lPAmount;
+        private Frame ProductFrame, additPrem, DeliveryFrame, ReferralFrame;
+        private Picker ExtraPremPicker, delvOpt, ppickupbranch, refBranch, refAgent;
+        private Entry extraPrem, l7;
+        private Editor entdelAddress;
+        private StackLayout sPostalAddress, sBranch;
+        private Grid gContainer;
+        private SfCheckBox Branch, Agent;
+        private Button CancelBtn, btnPay;
+        private DatePicker startDate;
+
         private void InitializeComponent()
         {
             var frameStyle = new Style(typeof(Frame))

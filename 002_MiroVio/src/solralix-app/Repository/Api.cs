@@ -3,8 +3,8 @@ namespace MiroVio
 {
     public class APIs
     {
-        public const string Host = "https://www.insurer.example/eportalbackend/";
-        const string Host_Auth = "https://www.insurer.example/authserver/";
+        public static string Host => (System.Environment.GetEnvironmentVariable("MIROVIO_SERVER") ?? "https://www.insurer.example/") + "eportalbackend/";
+        static string Host_Auth => (System.Environment.GetEnvironmentVariable("MIROVIO_SERVER") ?? "https://www.insurer.example/") + "authserver/";
         const string SlydePay = "https://app.slydepay.com/";
         
         public static string InvoiceUrl { get { return SlydePay + "api/merchant/invoice/create"; } }

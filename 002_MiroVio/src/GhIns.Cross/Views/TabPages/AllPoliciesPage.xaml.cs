@@ -29,7 +29,8 @@ namespace MiroVio.Views.TabPages
         public AllPoliciesPage()
         {
             InitializeComponent();
-            BindingContext = new PoliciesViewModel(Navigation);
+            BindingContext = new PoliciesViewModel(Navigation) { RefreshPolicyCommand = new Command(_LoadPolicies) };
+            _LoadPolicies();
 
             if (Device.RuntimePlatform == "iOS") Utilities.Instance.iOSUIChange(true, null, NoPoliciesFrame);
         }
@@ -81,28 +82,8 @@ namespace MiroVio.Views.TabPages
             try
             {
                 await Task.Delay(100);
-                if (MainViewModel.Instance.userIsLoggedIn is false) { await Navigation.PushAsync(new SignInPage()); return; }
-                var policies = (await PoliciesServices.Instance.GetUserPolicies(1000));
-                if (policies.state is true)
-                {
-                    if (policies.data != null && policies.data.Any())
-                    {
-                        var result = policies.data;
-                        result = result.OrderByDescending(x => x.PH_TO_DATE).ToList();
-                        Policies = result;
-                        ProdList.ItemsSource = null;
-                        ProdList.IsVisible = true;
-                        NoPoliciesFrame.IsVisible = false;
-
-                        ProdList.ItemsSource = Policies;
-
-                    }
-                    else
-                    {
-                        ProdList.IsVisible = false;
-                        NoPoliciesFrame.IsVisible = true;
-                    }
-                }
+                if (!LocalCache.Instance.LoginStatus) { await Navigation.PushAsync(new SigninPage()); return; }
+                _LoadPolicies();
             }
             catch (System.Exception ex)
             {
@@ -328,7 +309,7 @@ namespace MiroVio.Views.TabPages
 
         public async void ContinuePayment(INS_POLICY_HEAD policy)
         {
-            int xx = 1;
+            decimal xx = (policy.PH_PREM ?? 0) * (policy.PH_CUR_RATE ?? 1) + (policy.PH_DELIV_FEE ?? 0);
             try
             {
                 UserDialogs.Instance.ShowLoading(Constants.Loading);
@@ -353,7 +334,7 @@ namespace MiroVio.Views.TabPages
                         new Item()
                         {
                             Quantity = 1, Name = Constants.PaymentDescription,
-                            UnitPrice = 1
+                            UnitPrice = (long)xx
                         }
                     }
                 };

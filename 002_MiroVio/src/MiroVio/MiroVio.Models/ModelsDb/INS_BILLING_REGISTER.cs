@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using Xamarin.Forms;
 using System.ComponentModel.DataAnnotations;
 
 namespace MiroVio.Models.Entities
@@ -22,5 +23,7 @@ namespace MiroVio.Models.Entities
         public string FormattedDate { get; set; }
 
         public bool HasShadow { get; set; }
+
+        public Color BorderColor { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Xamarin.Forms;
 
 namespace MiroVio.Models.Entities
 {
@@ -63,5 +64,13 @@ namespace MiroVio.Models.Entities
         public bool FrameHasShadow { get; set; }
         public string TotalPrem { get; set; }
         public string PolicyId { get; set; }
+        public Color PolicyBackgroundColor { get; set; }
+        public Color PolicyStatusBackgroundColor { get; set; }
+        public Color PolicyStatusTextColor { get; set; }
+        public Color PolicyTextColor { get; set; }
+        public Color PolicySmallHeadingTextColor { get; set; }
+        public Color PolicyButtonBackgroundColor { get; set; }
+        public Color PolicyButtonTextColor { get; set; }
+        public Color BorderColor { get; set; }
     }
 }

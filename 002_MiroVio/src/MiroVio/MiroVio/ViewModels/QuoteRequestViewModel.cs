@@ -49,6 +49,11 @@ namespace MiroVio.ViewModels
             _navigation = navigation;
         }
 
+        public async void GoBack()
+        {
+            await _navigation.PopAsync();
+        }
+
         public Command QuoteRequestCommand
         {
             get

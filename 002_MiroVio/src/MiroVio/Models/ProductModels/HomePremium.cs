@@ -7,9 +7,10 @@ namespace MiroVio.Models.ProductModels
         public int? QH_SYS_ID { get; set; }
         public string STATUS { get; set; }
         public string PLATFORM { get; set; }
+        public int? CLIENT_ID { get; set; }
+        public int? POL_ID { get; set; }
         public string FULL_NAME { get; set; }
         public string PHONE_NUMBER { get; set; }
-        public string PHONE_NO { get; set; }
         public string EMAIL { get; set; }
         public string ADDRESS { get; set; }
         public string OCCUPATION { get; set; }

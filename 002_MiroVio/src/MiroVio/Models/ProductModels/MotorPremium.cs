@@ -7,9 +7,12 @@ namespace MiroVio.Models.ProductModels
         public int? QH_SYS_ID { get; set; }
         public string STATUS { get; set; }
         public string PLATFORM { get; set; }
+        public int? CLIENT_ID { get; set; }
+        public int? POL_ID { get; set; }
         public string FULL_NAME { get; set; }
         public string PHONE_NO { get; set; }
         public string EMAIL { get; set; }
+        public string ADDRESS { get; set; }
         public string OCCUPATION { get; set; }
         public DateTime? DOB { get; set; }
         public string ID_TYPE { get; set; }
@@ -32,5 +35,7 @@ namespace MiroVio.Models.ProductModels
         public string BUY_BACK_EXCESS { get; set; }
         public string ADDITIONAL_TTPD_YN { get; set; }
         public decimal? ADDITIONAL_TTPD { get; set; }
+        public string COVER_NOTE { get; set; }
+        public string STICKER_NO { get; set; }
     }
 }

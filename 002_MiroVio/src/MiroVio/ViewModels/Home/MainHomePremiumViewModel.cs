@@ -163,9 +163,9 @@ namespace MiroVio.ViewModels
                         LocalCache.Instance.HomeQuote.QH_SYS_ID = GrossPremium.data.ID;
                         Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                         if (LocalCache.Instance.LoginStatus)
-                            await _navigation.PushPopupAsync(new PremiumDisplayPage(GrossPremium.data, _homePremium.TOTAL_SI, "Home"));
+                            await _navigation.PushPopupAsync(new PremiumDisplayPage(GrossPremium.data, _homePremium.TOTAL_SI, "Home", _homePremium.CURRENCY_CODE));
                         else
-                            await _navigation.PushPopupAsync(new PremiumDisplayPage(GrossPremium.data, _homePremium.TOTAL_SI, null));
+                            await _navigation.PushPopupAsync(new PremiumDisplayPage(GrossPremium.data, _homePremium.TOTAL_SI, null, _homePremium.CURRENCY_CODE));
                     }
                     else
                     {

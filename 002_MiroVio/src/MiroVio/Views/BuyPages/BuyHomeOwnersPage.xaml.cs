@@ -68,7 +68,7 @@ namespace MiroVio.Views.BuyPages
                     CoverPicker.SelectedItem = "Content";
 
                     ProductLabel.Text = "FPO1";
-                    CoverLabel.Text = "HC02";
+                    CoverLabel.Text = "HC03";
 
                     ContentValue.IsEnabled = true;
                     ContentLabel.Text = "CONTENT VALUE";
@@ -105,6 +105,8 @@ namespace MiroVio.Views.BuyPages
             EndDate.SetDate(hp.END_DATE);
 
             Utilities.Instance.iOSUIChange(UserDialogs: true, formFrame: FormFrame);
+            LocalCache.Instance.ContinueUnderwriting = false;
+            LocalCache.Instance.HomeQuote = null;
 
         }
 
@@ -113,6 +115,7 @@ namespace MiroVio.Views.BuyPages
             InitializeComponent();
 
             BindingContext = new BuyHomeViewModel(this.Navigation);
+            ((BuyHomeViewModel)BindingContext).HomePremium.POL_ID = policy.PH_SYS_ID;
 
             StartDate.YearItemsSource = Utilities.GetPolicyYears();
             EndDate.YearItemsSource = Utilities.GetPolicyYears();
@@ -144,7 +147,7 @@ namespace MiroVio.Views.BuyPages
                     CoverPicker.SelectedItem = "Content";
 
                     ProductLabel.Text = "FPO1";
-                    CoverLabel.Text = "HC02";
+                    CoverLabel.Text = "HC03";
 
                     ContentValue.IsEnabled = true;
                     ContentLabel.Text = "CONTENT VALUE";
@@ -187,7 +190,7 @@ namespace MiroVio.Views.BuyPages
         {
             InitializeComponent();
             FullName.Text = hp.FULL_NAME;
-            ContactNo.Text = hp.PHONE_NO;
+            ContactNo.Text = hp.PHONE_NUMBER;
             Email.Text = hp.EMAIL;
 
             StartDate.Date = hp.START_DATE.Date;

@@ -30,6 +30,7 @@ namespace MiroVio.Views.PaymentPages
 			InitializeComponent ();
 			Utilities.Instance.iOSUIChange(true, new List<Frame>() { PremiumFrame, SiFrame });
 			Payable.Text = premium;
+			PayableCurr.Text = siCurr;
 			SiCurr.Text = siCurr;
 			Si.Text = si;
             Page = page;

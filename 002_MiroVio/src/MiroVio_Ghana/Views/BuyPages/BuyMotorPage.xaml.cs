@@ -291,6 +291,7 @@ namespace MiroVio.Views.BuyPages
         {
             InitializeComponent();
             BindingContext = new BuyMotorViewModel(Navigation);
+            ((BuyMotorViewModel)BindingContext).MotorPremium.POL_ID = policy.PH_SYS_ID;
             Utilities.Instance.iOSUIChange(true, null, FormFrame);
 
             FullName.Text = policy.PH_CUST_NAME;
@@ -299,6 +300,7 @@ namespace MiroVio.Views.BuyPages
             Address.Text = policy.PH_ADDRESS;
 
             ManYearPicker.ItemsSource = Utilities.GetManufactureYears();
+            RegYearPicker.ItemsSource = Utilities.GetManufactureYears();
             StartDate.YearItemsSource = Utilities.GetPolicyYears();
             EndDate.YearItemsSource = Utilities.GetPolicyYears();
             Dob.YearItemsSource = Utilities.GetDobYears();
@@ -458,6 +460,7 @@ namespace MiroVio.Views.BuyPages
             Email.Text = quote.QH_EMAIL;
 
             ManYearPicker.ItemsSource = Utilities.GetManufactureYears();
+            RegYearPicker.ItemsSource = Utilities.GetManufactureYears();
             StartDate.YearItemsSource = Utilities.GetPolicyYears();
             EndDate.YearItemsSource = Utilities.GetPolicyYears();
             Dob.YearItemsSource = Utilities.GetDobYears();

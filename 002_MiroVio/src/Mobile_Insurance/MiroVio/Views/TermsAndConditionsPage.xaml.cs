@@ -1,3 +1,5 @@
+using System;
+using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -6,5 +8,14 @@ namespace MiroVio.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TermsAndConditionsPage : Rg.Plugins.Popup.Pages.PopupPage
     {
+        public TermsAndConditionsPage()
+        {
+            InitializeComponent();
+        }
+
+        private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            await Navigation.PopPopupAsync();
+        }
     }
 }

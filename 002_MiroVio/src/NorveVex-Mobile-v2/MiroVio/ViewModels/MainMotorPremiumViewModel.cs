@@ -153,11 +153,11 @@ namespace MiroVio.ViewModels
                         LocalCache.Instance.MotorQuote.QH_SYS_ID = GrossPremium.data.ID;
                         if (LocalCache.Instance.LoginStatus)
                         {
-                            await _navigation.PushPopupAsync(new Views.PaymentPages.PremiumDisplayPage(GrossPremium.data, _motorPremium.VEHICAL_VAL, "Motor"));
+                            await _navigation.PushPopupAsync(new Views.PaymentPages.PremiumDisplayPage(GrossPremium.data, _motorPremium.VEHICAL_VAL, "Motor", _motorPremium.CURRENCY));
                         }
                         else
                         {
-                            await _navigation.PushPopupAsync(new Views.PaymentPages.PremiumDisplayPage(GrossPremium.data, _motorPremium.VEHICAL_VAL));
+                            await _navigation.PushPopupAsync(new Views.PaymentPages.PremiumDisplayPage(GrossPremium.data, _motorPremium.VEHICAL_VAL, null, _motorPremium.CURRENCY));
                         }
 
                     }

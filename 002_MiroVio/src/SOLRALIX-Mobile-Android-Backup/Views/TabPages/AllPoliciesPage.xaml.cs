@@ -55,11 +55,11 @@ namespace MiroVio.Views.TabPages
                                 switch (policy.PH_PRD_CODE)
                                 {
                                     case "MP01":
-                                        policy.IsMotorComprehensive = false;
+                                        policy.IsMotorComprehensive = true;
                                         policy.IsNotMotorComprehensive = false;
                                         break;
                                     default:
-                                        policy.IsNotMotorComprehensive = false;
+                                        policy.IsNotMotorComprehensive = true;
                                         policy.IsMotorComprehensive = false;
                                         break;
                                 }

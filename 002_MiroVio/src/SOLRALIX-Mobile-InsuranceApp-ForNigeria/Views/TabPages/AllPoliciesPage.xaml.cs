@@ -17,10 +17,10 @@ namespace MiroVio.Views.TabPages
     public partial class AllPoliciesPage : ContentView
     {
 
-        public static ActivityIndicator BusyIndicator;
-        public static SfListView ProdList;
-        public static SfPullToRefresh pullToRefresh;
-        public static Frame NoPoliciesFrame;
+        public ActivityIndicator BusyIndicator;
+        public SfListView ProdList;
+        public SfPullToRefresh pullToRefresh;
+        public Frame NoPoliciesFrame;
 
         private void InitializeComponent()
         {

@@ -24,7 +24,7 @@ namespace MiroVio.Validation
             RuleFor(homePremium => homePremium.BUILDING_SI).NotEmpty().WithMessage("Please enter the value of your building")
                 .When(h => h.COVER_CODE != "HC03");
 
-            RuleFor(homePremium => homePremium.CONTENT_SI).NotEmpty().WithMessage("Please enter the value of your building")
+            RuleFor(homePremium => homePremium.CONTENT_SI).NotEmpty().WithMessage("Please enter the value of your contents")
                 .When(h => h.COVER_CODE != "HC01");
 
             RuleFor(h => h.PL_SI).NotEmpty().WithMessage("Please enter a value for public liability")

@@ -8,6 +8,16 @@ namespace MiroVio.Views.QuotePages
 {
     public partial class PAQuotePage : ContentPage
     {
+        private Frame FormFrame;
+        private Entry FullName;
+        private Entry Contact;
+        private Entry EMail;
+        private Picker WorkPicker;
+        private Picker CurrencyPicker;
+        private Label CurrencyLabel;
+        private StDatePicker StartDate;
+        private StDatePicker EndDate;
+
         private void InitializeComponent()
         {
             Style ByIdiom(Style phone, Style tablet) => new OnIdiom<Style> { Phone = phone, Tablet = tablet };
@@ -196,7 +206,7 @@ namespace MiroVio.Views.QuotePages
             var mailStack = new StackLayout();
             Grid.SetRow(mailStack, 2);
             mailStack.Children.Add(FieldLabel("EMAIL"));
-            mail.SetBinding(Entry.TextProperty, new Binding("PaPremium.EMAIL", BindingMode.OneWay));
+            mail.SetBinding(Entry.TextProperty, new Binding("PaPremium.EMAIL", BindingMode.TwoWay));
             mail.Keyboard = Keyboard.Email;
             mail.Style = ByIdiom(entryStyle, entryStyleTablet);
             mailStack.Children.Add(mail);
@@ -232,7 +242,7 @@ namespace MiroVio.Views.QuotePages
             currencyPicker.SelectedIndexChanged += CurrencyPicker_SelectedIndexChanged;
             currencyPickerStack.Children.Add(currencyPicker);
             currencyLabel.IsVisible = false;
-            currencyLabel.SetBinding(Label.TextProperty, new Binding("PaPremium.CURRENCY", BindingMode.OneWay));
+            currencyLabel.SetBinding(Label.TextProperty, new Binding("PaPremium.CURRENCY", BindingMode.TwoWay));
             currencyPickerStack.Children.Add(currencyLabel);
             grid3.Children.Add(currencyPickerStack);
 
@@ -240,7 +250,7 @@ namespace MiroVio.Views.QuotePages
             var stackLoss1 = new StackLayout();
             Grid.SetRow(stackLoss1, 6);
             stackLoss1.Children.Add(FieldLabel("START DATE"));
-            startDate.SetBinding(StDatePicker.DateProperty, new Binding("PaPremium.START_DATE", BindingMode.OneWay));
+            startDate.SetBinding(StDatePicker.DateProperty, new Binding("PaPremium.START_DATE", BindingMode.TwoWay));
             stackLoss1.Children.Add(startDate);
             grid3.Children.Add(stackLoss1);
 
@@ -248,7 +258,7 @@ namespace MiroVio.Views.QuotePages
             var stackLoss2 = new StackLayout();
             Grid.SetRow(stackLoss2, 7);
             stackLoss2.Children.Add(FieldLabel("END DATE"));
-            endDate.SetBinding(StDatePicker.DateProperty, new Binding("PaPremium.END_DATE", BindingMode.OneWay));
+            endDate.SetBinding(StDatePicker.DateProperty, new Binding("PaPremium.END_DATE", BindingMode.TwoWay));
             stackLoss2.Children.Add(endDate);
             grid3.Children.Add(stackLoss2);
 

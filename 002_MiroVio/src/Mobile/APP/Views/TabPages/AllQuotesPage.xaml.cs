@@ -22,6 +22,8 @@ namespace MiroVio.Views.TabPages
         public AllQuotesPage()
         {
             InitializeComponent();
+            BindingContext = new ViewModels.PoliciesViewModel(Navigation);
+            PullToRefresh_OnRefreshing(this, EventArgs.Empty);
 
             if (Device.RuntimePlatform == "iOS")
             {
