@@ -251,7 +251,7 @@ public static class ServiceEndpoints
         }
     }
 
-    // GET api/notification/{id}  ->  NotificationResponse {state, message, data: {NOT_TITLE, NOT_MESSAGE, NOT_IMAGE, Id}}
+    // GET api/notification/{id}  ->  NotificationResponse {state, message, data: {NOT_TITLE, NOT_MESSAGE, NOT_IMAGE ("" when none), Id}}
     static IResult Notification(Store store, string id)
     {
         lock (store.Gate)
@@ -261,7 +261,7 @@ public static class ServiceEndpoints
             {
                 return Results.Json(new { state = false, message = $"Notification {id} was not found.", data = (object)null });
             }
-            return Results.Json(new { state = true, message = "", data = new { notice.NOT_TITLE, notice.NOT_MESSAGE, notice.NOT_IMAGE, notice.Id } });
+            return Results.Json(new { state = true, message = "", data = new { notice.NOT_TITLE, notice.NOT_MESSAGE, NOT_IMAGE = notice.NOT_IMAGE ?? "", notice.Id } });
         }
     }
 
