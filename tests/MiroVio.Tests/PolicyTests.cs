@@ -186,6 +186,25 @@ namespace MiroVio.Tests
             Assert.DoesNotContain("No payments made yet", phone.Screen);
         }
 
+        [Fact]
+        public void SavedQuotesAreListedUnderBuyAndAQuoteOpensItsBuyPage()
+        {
+            using var phone = new Phone();
+            Register(phone);
+            Post(phone, "eportalbackend/api/motorpremium/calc", new
+            {
+                FULL_NAME = "Ama Owusu", PHONE_NO = "0241234567", EMAIL = Holder, PRODUCT = "MP01", RISK_TYPE = "MR001", CURRENCY = "GHS",
+                VEHICAL_VAL = 50000, START_DATE = DateTime.Today, END_DATE = DateTime.Today.AddYears(1).AddDays(-1), CUBIC_CAPCITY = "CC1",
+                SEATING_CAPACITY = 5, BUY_BACK_EXCESS = "N", ADDITIONAL_TTPD_YN = "N", YEAR_MANUFACTURE = "2018",
+            });
+            SignIn(phone);
+            phone.Tap("Buy");
+            Assert.Matches(@"\[tap\] \d\d/\d\d/\d{4} \| MOTOR COMPREHENSIVE \| PREMIUM \| 2300.00 .*\| BUY POLICY", phone.Screen);
+            phone.Tap("BUY POLICY");
+            Assert.Contains("(BuyMotorPage)", phone.Screen);
+            Assert.Contains("[entry] Value of vehicle: 50000", phone.Screen);
+        }
+
         private static int Register(Phone phone)
         {
             var user = new { firstName = "Ama", lastName = "Owusu", phoneNumber = "0241234567", email = Holder, password = "secret123", birthDate = "1990-01-01", gender = "F" };

@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using FluentValidation.Results;
-using MiroVio.Models;
 using MiroVio.Models.ApiModels;
 using MiroVio.Models.Lovs;
 using MiroVio.Models.ProductModels;
