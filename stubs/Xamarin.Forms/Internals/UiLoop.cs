@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -268,72 +269,42 @@ namespace Xamarin.Forms.Internals
         }
     }
 
-    // Counts the HttpClient requests in flight through the framework's "HttpHandlerDiagnosticListener".
+    // Counts the HttpClient requests in flight, from the call to the end of reading the response, through the
+    // framework's "System.Net.Http" event source (RequestStart is written on the calling thread).
     internal static class HttpMonitor
     {
-        static readonly ConcurrentDictionary<object, byte> s_inFlight = new ConcurrentDictionary<object, byte>();
-        static int s_started;
+        static int s_inFlight;
+        static HttpListener s_listener;
 
-        public static int InFlight => s_inFlight.Count;
+        public static int InFlight => Volatile.Read(ref s_inFlight);
 
         public static void Start()
         {
-            if (Interlocked.Exchange(ref s_started, 1) == 1)
+            lock (typeof(HttpMonitor))
             {
-                return;
-            }
-            DiagnosticListener.AllListeners.Subscribe(new ListenerObserver());
-        }
-
-        static object RequestId(object payload)
-        {
-            PropertyInfo property = payload?.GetType().GetProperty("LoggingRequestId");
-            return property?.GetValue(payload) ?? payload?.GetType().GetProperty("Request")?.GetValue(payload);
-        }
-
-        sealed class ListenerObserver : IObserver<DiagnosticListener>
-        {
-            public void OnCompleted()
-            {
-            }
-
-            public void OnError(Exception error)
-            {
-            }
-
-            public void OnNext(DiagnosticListener listener)
-            {
-                if (listener.Name == "HttpHandlerDiagnosticListener")
-                {
-                    listener.Subscribe(new EventObserver(), name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
-                }
+                s_listener = s_listener ?? new HttpListener();
             }
         }
 
-        sealed class EventObserver : IObserver<KeyValuePair<string, object>>
+        sealed class HttpListener : EventListener
         {
-            public void OnCompleted()
+            protected override void OnEventSourceCreated(EventSource eventSource)
             {
+                if (eventSource.Name == "System.Net.Http")
+                {
+                    EnableEvents(eventSource, EventLevel.Informational);
+                }
             }
 
-            public void OnError(Exception error)
+            protected override void OnEventWritten(EventWrittenEventArgs eventData)
             {
-            }
-
-            public void OnNext(KeyValuePair<string, object> value)
-            {
-                object id = RequestId(value.Value);
-                if (id == null)
+                if (eventData.EventName == "RequestStart")
                 {
-                    return;
+                    Interlocked.Increment(ref s_inFlight);
                 }
-                if (value.Key == "System.Net.Http.Request")
+                else if (eventData.EventName == "RequestStop")
                 {
-                    s_inFlight[id] = 0;
-                }
-                else if (value.Key == "System.Net.Http.Response")
-                {
-                    s_inFlight.TryRemove(id, out _);
+                    Interlocked.Decrement(ref s_inFlight);
                 }
             }
         }

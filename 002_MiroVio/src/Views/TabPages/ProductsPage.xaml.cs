@@ -1,3 +1,4 @@
+using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,6 +10,26 @@ namespace MiroVio.Views.TabPages
         public ProductsPage()
         {
             InitializeComponent();
+        }
+
+        private async void Motor_Tapped(object sender, System.EventArgs e)
+        {
+            await Navigation.PushPopupAsync(new ProductPages.MotorPage());
+        }
+
+        private async void Travel_Tapped(object sender, System.EventArgs e)
+        {
+            await Navigation.PushPopupAsync(new ProductPages.TravelPage());
+        }
+
+        private async void Personal_Tapped(object sender, System.EventArgs e)
+        {
+            await Navigation.PushPopupAsync(new ProductPages.PersonalAccidentPage());
+        }
+
+        private async void Home_Tapped(object sender, System.EventArgs e)
+        {
+            await Navigation.PushPopupAsync(new ProductPages.HomeOwnersPage());
         }
     }
 }
