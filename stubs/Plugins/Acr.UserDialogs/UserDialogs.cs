@@ -9,14 +9,6 @@ using Xamarin.Forms.Internals;
 
 namespace Acr.UserDialogs
 {
-    public enum MaskType
-    {
-        None,
-        Clear,
-        Black,
-        Gradient
-    }
-
     public class AlertConfig
     {
         public static string DefaultOkText { get; set; } = "Ok";
@@ -47,18 +39,11 @@ namespace Acr.UserDialogs
 
     public interface IProgressDialog : IDisposable
     {
-        string Title { get; set; }
-
-        bool IsShowing { get; }
-
-        void Show();
-
-        void Hide();
     }
 
     public interface IUserDialogs
     {
-        IDisposable Alert(string message, string title = null, string okText = null);
+        IDisposable Alert(string message, string title = null);
 
         IDisposable Alert(AlertConfig config);
 
@@ -66,11 +51,11 @@ namespace Acr.UserDialogs
 
         IDisposable Toast(string title, TimeSpan? dismissTimer = null);
 
-        void ShowLoading(string title = null, MaskType? maskType = null);
+        void ShowLoading(string title = null);
 
         void HideLoading();
 
-        IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null);
+        IProgressDialog Loading(string title = null);
     }
 
     public static class UserDialogs
@@ -92,13 +77,12 @@ namespace Acr.UserDialogs
         // Acr's ProgressDialogConfig.DefaultTitle.
         internal const string DefaultLoadingTitle = "Loading";
 
-        public IDisposable Alert(string message, string title = null, string okText = null)
+        public IDisposable Alert(string message, string title = null)
         {
             return Alert(new AlertConfig
             {
                 Message = message,
-                Title = title,
-                OkText = okText ?? AlertConfig.DefaultOkText
+                Title = title
             });
         }
 
@@ -133,6 +117,7 @@ namespace Acr.UserDialogs
             return new PromptCloser(prompt, okText);
         }
 
+        // The app never passes a cancellation token (it passes null), so the prompt stays until it is answered.
         public Task<bool> ConfirmAsync(ConfirmConfig config, CancellationToken? cancelToken = null)
         {
             if (config == null)
@@ -143,11 +128,6 @@ namespace Acr.UserDialogs
             var cancelText = config.CancelText ?? ConfirmConfig.DefaultCancelText;
             // The cancelling button goes last: the device's back answers with it.
             var answer = DeviceHost.Prompt(config.Title, config.Message, okText, cancelText);
-            if (cancelToken.HasValue && cancelToken.Value.CanBeCanceled)
-            {
-                var prompt = FindPrompt(config.Title, config.Message);
-                cancelToken.Value.Register(() => DeviceHost.BeginInvoke(() => new PromptCloser(prompt, cancelText).Dispose()));
-            }
             return answer.ContinueWith(
                 task => task.Result == okText,
                 TaskContinuationOptions.ExecuteSynchronously);
@@ -159,7 +139,7 @@ namespace Acr.UserDialogs
             return new NoOp();
         }
 
-        public void ShowLoading(string title = null, MaskType? maskType = null)
+        public void ShowLoading(string title = null)
         {
             DeviceHost.Loading = title ?? DefaultLoadingTitle;
         }
@@ -169,13 +149,10 @@ namespace Acr.UserDialogs
             DeviceHost.Loading = null;
         }
 
-        public IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null)
+        public IProgressDialog Loading(string title = null)
         {
             var dialog = new DeviceProgressDialog(title ?? DefaultLoadingTitle);
-            if (show)
-            {
-                dialog.Show();
-            }
+            dialog.Show();
             return dialog;
         }
 
@@ -220,19 +197,6 @@ namespace Acr.UserDialogs
         public DeviceProgressDialog(string title)
         {
             _title = title;
-        }
-
-        public string Title
-        {
-            get => _title;
-            set
-            {
-                _title = value;
-                if (IsShowing)
-                {
-                    DeviceHost.Loading = value ?? DeviceUserDialogs.DefaultLoadingTitle;
-                }
-            }
         }
 
         public bool IsShowing { get; private set; }

@@ -20,18 +20,9 @@ namespace PanCardView
                 propertyChanged: (b, o, n) => ((CoverFlowView)b).Rebuild());
 
         public static readonly BindableProperty SelectedIndexProperty =
-            BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(CoverFlowView), -1, BindingMode.TwoWay,
-                propertyChanged: (b, o, n) => ((CoverFlowView)b).OnSelectedIndexChanged());
-
-        public static readonly BindableProperty SelectedItemProperty =
-            BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(CoverFlowView), null, BindingMode.TwoWay,
-                propertyChanged: (b, o, n) => ((CoverFlowView)b).OnSelectedItemChanged());
-
-        public static readonly BindableProperty IsCyclicalProperty =
-            BindableProperty.Create(nameof(IsCyclical), typeof(bool), typeof(CoverFlowView), true);
+            BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(CoverFlowView), -1, BindingMode.TwoWay);
 
         private readonly StackLayout _host = new StackLayout();
-        private bool _syncing;
 
         public CoverFlowView()
         {
@@ -54,18 +45,6 @@ namespace PanCardView
         {
             get => (int)GetValue(SelectedIndexProperty);
             set => SetValue(SelectedIndexProperty, value);
-        }
-
-        public object SelectedItem
-        {
-            get => GetValue(SelectedItemProperty);
-            set => SetValue(SelectedItemProperty, value);
-        }
-
-        public bool IsCyclical
-        {
-            get => (bool)GetValue(IsCyclicalProperty);
-            set => SetValue(IsCyclicalProperty, value);
         }
 
         private void OnItemsSourceChanged(IList oldSource, IList newSource)
@@ -103,10 +82,6 @@ namespace PanCardView
             {
                 SelectedIndex = 0;
             }
-            else
-            {
-                OnSelectedIndexChanged();
-            }
         }
 
         private View BuildCard(object item, int index)
@@ -140,43 +115,6 @@ namespace PanCardView
                 {
                     yield return descendant;
                 }
-            }
-        }
-
-        private void OnSelectedIndexChanged()
-        {
-            if (_syncing)
-            {
-                return;
-            }
-            var items = ItemsSource;
-            var index = SelectedIndex;
-            _syncing = true;
-            try
-            {
-                SelectedItem = items != null && index >= 0 && index < items.Count ? items[index] : null;
-            }
-            finally
-            {
-                _syncing = false;
-            }
-        }
-
-        private void OnSelectedItemChanged()
-        {
-            if (_syncing)
-            {
-                return;
-            }
-            var items = ItemsSource;
-            _syncing = true;
-            try
-            {
-                SelectedIndex = items == null ? -1 : items.IndexOf(SelectedItem);
-            }
-            finally
-            {
-                _syncing = false;
             }
         }
     }

@@ -10,10 +10,6 @@ namespace Plugin.Geolocator.Abstractions
 {
     public class Position
     {
-        public Position()
-        {
-        }
-
         public Position(double latitude, double longitude)
         {
             Latitude = latitude;
@@ -50,10 +46,6 @@ namespace Plugin.Geolocator
 
         public Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false)
         {
-            if (token.HasValue && token.Value.IsCancellationRequested)
-            {
-                return Task.FromCanceled<Position>(token.Value);
-            }
             var setting = Environment.GetEnvironmentVariable("MIROVIO_POSITION");
             if (string.IsNullOrWhiteSpace(setting))
             {

@@ -12,17 +12,17 @@ namespace Plugin.Settings.Abstractions
 {
     public interface ISettings
     {
-        string GetValueOrDefault(string key, string defaultValue, string fileName = null);
-        int GetValueOrDefault(string key, int defaultValue, string fileName = null);
-        DateTime GetValueOrDefault(string key, DateTime defaultValue, string fileName = null);
+        string GetValueOrDefault(string key, string defaultValue);
+        int GetValueOrDefault(string key, int defaultValue);
+        DateTime GetValueOrDefault(string key, DateTime defaultValue);
 
-        bool AddOrUpdateValue(string key, string value, string fileName = null);
-        bool AddOrUpdateValue(string key, int value, string fileName = null);
-        bool AddOrUpdateValue(string key, DateTime value, string fileName = null);
+        bool AddOrUpdateValue(string key, string value);
+        bool AddOrUpdateValue(string key, int value);
+        bool AddOrUpdateValue(string key, DateTime value);
 
-        void Remove(string key, string fileName = null);
-        void Clear(string fileName = null);
-        bool Contains(string key, string fileName = null);
+        void Remove(string key);
+        void Clear();
+        bool Contains(string key);
     }
 }
 
@@ -39,14 +39,14 @@ namespace Plugin.Settings
     {
         private static readonly object Gate = new object();
 
-        public string GetValueOrDefault(string key, string defaultValue, string fileName = null)
+        public string GetValueOrDefault(string key, string defaultValue)
         {
-            return Read(key, fileName, out var text) ? text : defaultValue;
+            return Read(key, out var text) ? text : defaultValue;
         }
 
-        public int GetValueOrDefault(string key, int defaultValue, string fileName = null)
+        public int GetValueOrDefault(string key, int defaultValue)
         {
-            if (Read(key, fileName, out var text)
+            if (Read(key, out var text)
                 && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out var value))
             {
                 return value;
@@ -54,9 +54,9 @@ namespace Plugin.Settings
             return defaultValue;
         }
 
-        public DateTime GetValueOrDefault(string key, DateTime defaultValue, string fileName = null)
+        public DateTime GetValueOrDefault(string key, DateTime defaultValue)
         {
-            if (Read(key, fileName, out var text)
+            if (Read(key, out var text)
                 && DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var value))
             {
                 return value;
@@ -64,40 +64,40 @@ namespace Plugin.Settings
             return defaultValue;
         }
 
-        public bool AddOrUpdateValue(string key, string value, string fileName = null)
+        public bool AddOrUpdateValue(string key, string value)
         {
-            return Write(key, value, fileName);
+            return Write(key, value);
         }
 
-        public bool AddOrUpdateValue(string key, int value, string fileName = null)
+        public bool AddOrUpdateValue(string key, int value)
         {
-            return Write(key, value.ToString(CultureInfo.InvariantCulture), fileName);
+            return Write(key, value.ToString(CultureInfo.InvariantCulture));
         }
 
-        public bool AddOrUpdateValue(string key, DateTime value, string fileName = null)
+        public bool AddOrUpdateValue(string key, DateTime value)
         {
-            return Write(key, value.ToString("o", CultureInfo.InvariantCulture), fileName);
+            return Write(key, value.ToString("o", CultureInfo.InvariantCulture));
         }
 
-        public void Remove(string key, string fileName = null)
+        public void Remove(string key)
         {
-            Write(key, null, fileName);
+            Write(key, null);
         }
 
-        public void Clear(string fileName = null)
+        public void Clear()
         {
             lock (Gate)
             {
-                Save(PathFor(fileName), new Dictionary<string, string>());
+                Save(PathFor(), new Dictionary<string, string>());
             }
         }
 
-        public bool Contains(string key, string fileName = null)
+        public bool Contains(string key)
         {
-            return Read(key, fileName, out _);
+            return Read(key, out _);
         }
 
-        private static bool Read(string key, string fileName, out string value)
+        private static bool Read(string key, out string value)
         {
             if (key == null)
             {
@@ -105,12 +105,12 @@ namespace Plugin.Settings
             }
             lock (Gate)
             {
-                return Load(PathFor(fileName)).TryGetValue(key, out value);
+                return Load(PathFor()).TryGetValue(key, out value);
             }
         }
 
         // A null value removes the key, as the plug-in does.
-        private static bool Write(string key, string value, string fileName)
+        private static bool Write(string key, string value)
         {
             if (key == null)
             {
@@ -118,7 +118,7 @@ namespace Plugin.Settings
             }
             lock (Gate)
             {
-                var path = PathFor(fileName);
+                var path = PathFor();
                 var values = Load(path);
                 if (value == null)
                 {
@@ -136,8 +136,8 @@ namespace Plugin.Settings
             }
         }
 
-        // MIROVIO_SETTINGS is read at use time; a named file (the plug-in's fileName) sits beside the default one.
-        private static string PathFor(string fileName)
+        // MIROVIO_SETTINGS is read at use time.
+        private static string PathFor()
         {
             var main = Environment.GetEnvironmentVariable("MIROVIO_SETTINGS");
             if (string.IsNullOrWhiteSpace(main))
@@ -149,12 +149,7 @@ namespace Plugin.Settings
                 }
                 main = Path.Combine(home, ".mirovio", "settings.json");
             }
-            if (string.IsNullOrEmpty(fileName))
-            {
-                return main;
-            }
-            var folder = Path.GetDirectoryName(Path.GetFullPath(main)) ?? ".";
-            return Path.Combine(folder, fileName + ".json");
+            return main;
         }
 
         private static Dictionary<string, string> Load(string path)

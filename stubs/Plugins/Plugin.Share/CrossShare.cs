@@ -7,14 +7,9 @@ using Xamarin.Forms.Internals;
 
 namespace Plugin.Share.Abstractions
 {
-    // The browser options the signature takes; the text browser has no chrome to dress.
-    public class BrowserOptions
-    {
-    }
-
     public interface IShare
     {
-        Task<bool> OpenBrowser(string url, BrowserOptions options = null);
+        Task<bool> OpenBrowser(string url);
     }
 }
 
@@ -29,7 +24,7 @@ namespace Plugin.Share
 
     internal sealed class DeviceShare : IShare
     {
-        public Task<bool> OpenBrowser(string url, BrowserOptions options = null)
+        public Task<bool> OpenBrowser(string url)
         {
             if (string.IsNullOrWhiteSpace(url) || !Uri.TryCreate(url, UriKind.Absolute, out _))
             {

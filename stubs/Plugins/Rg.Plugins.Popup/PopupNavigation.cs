@@ -174,13 +174,12 @@ namespace Rg.Plugins.Popup
         }
 
         // Android's back key: the top popup gets it first (its OnBackButtonPressed); unless it handled the key,
-        // it is closed. Returns false, after calling backPressedHandler, when no popup is open.
-        public static bool SendBackPressed(Action backPressedHandler = null)
+        // it is closed. Returns false when no popup is open.
+        public static bool SendBackPressed()
         {
             var top = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (top == null)
             {
-                backPressedHandler?.Invoke();
                 return false;
             }
             if (!top.SendBackButtonPressed())

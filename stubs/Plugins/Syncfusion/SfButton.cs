@@ -30,12 +30,6 @@ namespace Syncfusion.XForms.Buttons
 
     public class StateChangedEventArgs : EventArgs
     {
-        public StateChangedEventArgs(bool? isChecked)
-        {
-            IsChecked = isChecked;
-        }
-
-        public bool? IsChecked { get; }
     }
 
     public class SfCheckBox : View
@@ -118,7 +112,7 @@ namespace Syncfusion.XForms.Buttons
         private void OnIsCheckedChanged(bool? value)
         {
             _box.IsChecked = value == true;
-            StateChanged?.Invoke(this, new StateChangedEventArgs(value));
+            StateChanged?.Invoke(this, new StateChangedEventArgs());
         }
 
         private void OnTextChanged(string text)

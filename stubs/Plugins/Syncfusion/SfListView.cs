@@ -13,8 +13,7 @@ namespace Syncfusion.ListView.XForms
     public enum AutoFitMode
     {
         None,
-        Height,
-        DynamicHeight
+        Height
     }
 
     public class ItemTappedEventArgs : EventArgs

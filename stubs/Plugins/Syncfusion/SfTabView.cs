@@ -18,9 +18,7 @@ namespace Syncfusion.XForms.TabView
 
     public enum SelectionIndicatorPosition
     {
-        Top,
-        Bottom,
-        Fill
+        Bottom
     }
 
     public class SelectionIndicatorSettings : BindableObject

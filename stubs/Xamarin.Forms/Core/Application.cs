@@ -1,10 +1,8 @@
 // Stand-in for Xamarin.Forms: Application (Current, MainPage, modal stack, resources, properties, lifecycle
-// driven by the device), MessagingCenter, Device, DependencyService, Command and the view animations.
+// driven by the device), MessagingCenter, Device, Command and the view animations.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms.Internals;
@@ -45,7 +43,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 Page old = _mainPage;
                 if (IsRunning)
                 {
@@ -76,7 +73,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 _resources = value;
                 OnPropertyChanged();
             }
@@ -87,10 +83,6 @@ namespace Xamarin.Forms
         // Kept in memory for the life of the process.
         public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
 
-        public event EventHandler<ModalPushedEventArgs> ModalPushed;
-
-        public event EventHandler<ModalPoppedEventArgs> ModalPopped;
-
         // Set by the device once LoadApplication has started the app.
         internal bool IsRunning { get; set; }
 
@@ -99,36 +91,13 @@ namespace Xamarin.Forms
         // The page on top: the last modal page, else MainPage.
         internal Page TopPage => _modalPages.LastOrDefault() ?? _mainPage;
 
-        public Task SavePropertiesAsync()
-        {
-            return Task.CompletedTask;
-        }
-
         protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnSleep()
-        {
-        }
-
-        protected virtual void OnResume()
         {
         }
 
         internal void SendStart()
         {
             OnStart();
-        }
-
-        internal void SendSleep()
-        {
-            OnSleep();
-        }
-
-        internal void SendResume()
-        {
-            OnResume();
         }
 
         internal void PushModal(Page page)
@@ -145,7 +114,6 @@ namespace Xamarin.Forms
                 covered?.SendDisappearing();
                 page.SendAppearing();
             }
-            ModalPushed?.Invoke(this, new ModalPushedEventArgs(page));
         }
 
         internal Page PopModal()
@@ -168,32 +136,7 @@ namespace Xamarin.Forms
             {
                 TopPage?.SendAppearing();
             }
-            ModalPopped?.Invoke(this, new ModalPoppedEventArgs(page));
             return page;
-        }
-    }
-
-    public class ModalEventArgs : EventArgs
-    {
-        public ModalEventArgs(Page modal)
-        {
-            Modal = modal;
-        }
-
-        public Page Modal { get; }
-    }
-
-    public class ModalPushedEventArgs : ModalEventArgs
-    {
-        public ModalPushedEventArgs(Page modal) : base(modal)
-        {
-        }
-    }
-
-    public class ModalPoppedEventArgs : ModalEventArgs
-    {
-        public ModalPoppedEventArgs(Page modal) : base(modal)
-        {
         }
     }
 
@@ -221,15 +164,6 @@ namespace Xamarin.Forms
             Deliver(typeof(TSender), typeof(TArgs), sender, message, args);
         }
 
-        public static void Send<TSender>(TSender sender, string message) where TSender : class
-        {
-            if (sender == null)
-            {
-                throw new ArgumentNullException(nameof(sender));
-            }
-            Deliver(typeof(TSender), null, sender, message, null);
-        }
-
         public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null)
             where TSender : class
         {
@@ -252,35 +186,9 @@ namespace Xamarin.Forms
             });
         }
 
-        public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class
-        {
-            if (subscriber == null)
-            {
-                throw new ArgumentNullException(nameof(subscriber));
-            }
-            if (callback == null)
-            {
-                throw new ArgumentNullException(nameof(callback));
-            }
-            Add(new Subscription
-            {
-                Subscriber = subscriber,
-                Message = message,
-                SenderType = typeof(TSender),
-                ArgsType = null,
-                Source = source,
-                Callback = (s, a) => callback((TSender)s)
-            });
-        }
-
         public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class
         {
             Remove(subscriber, message, typeof(TSender), typeof(TArgs));
-        }
-
-        public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class
-        {
-            Remove(subscriber, message, typeof(TSender), null);
         }
 
         internal static void ClearSubscribers()
@@ -347,11 +255,6 @@ namespace Xamarin.Forms
     {
         public const string iOS = "iOS";
         public const string Android = "Android";
-        public const string UWP = "UWP";
-        public const string macOS = "macOS";
-        public const string GTK = "GTK";
-        public const string Tizen = "Tizen";
-        public const string WPF = "WPF";
 
         public static string RuntimePlatform
         {
@@ -371,29 +274,9 @@ namespace Xamarin.Forms
             }
         }
 
-        public static bool IsInvokeRequired => DeviceHost.IsInvokeRequired;
-
         public static void BeginInvokeOnMainThread(Action action)
         {
             DeviceHost.BeginInvoke(action);
-        }
-
-        public static Task InvokeOnMainThreadAsync(Action action)
-        {
-            var done = new TaskCompletionSource<object>();
-            BeginInvokeOnMainThread(() =>
-            {
-                try
-                {
-                    action();
-                    done.SetResult(null);
-                }
-                catch (Exception e)
-                {
-                    done.SetException(e);
-                }
-            });
-            return done.Task;
         }
 
         public static void OpenUri(Uri uri)
@@ -401,150 +284,24 @@ namespace Xamarin.Forms
             DeviceHost.OpenBrowser(uri.OriginalString);
         }
 
-        // Runs the callback on the UI loop every interval while it returns true.
-        public static void StartTimer(TimeSpan interval, Func<bool> callback)
-        {
-            Timer timer = null;
-            timer = new Timer(_ => DeviceHost.BeginInvoke(() =>
-            {
-                if (callback())
-                {
-                    timer.Change(interval, Timeout.InfiniteTimeSpan);
-                }
-                else
-                {
-                    timer.Dispose();
-                }
-            }), null, interval, Timeout.InfiniteTimeSpan);
-        }
-
-        public static double GetNamedSize(NamedSize size, Element targetElement)
-        {
-            return GetNamedSize(size, targetElement?.GetType());
-        }
-
-        public static double GetNamedSize(NamedSize size, Type targetElementType)
-        {
-            return GetNamedSize(size, targetElementType, false);
-        }
-
         // Android's sizes, as Xamarin.Forms reports them.
-        public static double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+        public static double GetNamedSize(NamedSize size, Type targetElementType)
         {
             switch (size)
             {
-                case NamedSize.Micro:
-                    return 10;
                 case NamedSize.Small:
                     return 14;
                 case NamedSize.Medium:
                     return 17;
-                case NamedSize.Large:
-                    return 22;
-                case NamedSize.Body:
-                    return 16;
-                case NamedSize.Header:
-                    return 96;
-                case NamedSize.Title:
-                    return 24;
-                case NamedSize.Subtitle:
-                    return 16;
-                case NamedSize.Caption:
-                    return 12;
                 default:
                     return 14;
             }
         }
     }
 
-    public enum DependencyFetchTarget
-    {
-        GlobalInstance,
-        NewInstance
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public class DependencyAttribute : Attribute
-    {
-        public DependencyAttribute(Type implementorType)
-        {
-            Implementor = implementorType;
-        }
-
-        internal Type Implementor { get; }
-    }
-
-    public static class DependencyService
-    {
-        static readonly Dictionary<Type, Type> s_implementations = new Dictionary<Type, Type>();
-        static readonly Dictionary<Type, object> s_instances = new Dictionary<Type, object>();
-
-        public static void Register<T>() where T : class
-        {
-            lock (s_implementations)
-            {
-                s_implementations[typeof(T)] = typeof(T);
-            }
-        }
-
-        public static void Register<T, TImpl>() where T : class where TImpl : class, T
-        {
-            lock (s_implementations)
-            {
-                s_implementations[typeof(T)] = typeof(TImpl);
-            }
-        }
-
-        public static T Get<T>(DependencyFetchTarget fetchTarget = DependencyFetchTarget.GlobalInstance) where T : class
-        {
-            lock (s_implementations)
-            {
-                if (!s_implementations.TryGetValue(typeof(T), out Type implementation))
-                {
-                    implementation = FindByAttribute(typeof(T));
-                    if (implementation == null)
-                    {
-                        return null;
-                    }
-                    s_implementations[typeof(T)] = implementation;
-                }
-                if (fetchTarget == DependencyFetchTarget.NewInstance)
-                {
-                    return (T)Activator.CreateInstance(implementation);
-                }
-                if (!s_instances.TryGetValue(typeof(T), out object instance))
-                {
-                    instance = Activator.CreateInstance(implementation);
-                    s_instances[typeof(T)] = instance;
-                }
-                return (T)instance;
-            }
-        }
-
-        static Type FindByAttribute(Type service)
-        {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                if (assembly.IsDynamic)
-                {
-                    continue;
-                }
-                foreach (DependencyAttribute attribute in assembly.GetCustomAttributes<DependencyAttribute>())
-                {
-                    if (attribute.Implementor != null && service.IsAssignableFrom(attribute.Implementor))
-                    {
-                        return attribute.Implementor;
-                    }
-                }
-            }
-            return null;
-        }
-    }
-
     public class Command : ICommand
     {
         readonly Action<object> _execute;
-        readonly Func<object, bool> _canExecute;
 
         public Command(Action<object> execute)
         {
@@ -559,42 +316,29 @@ namespace Xamarin.Forms
             }
         }
 
-        public Command(Action<object> execute, Func<object, bool> canExecute) : this(execute)
+        // Never raised: a Command can always execute.
+        public event EventHandler CanExecuteChanged
         {
-            _canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute));
-        }
-
-        public Command(Action execute, Func<bool> canExecute) : this(o => execute(), o => canExecute())
-        {
-            if (execute == null)
+            add
             {
-                throw new ArgumentNullException(nameof(execute));
             }
-            if (canExecute == null)
+            remove
             {
-                throw new ArgumentNullException(nameof(canExecute));
             }
         }
-
-        public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(object parameter)
         {
-            return _canExecute == null || _canExecute(parameter);
+            return true;
         }
 
         public void Execute(object parameter)
         {
             _execute(parameter);
         }
-
-        public void ChangeCanExecute()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-        }
     }
 
-    // Animations end at once: the final value is set and the task completes (false: not cancelled).
+    // Nothing is drawn, so animations end at once: the task completes (false: not cancelled).
     public static class ViewExtensions
     {
         public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing easing = null)
@@ -603,7 +347,6 @@ namespace Xamarin.Forms
             {
                 throw new ArgumentNullException(nameof(view));
             }
-            view.Opacity = opacity;
             return Task.FromResult(false);
         }
 
@@ -613,7 +356,6 @@ namespace Xamarin.Forms
             {
                 throw new ArgumentNullException(nameof(view));
             }
-            view.Scale = scale;
             return Task.FromResult(false);
         }
     }

@@ -23,8 +23,6 @@ namespace Xamarin.Forms
 
         public delegate bool ValidateValueDelegate(BindableObject bindable, object value);
 
-        public static readonly object UnsetValue = new object();
-
         BindableProperty(string propertyName, Type returnType, Type declaringType, object defaultValue, BindingMode defaultBindingMode,
             ValidateValueDelegate validateValue, BindingPropertyChangedDelegate propertyChanged, BindingPropertyChangingDelegate propertyChanging,
             CoerceValueDelegate coerceValue, CreateDefaultValueDelegate defaultValueCreator, bool isReadOnly)
@@ -99,15 +97,6 @@ namespace Xamarin.Forms
                 validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator, true));
         }
 
-        public static BindablePropertyKey CreateAttachedReadOnly(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWayToSource, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
-        {
-            return CreateReadOnly(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, validateValue,
-                propertyChanged, propertyChanging, coerceValue, defaultValueCreator);
-        }
-
         public override string ToString()
         {
             return DeclaringType.Name + "." + PropertyName;
@@ -151,10 +140,6 @@ namespace Xamarin.Forms
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public event PropertyChangingEventHandler PropertyChanging;
-
-        public event EventHandler BindingContextChanged;
-
         public object BindingContext
         {
             get => _inheritedContext ?? GetValue(BindingContextProperty);
@@ -192,29 +177,6 @@ namespace Xamarin.Forms
             SetValueCore(propertyKey.BindableProperty, value, SetKind.Manual);
         }
 
-        public void ClearValue(BindableProperty property)
-        {
-            if (property == null)
-            {
-                throw new ArgumentNullException(nameof(property));
-            }
-            if (property.IsReadOnly)
-            {
-                throw new InvalidOperationException($"The BindableProperty \"{property.PropertyName}\" is readonly.");
-            }
-            ResetToDefault(property);
-        }
-
-        public void ClearValue(BindablePropertyKey propertyKey)
-        {
-            ResetToDefault(propertyKey.BindableProperty);
-        }
-
-        public bool IsSet(BindableProperty property)
-        {
-            return _slots.TryGetValue(property, out Slot slot) && !slot.IsDefault;
-        }
-
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
             if (targetProperty == null)
@@ -230,15 +192,6 @@ namespace Xamarin.Forms
             slot.Binding = new BindingExpression(this, targetProperty, binding);
             object context = ReferenceEquals(targetProperty, BindingContextProperty) ? _parentContext : BindingContext;
             slot.Binding.Apply(context);
-        }
-
-        public void RemoveBinding(BindableProperty property)
-        {
-            if (_slots.TryGetValue(property, out Slot slot) && slot.Binding != null)
-            {
-                slot.Binding.Unapply();
-                slot.Binding = null;
-            }
         }
 
         public static void SetInheritedBindingContext(BindableObject bindable, object value)
@@ -279,25 +232,11 @@ namespace Xamarin.Forms
 
         protected virtual void OnBindingContextChanged()
         {
-            BindingContextChanged?.Invoke(this, EventArgs.Empty);
         }
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        protected virtual void OnPropertyChanging([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
-        }
-
-        protected void UnapplyBindings()
-        {
-            foreach (Slot slot in _slots.Values)
-            {
-                slot.Binding?.Unapply();
-            }
         }
 
         // Styles: a setter applies only where the value is still the default or came from a style.
@@ -323,11 +262,6 @@ namespace Xamarin.Forms
         internal void SetValueFromBinding(BindableProperty property, object value)
         {
             SetValueCore(property, value, SetKind.Binding);
-        }
-
-        internal BindingExpression GetBinding(BindableProperty property)
-        {
-            return _slots.TryGetValue(property, out Slot slot) ? slot.Binding : null;
         }
 
         Slot GetSlot(BindableProperty property)
@@ -386,7 +320,6 @@ namespace Xamarin.Forms
                 return;
             }
             property.PropertyChanging?.Invoke(this, original, value);
-            OnPropertyChanging(property.PropertyName);
             slot.Value = value;
             if (kind != SetKind.Binding)
             {
@@ -412,7 +345,6 @@ namespace Xamarin.Forms
                 return;
             }
             property.PropertyChanging?.Invoke(this, original, value);
-            OnPropertyChanging(property.PropertyName);
             slot.Value = value;
             OnPropertyChanged(property.PropertyName);
             property.PropertyChanged?.Invoke(this, original, value);
@@ -428,14 +360,13 @@ namespace Xamarin.Forms
 
     public static class BindableObjectExtensions
     {
-        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path, BindingMode mode = BindingMode.Default,
-            IValueConverter converter = null, string stringFormat = null)
+        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path, BindingMode mode = BindingMode.Default)
         {
             if (self == null)
             {
                 throw new ArgumentNullException(nameof(self));
             }
-            self.SetBinding(targetProperty, new Binding(path, mode, converter, stringFormat: stringFormat));
+            self.SetBinding(targetProperty, new Binding(path, mode));
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms: Binding with dotted paths, Source, modes, converters and StringFormat; the
+// Stand-in for Xamarin.Forms: Binding with dotted paths, Source, modes and StringFormat; the
 // expression listens along the path through INotifyPropertyChanged and writes back for TwoWay bindings.
 using System;
 using System.Collections.Generic;
@@ -25,10 +25,6 @@ namespace Xamarin.Forms
         public BindingMode Mode { get; set; }
 
         public string StringFormat { get; set; }
-
-        public object TargetNullValue { get; set; }
-
-        public object FallbackValue { get; set; }
     }
 
     public sealed class Binding : BindingBase
@@ -39,8 +35,7 @@ namespace Xamarin.Forms
         {
         }
 
-        public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null,
-            string stringFormat = null, object source = null)
+        public Binding(string path, BindingMode mode = BindingMode.Default, object source = null)
         {
             if (path == null)
             {
@@ -52,17 +47,10 @@ namespace Xamarin.Forms
             }
             Path = path;
             Mode = mode;
-            Converter = converter;
-            ConverterParameter = converterParameter;
-            StringFormat = stringFormat;
             Source = source;
         }
 
         public string Path { get; set; } = SelfPath;
-
-        public IValueConverter Converter { get; set; }
-
-        public object ConverterParameter { get; set; }
 
         public object Source { get; set; }
 
@@ -74,18 +62,14 @@ namespace Xamarin.Forms
             {
                 if (value == null || !BindingExpression.TryGetMember(value, part, out value))
                 {
-                    return FallbackValue;
+                    return null;
                 }
-            }
-            if (Converter != null)
-            {
-                value = Converter.Convert(value, typeof(string), ConverterParameter, CultureInfo.CurrentUICulture);
             }
             if (StringFormat != null && value != null)
             {
                 value = string.Format(StringFormat, value);
             }
-            return value ?? TargetNullValue;
+            return value;
         }
     }
 
@@ -182,7 +166,7 @@ namespace Xamarin.Forms
             {
                 return;
             }
-            object value = resolved ? ToTarget(current) : (_binding.FallbackValue ?? DefaultOf(_property));
+            object value = resolved ? ToTarget(current) : DefaultOf(_property);
             if (!TypeConversion.TryConvert(value, _property.ReturnType, out object converted))
             {
                 return;
@@ -200,26 +184,14 @@ namespace Xamarin.Forms
             {
                 _pushingToTarget = false;
             }
-            if (mode == BindingMode.OneTime)
-            {
-                Unsubscribe();
-            }
         }
 
         object ToTarget(object value)
         {
             Binding binding = Binding;
-            if (binding.Converter != null)
-            {
-                value = binding.Converter.Convert(value, _property.ReturnType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
-            }
             if (binding.StringFormat != null && value != null)
             {
                 value = string.Format(binding.StringFormat, value);
-            }
-            if (value == null && binding.TargetNullValue != null)
-            {
-                value = binding.TargetNullValue;
             }
             return value;
         }
@@ -253,11 +225,6 @@ namespace Xamarin.Forms
                 return;
             }
             object value = _target.GetValue(_property);
-            Binding binding = Binding;
-            if (binding.Converter != null)
-            {
-                value = binding.Converter.ConvertBack(value, member.PropertyType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
-            }
             if (!TypeConversion.TryConvert(value, member.PropertyType, out object converted))
             {
                 return;

@@ -23,34 +23,20 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create("FontAttributes", typeof(FontAttributes),
             typeof(VisualElement), FontAttributes.None);
-
-        public static readonly BindableProperty FontFamilyProperty = BindableProperty.Create("FontFamily", typeof(string), typeof(VisualElement), null);
     }
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(string oldTextValue, string newTextValue)
-        {
-            OldTextValue = oldTextValue;
-            NewTextValue = newTextValue;
-        }
-
-        public string NewTextValue { get; }
-
-        public string OldTextValue { get; }
     }
 
     public class DateChangedEventArgs : EventArgs
     {
         public DateChangedEventArgs(DateTime oldDate, DateTime newDate)
         {
-            OldDate = oldDate;
             NewDate = newDate;
         }
 
         public DateTime NewDate { get; }
-
-        public DateTime OldDate { get; }
     }
 
     public class CheckedChangedEventArgs : EventArgs
@@ -73,8 +59,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty FontSizeProperty = FontElement.FontSizeProperty;
 
         public static readonly BindableProperty FontAttributesProperty = FontElement.FontAttributesProperty;
-
-        public static readonly BindableProperty FontFamilyProperty = FontElement.FontFamilyProperty;
 
         public static readonly BindableProperty HorizontalTextAlignmentProperty = BindableProperty.Create(nameof(HorizontalTextAlignment),
             typeof(TextAlignment), typeof(Label), TextAlignment.Start);
@@ -109,12 +93,6 @@ namespace Xamarin.Forms
             set => SetValue(FontAttributesProperty, value);
         }
 
-        public string FontFamily
-        {
-            get => (string)GetValue(FontFamilyProperty);
-            set => SetValue(FontFamilyProperty, value);
-        }
-
         public TextAlignment HorizontalTextAlignment
         {
             get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty);
@@ -138,21 +116,14 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(InputView), null,
             BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) =>
-                ((InputView)bindable).TextChanged?.Invoke(bindable, new TextChangedEventArgs((string)oldValue, (string)newValue)));
+                ((InputView)bindable).TextChanged?.Invoke(bindable, new TextChangedEventArgs()));
 
         public static readonly BindableProperty KeyboardProperty = BindableProperty.Create(nameof(Keyboard), typeof(Keyboard), typeof(InputView),
             Keyboard.Default);
 
         public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(InputView), null);
 
-        public static readonly BindableProperty PlaceholderColorProperty = BindableProperty.Create(nameof(PlaceholderColor), typeof(Color),
-            typeof(InputView), Color.Default);
-
         public static readonly BindableProperty TextColorProperty = TextElement.TextColorProperty;
-
-        public static readonly BindableProperty MaxLengthProperty = BindableProperty.Create(nameof(MaxLength), typeof(int), typeof(InputView), int.MaxValue);
-
-        public static readonly BindableProperty IsReadOnlyProperty = BindableProperty.Create(nameof(IsReadOnly), typeof(bool), typeof(InputView), false);
 
         internal InputView()
         {
@@ -178,28 +149,10 @@ namespace Xamarin.Forms
             set => SetValue(PlaceholderProperty, value);
         }
 
-        public Color PlaceholderColor
-        {
-            get => (Color)GetValue(PlaceholderColorProperty);
-            set => SetValue(PlaceholderColorProperty, value);
-        }
-
         public Color TextColor
         {
             get => (Color)GetValue(TextColorProperty);
             set => SetValue(TextColorProperty, value);
-        }
-
-        public int MaxLength
-        {
-            get => (int)GetValue(MaxLengthProperty);
-            set => SetValue(MaxLengthProperty, value);
-        }
-
-        public bool IsReadOnly
-        {
-            get => (bool)GetValue(IsReadOnlyProperty);
-            set => SetValue(IsReadOnlyProperty, value);
         }
     }
 
@@ -209,42 +162,19 @@ namespace Xamarin.Forms
 
         public new static readonly BindableProperty PlaceholderProperty = InputView.PlaceholderProperty;
 
-        public new static readonly BindableProperty PlaceholderColorProperty = InputView.PlaceholderColorProperty;
-
         public new static readonly BindableProperty TextColorProperty = InputView.TextColorProperty;
 
         public static readonly BindableProperty FontSizeProperty = FontElement.FontSizeProperty;
-
-        public static readonly BindableProperty FontAttributesProperty = FontElement.FontAttributesProperty;
-
-        public static readonly BindableProperty FontFamilyProperty = FontElement.FontFamilyProperty;
 
         public static readonly BindableProperty IsPasswordProperty = BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(Entry), false);
 
         public static readonly BindableProperty HorizontalTextAlignmentProperty = BindableProperty.Create(nameof(HorizontalTextAlignment),
             typeof(TextAlignment), typeof(Entry), TextAlignment.Start);
 
-        public static readonly BindableProperty VerticalTextAlignmentProperty = BindableProperty.Create(nameof(VerticalTextAlignment),
-            typeof(TextAlignment), typeof(Entry), TextAlignment.Center);
-
-        public event EventHandler Completed;
-
         public double FontSize
         {
             get => (double)GetValue(FontSizeProperty);
             set => SetValue(FontSizeProperty, value);
-        }
-
-        public FontAttributes FontAttributes
-        {
-            get => (FontAttributes)GetValue(FontAttributesProperty);
-            set => SetValue(FontAttributesProperty, value);
-        }
-
-        public string FontFamily
-        {
-            get => (string)GetValue(FontFamilyProperty);
-            set => SetValue(FontFamilyProperty, value);
         }
 
         public bool IsPassword
@@ -258,20 +188,6 @@ namespace Xamarin.Forms
             get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty);
             set => SetValue(HorizontalTextAlignmentProperty, value);
         }
-
-        public TextAlignment VerticalTextAlignment
-        {
-            get => (TextAlignment)GetValue(VerticalTextAlignmentProperty);
-            set => SetValue(VerticalTextAlignmentProperty, value);
-        }
-
-        public void SendCompleted()
-        {
-            if (IsEnabled)
-            {
-                Completed?.Invoke(this, EventArgs.Empty);
-            }
-        }
     }
 
     public class Editor : InputView
@@ -280,42 +196,12 @@ namespace Xamarin.Forms
 
         public new static readonly BindableProperty PlaceholderProperty = InputView.PlaceholderProperty;
 
-        public new static readonly BindableProperty PlaceholderColorProperty = InputView.PlaceholderColorProperty;
-
-        public new static readonly BindableProperty TextColorProperty = InputView.TextColorProperty;
-
         public static readonly BindableProperty FontSizeProperty = FontElement.FontSizeProperty;
-
-        public static readonly BindableProperty FontAttributesProperty = FontElement.FontAttributesProperty;
-
-        public static readonly BindableProperty FontFamilyProperty = FontElement.FontFamilyProperty;
-
-        public event EventHandler Completed;
 
         public double FontSize
         {
             get => (double)GetValue(FontSizeProperty);
             set => SetValue(FontSizeProperty, value);
-        }
-
-        public FontAttributes FontAttributes
-        {
-            get => (FontAttributes)GetValue(FontAttributesProperty);
-            set => SetValue(FontAttributesProperty, value);
-        }
-
-        public string FontFamily
-        {
-            get => (string)GetValue(FontFamilyProperty);
-            set => SetValue(FontFamilyProperty, value);
-        }
-
-        public void SendCompleted()
-        {
-            if (IsEnabled)
-            {
-                Completed?.Invoke(this, EventArgs.Empty);
-            }
         }
     }
 
@@ -329,14 +215,9 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty FontAttributesProperty = FontElement.FontAttributesProperty;
 
-        public static readonly BindableProperty FontFamilyProperty = FontElement.FontFamilyProperty;
-
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(System.Windows.Input.ICommand),
             typeof(Button), null, propertyChanging: (bindable, oldValue, newValue) => ((Button)bindable).OnCommandChanging(),
             propertyChanged: (bindable, oldValue, newValue) => ((Button)bindable).OnCommandChanged());
-
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object),
-            typeof(Button), null, propertyChanged: (bindable, oldValue, newValue) => ((Button)bindable).RefreshCanExecute());
 
         public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(Button), -1);
 
@@ -344,15 +225,9 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(Button), -1d);
 
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Button), default(Thickness));
-
         bool _canExecute = true;
 
         public event EventHandler Clicked;
-
-        public event EventHandler Pressed;
-
-        public event EventHandler Released;
 
         public string Text
         {
@@ -378,22 +253,10 @@ namespace Xamarin.Forms
             set => SetValue(FontAttributesProperty, value);
         }
 
-        public string FontFamily
-        {
-            get => (string)GetValue(FontFamilyProperty);
-            set => SetValue(FontFamilyProperty, value);
-        }
-
         public System.Windows.Input.ICommand Command
         {
             get => (System.Windows.Input.ICommand)GetValue(CommandProperty);
             set => SetValue(CommandProperty, value);
-        }
-
-        public object CommandParameter
-        {
-            get => GetValue(CommandParameterProperty);
-            set => SetValue(CommandParameterProperty, value);
         }
 
         public int CornerRadius
@@ -414,12 +277,6 @@ namespace Xamarin.Forms
             set => SetValue(BorderWidthProperty, value);
         }
 
-        public Thickness Padding
-        {
-            get => (Thickness)GetValue(PaddingProperty);
-            set => SetValue(PaddingProperty, value);
-        }
-
         // Enabled as the device sees it: IsEnabled and the command's CanExecute.
         internal bool IsEffectivelyEnabled => IsEnabled && _canExecute;
 
@@ -430,9 +287,7 @@ namespace Xamarin.Forms
             {
                 return;
             }
-            Pressed?.Invoke(this, EventArgs.Empty);
-            Released?.Invoke(this, EventArgs.Empty);
-            Command?.Execute(CommandParameter);
+            Command?.Execute(null);
             Clicked?.Invoke(this, EventArgs.Empty);
         }
 
@@ -460,7 +315,7 @@ namespace Xamarin.Forms
 
         void RefreshCanExecute()
         {
-            _canExecute = Command == null || Command.CanExecute(CommandParameter);
+            _canExecute = Command == null || Command.CanExecute(null);
         }
     }
 
@@ -492,11 +347,6 @@ namespace Xamarin.Forms
             }
             return Uri.TryCreate(source, UriKind.Absolute, out Uri uri) && uri.Scheme != "file" ? FromUri(uri) : FromFile(source);
         }
-
-        public static implicit operator ImageSource(Uri uri)
-        {
-            return uri == null ? null : FromUri(uri);
-        }
     }
 
     public sealed class FileImageSource : ImageSource
@@ -507,16 +357,6 @@ namespace Xamarin.Forms
         {
             get => (string)GetValue(FileProperty);
             set => SetValue(FileProperty, value);
-        }
-
-        public static implicit operator FileImageSource(string file)
-        {
-            return file == null ? null : (FileImageSource)FromFile(file);
-        }
-
-        public static implicit operator string(FileImageSource file)
-        {
-            return file?.File;
         }
 
         public override string ToString()
@@ -545,18 +385,10 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(Image), null);
 
-        public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(Image), Aspect.AspectFit);
-
         public ImageSource Source
         {
             get => (ImageSource)GetValue(SourceProperty);
             set => SetValue(SourceProperty, value);
-        }
-
-        public Aspect Aspect
-        {
-            get => (Aspect)GetValue(AspectProperty);
-            set => SetValue(AspectProperty, value);
         }
     }
 
@@ -564,15 +396,7 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Picker), default(string));
 
-        public static readonly BindableProperty TitleColorProperty = BindableProperty.Create(nameof(TitleColor), typeof(Color), typeof(Picker), Color.Default);
-
-        public static readonly BindableProperty TextColorProperty = TextElement.TextColorProperty;
-
         public static readonly BindableProperty FontSizeProperty = FontElement.FontSizeProperty;
-
-        public static readonly BindableProperty FontAttributesProperty = FontElement.FontAttributesProperty;
-
-        public static readonly BindableProperty FontFamilyProperty = FontElement.FontFamilyProperty;
 
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(Picker), -1,
             BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => ((Picker)bindable).OnSelectedIndexChanged(),
@@ -600,34 +424,10 @@ namespace Xamarin.Forms
             set => SetValue(TitleProperty, value);
         }
 
-        public Color TitleColor
-        {
-            get => (Color)GetValue(TitleColorProperty);
-            set => SetValue(TitleColorProperty, value);
-        }
-
-        public Color TextColor
-        {
-            get => (Color)GetValue(TextColorProperty);
-            set => SetValue(TextColorProperty, value);
-        }
-
         public double FontSize
         {
             get => (double)GetValue(FontSizeProperty);
             set => SetValue(FontSizeProperty, value);
-        }
-
-        public FontAttributes FontAttributes
-        {
-            get => (FontAttributes)GetValue(FontAttributesProperty);
-            set => SetValue(FontAttributesProperty, value);
-        }
-
-        public string FontFamily
-        {
-            get => (string)GetValue(FontFamilyProperty);
-            set => SetValue(FontFamilyProperty, value);
         }
 
         // The display strings; filled from ItemsSource (and then read-only) when that is set.
@@ -660,7 +460,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 _itemDisplayBinding = value;
                 ResetItems();
                 OnPropertyChanged();
@@ -905,14 +704,6 @@ namespace Xamarin.Forms
                 return date;
             });
 
-        public static readonly BindableProperty TextColorProperty = TextElement.TextColorProperty;
-
-        public static readonly BindableProperty FontSizeProperty = FontElement.FontSizeProperty;
-
-        public static readonly BindableProperty FontAttributesProperty = FontElement.FontAttributesProperty;
-
-        public static readonly BindableProperty FontFamilyProperty = FontElement.FontFamilyProperty;
-
         public event EventHandler<DateChangedEventArgs> DateSelected;
 
         public DateTime Date
@@ -939,30 +730,6 @@ namespace Xamarin.Forms
             set => SetValue(FormatProperty, value);
         }
 
-        public Color TextColor
-        {
-            get => (Color)GetValue(TextColorProperty);
-            set => SetValue(TextColorProperty, value);
-        }
-
-        public double FontSize
-        {
-            get => (double)GetValue(FontSizeProperty);
-            set => SetValue(FontSizeProperty, value);
-        }
-
-        public FontAttributes FontAttributes
-        {
-            get => (FontAttributes)GetValue(FontAttributesProperty);
-            set => SetValue(FontAttributesProperty, value);
-        }
-
-        public string FontFamily
-        {
-            get => (string)GetValue(FontFamilyProperty);
-            set => SetValue(FontFamilyProperty, value);
-        }
-
         // Out-of-range dates are brought inside MinimumDate..MaximumDate, as Xamarin.Forms coerces them.
         static object CoerceDate(BindableObject bindable, object value)
         {
@@ -986,20 +753,12 @@ namespace Xamarin.Forms
             BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) =>
                 ((CheckBox)bindable).CheckedChanged?.Invoke(bindable, new CheckedChangedEventArgs((bool)newValue)));
 
-        public static readonly BindableProperty ColorProperty = BindableProperty.Create(nameof(Color), typeof(Color), typeof(CheckBox), Color.Default);
-
         public event EventHandler<CheckedChangedEventArgs> CheckedChanged;
 
         public bool IsChecked
         {
             get => (bool)GetValue(IsCheckedProperty);
             set => SetValue(IsCheckedProperty, value);
-        }
-
-        public Color Color
-        {
-            get => (Color)GetValue(ColorProperty);
-            set => SetValue(ColorProperty, value);
         }
     }
 
@@ -1035,11 +794,6 @@ namespace Xamarin.Forms
 
     public abstract class WebViewSource : BindableObject
     {
-        public static implicit operator WebViewSource(Uri url)
-        {
-            return url == null ? null : new UrlWebViewSource { Url = url.AbsoluteUri };
-        }
-
         public static implicit operator WebViewSource(string url)
         {
             return url == null ? null : new UrlWebViewSource { Url = url };
@@ -1057,64 +811,20 @@ namespace Xamarin.Forms
         }
     }
 
-    public class HtmlWebViewSource : WebViewSource
-    {
-        public static readonly BindableProperty HtmlProperty = BindableProperty.Create(nameof(Html), typeof(string), typeof(HtmlWebViewSource), default(string));
-
-        public static readonly BindableProperty BaseUrlProperty = BindableProperty.Create(nameof(BaseUrl), typeof(string), typeof(HtmlWebViewSource),
-            default(string));
-
-        public string Html
-        {
-            get => (string)GetValue(HtmlProperty);
-            set => SetValue(HtmlProperty, value);
-        }
-
-        public string BaseUrl
-        {
-            get => (string)GetValue(BaseUrlProperty);
-            set => SetValue(BaseUrlProperty, value);
-        }
-    }
-
     public class WebNavigationEventArgs : EventArgs
     {
-        protected WebNavigationEventArgs(WebNavigationEvent navigationEvent, WebViewSource source, string url)
-        {
-            NavigationEvent = navigationEvent;
-            Source = source;
-            Url = url;
-        }
-
-        public WebNavigationEvent NavigationEvent { get; }
-
-        public WebViewSource Source { get; }
-
-        public string Url { get; }
     }
 
     public class WebNavigatingEventArgs : WebNavigationEventArgs
     {
-        public WebNavigatingEventArgs(WebNavigationEvent navigationEvent, WebViewSource source, string url) : base(navigationEvent, source, url)
-        {
-        }
-
-        public bool Cancel { get; set; }
     }
 
     public class WebNavigatedEventArgs : WebNavigationEventArgs
     {
-        public WebNavigatedEventArgs(WebNavigationEvent navigationEvent, WebViewSource source, string url, WebNavigationResult result)
-            : base(navigationEvent, source, url)
-        {
-            Result = result;
-        }
-
-        public WebNavigationResult Result { get; }
     }
 
     // The web view loads nothing: it shows the address it is on. A new Source (or the device's `type N url`)
-    // raises Navigating and, unless cancelled, Navigated, after the current UI work, as a page load would.
+    // raises Navigating and then Navigated, after the current UI work, as a page load would.
     public class WebView : View
     {
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(WebViewSource), typeof(WebView),
@@ -1133,19 +843,13 @@ namespace Xamarin.Forms
         // The address the web view shows (the device screen prints it).
         internal string CurrentUrl { get; private set; }
 
-        internal void NavigateTo(string url, WebViewSource source)
+        internal void NavigateTo(string url)
         {
             DeviceHost.BeginInvoke(() =>
             {
-                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
-                Navigating?.Invoke(this, navigating);
-                if (navigating.Cancel)
-                {
-                    Navigated?.Invoke(this, new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Cancel));
-                    return;
-                }
+                Navigating?.Invoke(this, new WebNavigatingEventArgs());
                 CurrentUrl = url;
-                Navigated?.Invoke(this, new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Success));
+                Navigated?.Invoke(this, new WebNavigatedEventArgs());
             });
         }
 
@@ -1153,11 +857,7 @@ namespace Xamarin.Forms
         {
             if (source is UrlWebViewSource urlSource)
             {
-                NavigateTo(urlSource.Url, source);
-            }
-            else if (source is HtmlWebViewSource htmlSource)
-            {
-                NavigateTo(htmlSource.BaseUrl ?? "about:blank", source);
+                NavigateTo(urlSource.Url);
             }
         }
     }

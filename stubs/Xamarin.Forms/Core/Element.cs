@@ -27,27 +27,8 @@ namespace Xamarin.Forms
         ResourceDictionary Resources { get; set; }
     }
 
-    public class ElementEventArgs : EventArgs
-    {
-        public ElementEventArgs(Element element)
-        {
-            Element = element ?? throw new ArgumentNullException(nameof(element));
-        }
-
-        public Element Element { get; }
-    }
-
     public class FocusEventArgs : EventArgs
     {
-        public FocusEventArgs(VisualElement visualElement, bool isFocused)
-        {
-            VisualElement = visualElement ?? throw new ArgumentNullException(nameof(visualElement));
-            IsFocused = isFocused;
-        }
-
-        public bool IsFocused { get; }
-
-        public VisualElement VisualElement { get; }
     }
 
     public abstract class Element : BindableObject
@@ -55,10 +36,6 @@ namespace Xamarin.Forms
         readonly List<Element> _logicalChildren = new List<Element>();
         Element _parent;
         string _styleId;
-
-        public event EventHandler<ElementEventArgs> ChildAdded;
-
-        public event EventHandler<ElementEventArgs> ChildRemoved;
 
         public Element Parent
         {
@@ -69,10 +46,8 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 _parent = value;
                 SetInheritedBindingContext(this, value?.BindingContext);
-                OnParentSet();
                 OnPropertyChanged();
                 (this as NavigableElement)?.PushPending();
             }
@@ -91,15 +66,10 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 _styleId = value;
                 OnPropertyChanged();
             }
         }
-
-        public string AutomationId { get; set; }
-
-        public string ClassId { get; set; }
 
         // Looks the name up in the nearest name scope (the page or template the XAML registered it in).
         public object FindByName(string name)
@@ -113,20 +83,6 @@ namespace Xamarin.Forms
                 }
             }
             throw new InvalidOperationException("this element is not in a namescope");
-        }
-
-        protected virtual void OnParentSet()
-        {
-        }
-
-        protected virtual void OnChildAdded(Element child)
-        {
-            ChildAdded?.Invoke(this, new ElementEventArgs(child));
-        }
-
-        protected virtual void OnChildRemoved(Element child)
-        {
-            ChildRemoved?.Invoke(this, new ElementEventArgs(child));
         }
 
         protected override void OnBindingContextChanged()
@@ -166,7 +122,6 @@ namespace Xamarin.Forms
             {
                 child.Parent = null;
             }
-            OnChildRemoved(child);
         }
 
         internal void InsertLogicalChild(int index, Element child)
@@ -177,7 +132,6 @@ namespace Xamarin.Forms
             }
             _logicalChildren.Insert(Math.Min(index, _logicalChildren.Count), child);
             child.Parent = this;
-            OnChildAdded(child);
         }
 
         internal void ReplaceLogicalChild(Element oldChild, Element newChild)
@@ -196,11 +150,6 @@ namespace Xamarin.Forms
         internal void RemoveLogicalChildInternal(Element child)
         {
             RemoveLogicalChild(child);
-        }
-
-        internal void AddLogicalChildInternal(Element child)
-        {
-            AddLogicalChild(child);
         }
     }
 
@@ -249,19 +198,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty HeightRequestProperty = BindableProperty.Create(nameof(HeightRequest), typeof(double), typeof(VisualElement), -1d);
 
-        public static readonly BindableProperty MinimumWidthRequestProperty = BindableProperty.Create(nameof(MinimumWidthRequest), typeof(double),
-            typeof(VisualElement), -1d);
-
-        public static readonly BindableProperty MinimumHeightRequestProperty = BindableProperty.Create(nameof(MinimumHeightRequest), typeof(double),
-            typeof(VisualElement), -1d);
-
-        public static readonly BindableProperty OpacityProperty = BindableProperty.Create(nameof(Opacity), typeof(double), typeof(VisualElement), 1d);
-
-        public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
-
-        public static readonly BindableProperty InputTransparentProperty = BindableProperty.Create(nameof(InputTransparent), typeof(bool),
-            typeof(VisualElement), false);
-
         static readonly BindablePropertyKey IsFocusedPropertyKey = BindableProperty.CreateReadOnly(nameof(IsFocused), typeof(bool),
             typeof(VisualElement), false);
 
@@ -303,36 +239,6 @@ namespace Xamarin.Forms
             set => SetValue(HeightRequestProperty, value);
         }
 
-        public double MinimumWidthRequest
-        {
-            get => (double)GetValue(MinimumWidthRequestProperty);
-            set => SetValue(MinimumWidthRequestProperty, value);
-        }
-
-        public double MinimumHeightRequest
-        {
-            get => (double)GetValue(MinimumHeightRequestProperty);
-            set => SetValue(MinimumHeightRequestProperty, value);
-        }
-
-        public double Opacity
-        {
-            get => (double)GetValue(OpacityProperty);
-            set => SetValue(OpacityProperty, value);
-        }
-
-        public double Scale
-        {
-            get => (double)GetValue(ScaleProperty);
-            set => SetValue(ScaleProperty, value);
-        }
-
-        public bool InputTransparent
-        {
-            get => (bool)GetValue(InputTransparentProperty);
-            set => SetValue(InputTransparentProperty, value);
-        }
-
         public bool IsFocused => (bool)GetValue(IsFocusedProperty);
 
         public ResourceDictionary Resources
@@ -344,7 +250,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 _resources = value;
                 OnPropertyChanged();
             }
@@ -366,7 +271,7 @@ namespace Xamarin.Forms
             }
             FocusTracker.Focused = this;
             SetValue(IsFocusedPropertyKey, true);
-            Focused?.Invoke(this, new FocusEventArgs(this, true));
+            Focused?.Invoke(this, new FocusEventArgs());
             return true;
         }
 
@@ -381,7 +286,7 @@ namespace Xamarin.Forms
                 FocusTracker.Focused = null;
             }
             SetValue(IsFocusedPropertyKey, false);
-            Unfocused?.Invoke(this, new FocusEventArgs(this, false));
+            Unfocused?.Invoke(this, new FocusEventArgs());
         }
     }
 
@@ -488,28 +393,6 @@ namespace Xamarin.Forms
                     element.Parent = null;
                 }
             }
-        }
-    }
-
-    // Resource lookup up the tree, then in the application (what {StaticResource} resolves against).
-    internal static class ResourcesExtensions
-    {
-        internal static bool TryGetResource(this Element element, string key, out object value)
-        {
-            for (Element e = element; e != null; e = e.Parent)
-            {
-                if (e is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out value))
-                {
-                    return true;
-                }
-            }
-            Application app = Application.Current;
-            if (app != null && ((IResourcesProvider)app).IsResourcesCreated && app.Resources.TryGetValue(key, out value))
-            {
-                return true;
-            }
-            value = null;
-            return false;
         }
     }
 }

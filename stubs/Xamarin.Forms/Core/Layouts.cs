@@ -14,9 +14,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsClippedToBoundsProperty = BindableProperty.Create(nameof(IsClippedToBounds), typeof(bool),
             typeof(Layout), false);
 
-        public static readonly BindableProperty CascadeInputTransparentProperty = BindableProperty.Create(nameof(CascadeInputTransparent),
-            typeof(bool), typeof(Layout), true);
-
         protected internal Layout()
         {
         }
@@ -31,12 +28,6 @@ namespace Xamarin.Forms
         {
             get => (bool)GetValue(IsClippedToBoundsProperty);
             set => SetValue(IsClippedToBoundsProperty, value);
-        }
-
-        public bool CascadeInputTransparent
-        {
-            get => (bool)GetValue(CascadeInputTransparentProperty);
-            set => SetValue(CascadeInputTransparentProperty, value);
         }
     }
 
@@ -164,18 +155,10 @@ namespace Xamarin.Forms
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0,
             validateValue: (bindable, value) => (int)value >= 0);
 
-        public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1,
-            validateValue: (bindable, value) => (int)value >= 1);
-
         public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0,
             validateValue: (bindable, value) => (int)value >= 0);
 
-        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1,
-            validateValue: (bindable, value) => (int)value >= 1);
-
         public static readonly BindableProperty RowSpacingProperty = BindableProperty.Create(nameof(RowSpacing), typeof(double), typeof(Grid), 6d);
-
-        public static readonly BindableProperty ColumnSpacingProperty = BindableProperty.Create(nameof(ColumnSpacing), typeof(double), typeof(Grid), 6d);
 
         public static readonly BindableProperty ColumnDefinitionsProperty = BindableProperty.Create(nameof(ColumnDefinitions),
             typeof(ColumnDefinitionCollection), typeof(Grid), null, defaultValueCreator: bindable => new ColumnDefinitionCollection());
@@ -186,16 +169,6 @@ namespace Xamarin.Forms
         public interface IGridList<T> : IList<T> where T : View
         {
             void Add(View view, int left, int top);
-
-            void Add(View view, int left, int right, int top, int bottom);
-
-            void AddHorizontal(IEnumerable<View> views);
-
-            void AddHorizontal(View view);
-
-            void AddVertical(IEnumerable<View> views);
-
-            void AddVertical(View view);
         }
 
         public new IGridList<View> Children => (IGridList<View>)base.Children;
@@ -218,50 +191,14 @@ namespace Xamarin.Forms
             set => SetValue(RowSpacingProperty, value);
         }
 
-        public double ColumnSpacing
-        {
-            get => (double)GetValue(ColumnSpacingProperty);
-            set => SetValue(ColumnSpacingProperty, value);
-        }
-
-        public static int GetRow(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(RowProperty);
-        }
-
         public static void SetRow(BindableObject bindable, int value)
         {
             bindable.SetValue(RowProperty, value);
         }
 
-        public static int GetRowSpan(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(RowSpanProperty);
-        }
-
-        public static void SetRowSpan(BindableObject bindable, int value)
-        {
-            bindable.SetValue(RowSpanProperty, value);
-        }
-
-        public static int GetColumn(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(ColumnProperty);
-        }
-
         public static void SetColumn(BindableObject bindable, int value)
         {
             bindable.SetValue(ColumnProperty, value);
-        }
-
-        public static int GetColumnSpan(BindableObject bindable)
-        {
-            return (int)bindable.GetValue(ColumnSpanProperty);
-        }
-
-        public static void SetColumnSpan(BindableObject bindable, int value)
-        {
-            bindable.SetValue(ColumnSpanProperty, value);
         }
 
         internal override ElementCollection<View> CreateChildren()
@@ -271,11 +208,8 @@ namespace Xamarin.Forms
 
         sealed class GridChildren : ElementCollection<View>, IGridList<View>
         {
-            readonly Grid _grid;
-
             public GridChildren(Grid grid) : base(grid)
             {
-                _grid = grid;
             }
 
             public void Add(View view, int left, int top)
@@ -287,55 +221,6 @@ namespace Xamarin.Forms
                 SetColumn(view, left);
                 SetRow(view, top);
                 Add(view);
-            }
-
-            public void Add(View view, int left, int right, int top, int bottom)
-            {
-                if (right <= left || bottom <= top)
-                {
-                    throw new ArgumentOutOfRangeException(right <= left ? nameof(right) : nameof(bottom));
-                }
-                SetColumn(view, left);
-                SetColumnSpan(view, right - left);
-                SetRow(view, top);
-                SetRowSpan(view, bottom - top);
-                Add(view);
-            }
-
-            public void AddHorizontal(IEnumerable<View> views)
-            {
-                foreach (View view in views)
-                {
-                    AddHorizontal(view);
-                }
-            }
-
-            public void AddHorizontal(View view)
-            {
-                int column = 0;
-                foreach (View child in this)
-                {
-                    column = Math.Max(column, GetColumn(child) + GetColumnSpan(child));
-                }
-                Add(view, column, 0);
-            }
-
-            public void AddVertical(IEnumerable<View> views)
-            {
-                foreach (View view in views)
-                {
-                    AddVertical(view);
-                }
-            }
-
-            public void AddVertical(View view)
-            {
-                int row = 0;
-                foreach (View child in this)
-                {
-                    row = Math.Max(row, GetRow(child) + GetRowSpan(child));
-                }
-                Add(view, 0, row);
             }
         }
     }
@@ -351,27 +236,13 @@ namespace Xamarin.Forms
         public interface IAbsoluteList<T> : IList<T> where T : View
         {
             void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None);
-
-            void Add(View view, Point position);
         }
-
-        public static double AutoSize => -1;
 
         public new IAbsoluteList<View> Children => (IAbsoluteList<View>)base.Children;
-
-        public static Rectangle GetLayoutBounds(BindableObject bindable)
-        {
-            return (Rectangle)bindable.GetValue(LayoutBoundsProperty);
-        }
 
         public static void SetLayoutBounds(BindableObject bindable, Rectangle bounds)
         {
             bindable.SetValue(LayoutBoundsProperty, bounds);
-        }
-
-        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject bindable)
-        {
-            return (AbsoluteLayoutFlags)bindable.GetValue(LayoutFlagsProperty);
         }
 
         public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags)
@@ -394,12 +265,6 @@ namespace Xamarin.Forms
             {
                 SetLayoutBounds(view, bounds);
                 SetLayoutFlags(view, flags);
-                Add(view);
-            }
-
-            public void Add(View view, Point position)
-            {
-                SetLayoutBounds(view, new Rectangle(position.X, position.Y, AutoSize, AutoSize));
                 Add(view);
             }
         }
@@ -460,13 +325,7 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ScrollView), null,
             propertyChanged: (bindable, oldValue, newValue) => ((Element)bindable).ReplaceLogicalChild((Element)oldValue, (Element)newValue));
 
-        public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(ScrollOrientation),
-            typeof(ScrollView), ScrollOrientation.Vertical);
-
         public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility),
-            typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
-
-        public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility),
             typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
 
         public View Content
@@ -475,22 +334,10 @@ namespace Xamarin.Forms
             set => SetValue(ContentProperty, value);
         }
 
-        public ScrollOrientation Orientation
-        {
-            get => (ScrollOrientation)GetValue(OrientationProperty);
-            set => SetValue(OrientationProperty, value);
-        }
-
         public ScrollBarVisibility VerticalScrollBarVisibility
         {
             get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty);
             set => SetValue(VerticalScrollBarVisibilityProperty, value);
-        }
-
-        public ScrollBarVisibility HorizontalScrollBarVisibility
-        {
-            get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty);
-            set => SetValue(HorizontalScrollBarVisibilityProperty, value);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms: ListView with DataTemplate-built rows (ViewCell), selection and pull to refresh,
+// Stand-in for Xamarin.Forms: ListView with DataTemplate-built rows (ViewCell) and selection,
 // the templates, and the tap gesture recognizer.
 using System;
 using System.Collections;
@@ -12,14 +12,6 @@ namespace Xamarin.Forms
 {
     public class ElementTemplate
     {
-        internal ElementTemplate()
-        {
-        }
-
-        internal ElementTemplate(Type type) : this(() => Activator.CreateInstance(type ?? throw new ArgumentNullException(nameof(type))))
-        {
-        }
-
         internal ElementTemplate(Func<object> loadTemplate)
         {
             LoadTemplate = loadTemplate ?? throw new ArgumentNullException(nameof(loadTemplate));
@@ -40,14 +32,6 @@ namespace Xamarin.Forms
 
     public class DataTemplate : ElementTemplate
     {
-        public DataTemplate()
-        {
-        }
-
-        public DataTemplate(Type type) : base(type)
-        {
-        }
-
         public DataTemplate(Func<object> loadTemplate) : base(loadTemplate)
         {
         }
@@ -55,22 +39,6 @@ namespace Xamarin.Forms
 
     public abstract class Cell : Element
     {
-        public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(Cell), true);
-
-        public event EventHandler Tapped;
-
-        public bool IsEnabled
-        {
-            get => (bool)GetValue(IsEnabledProperty);
-            set => SetValue(IsEnabledProperty, value);
-        }
-
-        public double Height { get; set; } = -1;
-
-        protected internal virtual void OnTapped()
-        {
-            Tapped?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     [ContentProperty("View")]
@@ -87,7 +55,6 @@ namespace Xamarin.Forms
                 {
                     return;
                 }
-                OnPropertyChanging();
                 View old = _view;
                 _view = value;
                 ReplaceLogicalChild(old, value);
@@ -98,31 +65,16 @@ namespace Xamarin.Forms
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item, int itemIndex)
+        public ItemTappedEventArgs(object item)
         {
-            Group = group;
             Item = item;
-            ItemIndex = itemIndex;
         }
 
-        public object Group { get; }
-
         public object Item { get; }
-
-        public int ItemIndex { get; }
     }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
-        public SelectedItemChangedEventArgs(object selectedItem, int selectedItemIndex)
-        {
-            SelectedItem = selectedItem;
-            SelectedItemIndex = selectedItemIndex;
-        }
-
-        public object SelectedItem { get; }
-
-        public int SelectedItemIndex { get; }
     }
 
     public abstract class ItemsView<TVisual> : View where TVisual : BindableObject
@@ -180,29 +132,15 @@ namespace Xamarin.Forms
 
     // Each item gets a cell from ItemTemplate (a View is wrapped in a ViewCell), with the item as its
     // BindingContext; the cells are the list's logical children, rebuilt when the items change.
-    public class ListView : ItemsView<Cell>, Internals.IPullToRefreshView
+    public class ListView : ItemsView<Cell>
     {
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(ListView), null,
-            BindingMode.OneWayToSource, propertyChanged: (bindable, oldValue, newValue) => ((ListView)bindable).OnSelectedItemChanged(newValue));
-
-        public static readonly BindableProperty IsPullToRefreshEnabledProperty = BindableProperty.Create(nameof(IsPullToRefreshEnabled), typeof(bool),
-            typeof(ListView), false);
-
-        public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(ListView), false,
-            BindingMode.TwoWay);
-
-        public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create(nameof(RefreshCommand), typeof(ICommand),
-            typeof(ListView), null);
+            BindingMode.OneWayToSource, propertyChanged: (bindable, oldValue, newValue) => ((ListView)bindable).OnSelectedItemChanged());
 
         public static readonly BindableProperty HasUnevenRowsProperty = BindableProperty.Create(nameof(HasUnevenRows), typeof(bool), typeof(ListView), false);
 
-        public static readonly BindableProperty RowHeightProperty = BindableProperty.Create(nameof(RowHeight), typeof(int), typeof(ListView), -1);
-
         public static readonly BindableProperty SeparatorColorProperty = BindableProperty.Create(nameof(SeparatorColor), typeof(Color), typeof(ListView),
             Color.Default);
-
-        public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create(nameof(SeparatorVisibility),
-            typeof(SeparatorVisibility), typeof(ListView), SeparatorVisibility.Default);
 
         readonly List<Cell> _cells = new List<Cell>();
 
@@ -210,30 +148,10 @@ namespace Xamarin.Forms
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
 
-        public event EventHandler Refreshing;
-
         public object SelectedItem
         {
             get => GetValue(SelectedItemProperty);
             set => SetValue(SelectedItemProperty, value);
-        }
-
-        public bool IsPullToRefreshEnabled
-        {
-            get => (bool)GetValue(IsPullToRefreshEnabledProperty);
-            set => SetValue(IsPullToRefreshEnabledProperty, value);
-        }
-
-        public bool IsRefreshing
-        {
-            get => (bool)GetValue(IsRefreshingProperty);
-            set => SetValue(IsRefreshingProperty, value);
-        }
-
-        public ICommand RefreshCommand
-        {
-            get => (ICommand)GetValue(RefreshCommandProperty);
-            set => SetValue(RefreshCommandProperty, value);
         }
 
         public bool HasUnevenRows
@@ -242,51 +160,22 @@ namespace Xamarin.Forms
             set => SetValue(HasUnevenRowsProperty, value);
         }
 
-        public int RowHeight
-        {
-            get => (int)GetValue(RowHeightProperty);
-            set => SetValue(RowHeightProperty, value);
-        }
-
         public Color SeparatorColor
         {
             get => (Color)GetValue(SeparatorColorProperty);
             set => SetValue(SeparatorColorProperty, value);
         }
 
-        public SeparatorVisibility SeparatorVisibility
-        {
-            get => (SeparatorVisibility)GetValue(SeparatorVisibilityProperty);
-            set => SetValue(SeparatorVisibilityProperty, value);
-        }
-
         // The rows as built from the template, in item order.
         internal IReadOnlyList<Cell> Cells => _cells;
 
-        public void BeginRefresh()
-        {
-            IsRefreshing = true;
-            Refreshing?.Invoke(this, EventArgs.Empty);
-            ICommand command = RefreshCommand;
-            if (command != null && command.CanExecute(null))
-            {
-                command.Execute(null);
-            }
-        }
-
-        public void EndRefresh()
-        {
-            IsRefreshing = false;
-        }
-
-        // A tap on a row: it becomes the selected item (ItemSelected when it changes), then the cell's Tapped and ItemTapped.
+        // A tap on a row: it becomes the selected item (ItemSelected when it changes), then ItemTapped.
         internal void NotifyRowTapped(int index)
         {
             Cell cell = _cells[index];
             object item = cell.BindingContext;
             SelectedItem = item;
-            cell.OnTapped();
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(ItemsSource, item, index));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(item));
         }
 
         internal override void RebuildItems()
@@ -324,14 +213,9 @@ namespace Xamarin.Forms
             }
         }
 
-        void OnSelectedItemChanged(object item)
+        void OnSelectedItemChanged()
         {
-            int index = -1;
-            if (ItemsSource != null && item != null)
-            {
-                index = ItemsSource.Cast<object>().ToList().IndexOf(item);
-            }
-            ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(item, index));
+            ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs());
         }
     }
 
@@ -363,9 +247,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object),
             typeof(TapGestureRecognizer), null);
 
-        public static readonly BindableProperty NumberOfTapsRequiredProperty = BindableProperty.Create(nameof(NumberOfTapsRequired), typeof(int),
-            typeof(TapGestureRecognizer), 1);
-
         public event EventHandler Tapped;
 
         public ICommand Command
@@ -378,12 +259,6 @@ namespace Xamarin.Forms
         {
             get => GetValue(CommandParameterProperty);
             set => SetValue(CommandParameterProperty, value);
-        }
-
-        public int NumberOfTapsRequired
-        {
-            get => (int)GetValue(NumberOfTapsRequiredProperty);
-            set => SetValue(NumberOfTapsRequiredProperty, value);
         }
 
         // What a tap on the view does: the command (when it can execute), then Tapped with the view as sender.

@@ -1,59 +1,29 @@
 // Stand-in for Xamarin.Forms: pages (Page, ContentPage, NavigationPage, MasterDetailPage), toolbar items and
-// INavigation with the appearing/disappearing lifecycle. Alerts and action sheets are answered on the device.
+// INavigation with the appearing/disappearing lifecycle.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Input;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
 {
     public interface INavigation
     {
-        IReadOnlyList<Page> ModalStack { get; }
-
         IReadOnlyList<Page> NavigationStack { get; }
 
         void InsertPageBefore(Page page, Page before);
 
         Task<Page> PopAsync();
 
-        Task<Page> PopAsync(bool animated);
-
         Task<Page> PopModalAsync();
-
-        Task<Page> PopModalAsync(bool animated);
-
-        Task PopToRootAsync();
 
         Task PopToRootAsync(bool animated);
 
         Task PushAsync(Page page);
 
-        Task PushAsync(Page page, bool animated);
-
         Task PushModalAsync(Page page);
-
-        Task PushModalAsync(Page page, bool animated);
-
-        void RemovePage(Page page);
-    }
-
-    public interface IPageContainer<out T> where T : Page
-    {
-        T CurrentPage { get; }
-    }
-
-    public class NavigationEventArgs : EventArgs
-    {
-        public NavigationEventArgs(Page page)
-        {
-            Page = page ?? throw new ArgumentNullException(nameof(page));
-        }
-
-        public Page Page { get; }
     }
 
     // An element's Navigation. Each call looks up the tree from the element for the NavigationPage to act on:
@@ -72,8 +42,6 @@ namespace Xamarin.Forms
             _owner = owner;
         }
 
-        public IReadOnlyList<Page> ModalStack => Application.Current?.ModalPages.ToList() ?? new List<Page>();
-
         public IReadOnlyList<Page> NavigationStack => FindNavigationPage()?.Stack.ToList() ?? new List<Page>();
 
         public void InsertPageBefore(Page page, Page before)
@@ -83,27 +51,12 @@ namespace Xamarin.Forms
 
         public Task<Page> PopAsync()
         {
-            return PopAsync(true);
-        }
-
-        public Task<Page> PopAsync(bool animated)
-        {
-            return Required(nameof(PopAsync)).PopAsyncCore(animated);
+            return Required(nameof(PopAsync)).PopAsyncCore(true);
         }
 
         public Task<Page> PopModalAsync()
         {
-            return PopModalAsync(true);
-        }
-
-        public Task<Page> PopModalAsync(bool animated)
-        {
             return Task.FromResult(RequiredApplication().PopModal());
-        }
-
-        public Task PopToRootAsync()
-        {
-            return PopToRootAsync(true);
         }
 
         public Task PopToRootAsync(bool animated)
@@ -113,17 +66,12 @@ namespace Xamarin.Forms
 
         public Task PushAsync(Page page)
         {
-            return PushAsync(page, true);
-        }
-
-        public Task PushAsync(Page page, bool animated)
-        {
             if (_owner.Parent == null && FindNavigationPage() == null)
             {
                 _pending.Add(page);
                 return Task.CompletedTask;
             }
-            return Required(nameof(PushAsync)).PushAsyncCore(page, animated);
+            return Required(nameof(PushAsync)).PushAsyncCore(page, true);
         }
 
         // After the operation that put the page in a tree, the pushes it kept are made.
@@ -147,18 +95,8 @@ namespace Xamarin.Forms
 
         public Task PushModalAsync(Page page)
         {
-            return PushModalAsync(page, true);
-        }
-
-        public Task PushModalAsync(Page page, bool animated)
-        {
             RequiredApplication().PushModal(page);
             return Task.CompletedTask;
-        }
-
-        public void RemovePage(Page page)
-        {
-            Required(nameof(RemovePage)).RemovePageCore(page);
         }
 
         NavigationPage FindNavigationPage()
@@ -200,10 +138,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource),
             typeof(Page), null);
 
-        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
-
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
-
         readonly ToolbarItemCollection _toolbarItems;
         bool _hasAppeared;
 
@@ -211,10 +145,6 @@ namespace Xamarin.Forms
         {
             _toolbarItems = new ToolbarItemCollection(this);
         }
-
-        public event EventHandler Appearing;
-
-        public event EventHandler Disappearing;
 
         public string Title
         {
@@ -235,55 +165,10 @@ namespace Xamarin.Forms
             set => IconImageSource = value;
         }
 
-        public bool IsBusy
-        {
-            get => (bool)GetValue(IsBusyProperty);
-            set => SetValue(IsBusyProperty, value);
-        }
-
-        public Thickness Padding
-        {
-            get => (Thickness)GetValue(PaddingProperty);
-            set => SetValue(PaddingProperty, value);
-        }
-
         public IList<ToolbarItem> ToolbarItems => _toolbarItems;
 
         // True between SendAppearing and SendDisappearing: the page is on the screen.
         internal bool HasAppeared => _hasAppeared;
-
-        public Task DisplayAlert(string title, string message, string cancel)
-        {
-            return DeviceHost.Prompt(title, message, cancel);
-        }
-
-        public async Task<bool> DisplayAlert(string title, string message, string accept, string cancel)
-        {
-            if (cancel == null)
-            {
-                throw new ArgumentNullException(nameof(cancel));
-            }
-            string answer = accept == null ? await DeviceHost.Prompt(title, message, cancel) : await DeviceHost.Prompt(title, message, accept, cancel);
-            return accept != null && answer == accept;
-        }
-
-        public Task<string> DisplayActionSheet(string title, string cancel, string destruction, params string[] buttons)
-        {
-            var all = new List<string>();
-            if (buttons != null)
-            {
-                all.AddRange(buttons.Where(b => b != null));
-            }
-            if (destruction != null)
-            {
-                all.Add(destruction);
-            }
-            if (cancel != null)
-            {
-                all.Add(cancel);
-            }
-            return DeviceHost.Prompt(title, null, all.ToArray());
-        }
 
         // The platform calls these as the page comes on and goes off the screen; containers pass them on
         // to the pages they show.
@@ -295,7 +180,6 @@ namespace Xamarin.Forms
             }
             _hasAppeared = true;
             OnAppearing();
-            Appearing?.Invoke(this, EventArgs.Empty);
             foreach (Page child in ShownChildren())
             {
                 child?.SendAppearing();
@@ -314,7 +198,6 @@ namespace Xamarin.Forms
             }
             _hasAppeared = false;
             OnDisappearing();
-            Disappearing?.Invoke(this, EventArgs.Empty);
         }
 
         public bool SendBackButtonPressed()
@@ -427,16 +310,13 @@ namespace Xamarin.Forms
         }
     }
 
-    public class NavigationPage : Page, IPageContainer<Page>
+    public class NavigationPage : Page
     {
         public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool),
             typeof(NavigationPage), true);
 
         public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool),
             typeof(NavigationPage), true);
-
-        public static readonly BindableProperty BackButtonTitleProperty = BindableProperty.CreateAttached("BackButtonTitle", typeof(string),
-            typeof(NavigationPage), null);
 
         public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(NavigationPage), null,
             propertyChanged: (bindable, oldValue, newValue) =>
@@ -454,9 +334,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color),
             typeof(NavigationPage), Color.Default);
 
-        public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create(nameof(BarTextColor), typeof(Color), typeof(NavigationPage),
-            Color.Default);
-
         static readonly BindablePropertyKey CurrentPagePropertyKey = BindableProperty.CreateReadOnly(nameof(CurrentPage), typeof(Page),
             typeof(NavigationPage), null);
 
@@ -468,31 +345,15 @@ namespace Xamarin.Forms
 
         readonly List<Page> _stack = new List<Page>();
 
-        public NavigationPage()
-        {
-        }
-
         public NavigationPage(Page root)
         {
             PushPage(root ?? throw new ArgumentNullException(nameof(root)));
         }
 
-        public event EventHandler<NavigationEventArgs> Pushed;
-
-        public event EventHandler<NavigationEventArgs> Popped;
-
-        public event EventHandler<NavigationEventArgs> PoppedToRoot;
-
         public Color BarBackgroundColor
         {
             get => (Color)GetValue(BarBackgroundColorProperty);
             set => SetValue(BarBackgroundColorProperty, value);
-        }
-
-        public Color BarTextColor
-        {
-            get => (Color)GetValue(BarTextColorProperty);
-            set => SetValue(BarTextColorProperty, value);
         }
 
         public Page CurrentPage => (Page)GetValue(CurrentPageProperty);
@@ -516,21 +377,6 @@ namespace Xamarin.Forms
             return (bool)page.GetValue(HasBackButtonProperty);
         }
 
-        public static void SetHasBackButton(Page page, bool value)
-        {
-            page.SetValue(HasBackButtonProperty, value);
-        }
-
-        public static string GetBackButtonTitle(BindableObject page)
-        {
-            return (string)page.GetValue(BackButtonTitleProperty);
-        }
-
-        public static void SetBackButtonTitle(BindableObject page, string value)
-        {
-            page.SetValue(BackButtonTitleProperty, value);
-        }
-
         public static View GetTitleView(BindableObject bindable)
         {
             return (View)bindable.GetValue(TitleViewProperty);
@@ -539,36 +385,6 @@ namespace Xamarin.Forms
         public static void SetTitleView(BindableObject bindable, View value)
         {
             bindable.SetValue(TitleViewProperty, value);
-        }
-
-        public Task PushAsync(Page page)
-        {
-            return PushAsync(page, true);
-        }
-
-        public Task PushAsync(Page page, bool animated)
-        {
-            return PushAsyncCore(page, animated);
-        }
-
-        public Task<Page> PopAsync()
-        {
-            return PopAsync(true);
-        }
-
-        public Task<Page> PopAsync(bool animated)
-        {
-            return PopAsyncCore(animated);
-        }
-
-        public Task PopToRootAsync()
-        {
-            return PopToRootAsync(true);
-        }
-
-        public Task PopToRootAsync(bool animated)
-        {
-            return PopToRootAsyncCore(animated);
         }
 
         internal override IEnumerable<Page> ShownChildren()
@@ -611,7 +427,6 @@ namespace Xamarin.Forms
             {
                 page.SendAppearing();
             }
-            Pushed?.Invoke(this, new NavigationEventArgs(page));
             return Task.CompletedTask;
         }
 
@@ -634,7 +449,6 @@ namespace Xamarin.Forms
             {
                 CurrentPage.SendAppearing();
             }
-            Popped?.Invoke(this, new NavigationEventArgs(page));
             return Task.FromResult(page);
         }
 
@@ -661,7 +475,6 @@ namespace Xamarin.Forms
             {
                 CurrentPage.SendAppearing();
             }
-            PoppedToRoot?.Invoke(this, new NavigationEventArgs(top));
             return Task.CompletedTask;
         }
 
@@ -692,29 +505,6 @@ namespace Xamarin.Forms
             }
         }
 
-        internal void RemovePageCore(Page page)
-        {
-            if (page == null)
-            {
-                throw new ArgumentNullException(nameof(page));
-            }
-            if (ReferenceEquals(page, CurrentPage) && ReferenceEquals(page, RootPage))
-            {
-                throw new InvalidOperationException("Cannot remove root page when it is also the currently displayed page.");
-            }
-            if (ReferenceEquals(page, CurrentPage))
-            {
-                PopAsyncCore(false);
-                return;
-            }
-            if (!_stack.Remove(page))
-            {
-                throw new ArgumentException("Page to remove must be contained on this Navigation Page");
-            }
-            RemoveLogicalChild(page);
-            SetValue(RootPagePropertyKey, _stack[0]);
-        }
-
         void PushPage(Page page)
         {
             _stack.Add(page);
@@ -729,20 +519,14 @@ namespace Xamarin.Forms
 
     public class MasterDetailPage : Page
     {
-        public static readonly BindableProperty IsGestureEnabledProperty = BindableProperty.Create(nameof(IsGestureEnabled), typeof(bool),
-            typeof(MasterDetailPage), true);
-
         public static readonly BindableProperty IsPresentedProperty = BindableProperty.Create(nameof(IsPresented), typeof(bool), typeof(MasterDetailPage),
-            false, BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) =>
-                ((MasterDetailPage)bindable).IsPresentedChanged?.Invoke(bindable, EventArgs.Empty));
+            false, BindingMode.TwoWay);
 
         public static readonly BindableProperty MasterBehaviorProperty = BindableProperty.Create(nameof(MasterBehavior), typeof(MasterBehavior),
             typeof(MasterDetailPage), MasterBehavior.Default);
 
         Page _master;
         Page _detail;
-
-        public event EventHandler IsPresentedChanged;
 
         public Page Master
         {
@@ -772,12 +556,6 @@ namespace Xamarin.Forms
                 }
                 Replace(ref _detail, value);
             }
-        }
-
-        public bool IsGestureEnabled
-        {
-            get => (bool)GetValue(IsGestureEnabledProperty);
-            set => SetValue(IsGestureEnabledProperty, value);
         }
 
         public bool IsPresented
@@ -823,7 +601,6 @@ namespace Xamarin.Forms
             {
                 return;
             }
-            OnPropertyChanging(propertyName);
             Page old = field;
             bool shown = HasAppeared;
             if (shown)
@@ -851,17 +628,8 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(MenuItem), null);
 
-        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(MenuItem), null);
-
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object),
-            typeof(MenuItem), null);
-
         public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource),
             typeof(MenuItem), null);
-
-        public static readonly BindableProperty IsDestructiveProperty = BindableProperty.Create(nameof(IsDestructive), typeof(bool), typeof(MenuItem), false);
-
-        public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(MenuItem), true);
 
         public event EventHandler Clicked;
 
@@ -871,52 +639,14 @@ namespace Xamarin.Forms
             set => SetValue(TextProperty, value);
         }
 
-        public ICommand Command
-        {
-            get => (ICommand)GetValue(CommandProperty);
-            set => SetValue(CommandProperty, value);
-        }
-
-        public object CommandParameter
-        {
-            get => GetValue(CommandParameterProperty);
-            set => SetValue(CommandParameterProperty, value);
-        }
-
         public ImageSource IconImageSource
         {
             get => (ImageSource)GetValue(IconImageSourceProperty);
             set => SetValue(IconImageSourceProperty, value);
         }
 
-        public bool IsDestructive
-        {
-            get => (bool)GetValue(IsDestructiveProperty);
-            set => SetValue(IsDestructiveProperty, value);
-        }
-
-        public bool IsEnabled
-        {
-            get => (bool)GetValue(IsEnabledProperty);
-            set => SetValue(IsEnabledProperty, value);
-        }
-
-        // What a tap on the item does: the command (when it can execute), then Clicked.
+        // What a tap on the item does: Clicked.
         public void Activate()
-        {
-            if (!IsEnabled)
-            {
-                return;
-            }
-            ICommand command = Command;
-            if (command != null && command.CanExecute(CommandParameter))
-            {
-                command.Execute(CommandParameter);
-            }
-            OnClicked();
-        }
-
-        protected virtual void OnClicked()
         {
             Clicked?.Invoke(this, EventArgs.Empty);
         }
@@ -931,21 +661,6 @@ namespace Xamarin.Forms
 
         public ToolbarItem()
         {
-        }
-
-        public ToolbarItem(string name, string icon, Action activated, ToolbarItemOrder order = ToolbarItemOrder.Default, int priority = 0)
-        {
-            Text = name;
-            if (!string.IsNullOrEmpty(icon))
-            {
-                IconImageSource = icon;
-            }
-            if (activated != null)
-            {
-                Clicked += (sender, e) => activated();
-            }
-            Order = order;
-            Priority = priority;
         }
 
         public ToolbarItemOrder Order

@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms: Style/Setter (applied when assigned, BasedOn first, local values win),
-// ResourceDictionary, and the idiom/platform pickers OnIdiom<T>, OnPlatform<T> and On.
+// ResourceDictionary, and the idiom picker OnIdiom<T> (XAML's OnIdiom and OnPlatform are evaluated by the loader).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,14 +18,6 @@ namespace Xamarin.Forms
         public Type TargetType { get; }
 
         public Style BasedOn { get; set; }
-
-        public string BaseResourceKey { get; set; }
-
-        public bool ApplyToDerivedTypes { get; set; }
-
-        public bool CanCascade { get; set; }
-
-        public string Class { get; set; }
 
         public IList<Setter> Setters { get; } = new List<Setter>();
 
@@ -165,148 +157,13 @@ namespace Xamarin.Forms
     // Picks the value for the device's idiom (MIROVIO_IDIOM); converts implicitly to T.
     public sealed class OnIdiom<T>
     {
-        T _phone;
-        T _tablet;
-        T _desktop;
-        T _tv;
-        T _watch;
-        T _default;
-        bool _isPhoneSet;
-        bool _isTabletSet;
-        bool _isDesktopSet;
-        bool _isTvSet;
-        bool _isWatchSet;
-        bool _isDefaultSet;
+        public T Phone { get; set; }
 
-        public T Phone
-        {
-            get => _phone;
-            set
-            {
-                _phone = value;
-                _isPhoneSet = true;
-            }
-        }
-
-        public T Tablet
-        {
-            get => _tablet;
-            set
-            {
-                _tablet = value;
-                _isTabletSet = true;
-            }
-        }
-
-        public T Desktop
-        {
-            get => _desktop;
-            set
-            {
-                _desktop = value;
-                _isDesktopSet = true;
-            }
-        }
-
-        public T TV
-        {
-            get => _tv;
-            set
-            {
-                _tv = value;
-                _isTvSet = true;
-            }
-        }
-
-        public T Watch
-        {
-            get => _watch;
-            set
-            {
-                _watch = value;
-                _isWatchSet = true;
-            }
-        }
-
-        public T Default
-        {
-            get => _default;
-            set
-            {
-                _default = value;
-                _isDefaultSet = true;
-            }
-        }
+        public T Tablet { get; set; }
 
         public static implicit operator T(OnIdiom<T> onIdiom)
         {
-            switch (Device.Idiom)
-            {
-                case TargetIdiom.Tablet:
-                    return onIdiom._isTabletSet ? onIdiom.Tablet : onIdiom.Fallback();
-                case TargetIdiom.Desktop:
-                    return onIdiom._isDesktopSet ? onIdiom.Desktop : onIdiom.Fallback();
-                case TargetIdiom.TV:
-                    return onIdiom._isTvSet ? onIdiom.TV : onIdiom.Fallback();
-                case TargetIdiom.Watch:
-                    return onIdiom._isWatchSet ? onIdiom.Watch : onIdiom.Fallback();
-                default:
-                    return onIdiom._isPhoneSet ? onIdiom.Phone : onIdiom.Fallback();
-            }
+            return Device.Idiom == TargetIdiom.Tablet ? onIdiom.Tablet : onIdiom.Phone;
         }
-
-        T Fallback()
-        {
-            return _isDefaultSet ? _default : default(T);
-        }
-    }
-
-    // Picks the On whose Platform list holds Device.RuntimePlatform (MIROVIO_PLATFORM); converts implicitly to T.
-    [ContentProperty("Platforms")]
-    public sealed class OnPlatform<T>
-    {
-        T _default;
-        bool _hasDefault;
-
-        public OnPlatform()
-        {
-            Platforms = new List<On>();
-        }
-
-        public IList<On> Platforms { get; }
-
-        public T Default
-        {
-            get => _default;
-            set
-            {
-                _hasDefault = true;
-                _default = value;
-            }
-        }
-
-        public static implicit operator T(OnPlatform<T> onPlatform)
-        {
-            foreach (On on in onPlatform.Platforms)
-            {
-                if (on.Platform == null || !on.Platform.Contains(Device.RuntimePlatform))
-                {
-                    continue;
-                }
-                if (TypeConversion.TryConvert(on.Value, typeof(T), out object value))
-                {
-                    return (T)value;
-                }
-            }
-            return onPlatform._hasDefault ? onPlatform._default : default(T);
-        }
-    }
-
-    [ContentProperty("Value")]
-    public sealed class On
-    {
-        public IList<string> Platform { get; set; }
-
-        public object Value { get; set; }
     }
 }

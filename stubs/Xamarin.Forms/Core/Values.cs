@@ -10,47 +10,32 @@ namespace Xamarin.Forms
         Default,
         TwoWay,
         OneWay,
-        OneWayToSource,
-        OneTime
+        OneWayToSource
     }
 
     [Flags]
     public enum FontAttributes
     {
         None = 0,
-        Bold = 1 << 0,
-        Italic = 1 << 1
+        Bold = 1 << 0
     }
 
     public enum NamedSize
     {
         Default = 0,
-        Micro = 1,
         Small = 2,
-        Medium = 3,
-        Large = 4,
-        Body = 5,
-        Header = 6,
-        Title = 7,
-        Subtitle = 8,
-        Caption = 9
+        Medium = 3
     }
 
     public enum TextAlignment
     {
         Start,
-        Center,
-        End
+        Center
     }
 
     public enum LineBreakMode
     {
-        NoWrap,
-        WordWrap,
-        CharacterWrap,
-        HeadTruncation,
-        TailTruncation,
-        MiddleTruncation
+        WordWrap
     }
 
     public enum StackOrientation
@@ -59,26 +44,16 @@ namespace Xamarin.Forms
         Horizontal
     }
 
-    public enum ScrollOrientation
-    {
-        Vertical,
-        Horizontal,
-        Both,
-        Neither
-    }
-
     public enum ScrollBarVisibility
     {
         Default,
-        Always,
         Never
     }
 
     public enum GridUnitType
     {
         Absolute,
-        Star,
-        Auto
+        Star
     }
 
     public enum LayoutAlignment
@@ -93,68 +68,27 @@ namespace Xamarin.Forms
     public enum AbsoluteLayoutFlags
     {
         None = 0,
-        XProportional = 1 << 0,
-        YProportional = 1 << 1,
-        WidthProportional = 1 << 2,
-        HeightProportional = 1 << 3,
         PositionProportional = 1 | 1 << 1,
-        SizeProportional = 1 << 2 | 1 << 3,
         All = ~0
-    }
-
-    public enum Aspect
-    {
-        AspectFit,
-        AspectFill,
-        Fill
     }
 
     public enum ToolbarItemOrder
     {
         Default,
-        Primary,
         Secondary
     }
 
     public enum MasterBehavior
     {
         Default = 0,
-        SplitOnLandscape = 1,
-        Split = 2,
         Popover = 3,
         SplitOnPortrait = 4
     }
 
     public enum TargetIdiom
     {
-        Unsupported,
         Phone,
-        Tablet,
-        Desktop,
-        TV,
-        Watch
-    }
-
-    public enum SeparatorVisibility
-    {
-        Default = 0,
-        None = 1
-    }
-
-    public enum WebNavigationEvent
-    {
-        Back = 1,
-        Forward = 2,
-        NewPage = 3,
-        Refresh = 4
-    }
-
-    public enum WebNavigationResult
-    {
-        Success = 1,
-        Cancel = 2,
-        Timeout = 3,
-        Failure = 4
+        Tablet
     }
 
     public struct Color
@@ -168,14 +102,6 @@ namespace Xamarin.Forms
             B = Clamp(b);
             A = Clamp(a);
             _isDefault = false;
-        }
-
-        public Color(double r, double g, double b) : this(r, g, b, 1)
-        {
-        }
-
-        public Color(double value) : this(value, value, value, 1)
-        {
         }
 
         Color(bool isDefault)
@@ -192,11 +118,7 @@ namespace Xamarin.Forms
 
         public double A { get; }
 
-        public bool IsDefault => _isDefault;
-
         public static Color Default => new Color(true);
-
-        public static Color Accent => FromHex("#3498DB");
 
         public static readonly Color Transparent = new Color(1, 1, 1, 0);
         public static readonly Color Black = FromRgb(0, 0, 0);
@@ -204,39 +126,13 @@ namespace Xamarin.Forms
         public static readonly Color Gray = FromRgb(128, 128, 128);
         public static readonly Color DarkGray = FromRgb(169, 169, 169);
         public static readonly Color LightGray = FromRgb(211, 211, 211);
-        public static readonly Color Silver = FromRgb(192, 192, 192);
-        public static readonly Color WhiteSmoke = FromRgb(245, 245, 245);
-        public static readonly Color Gainsboro = FromRgb(220, 220, 220);
         public static readonly Color Red = FromRgb(255, 0, 0);
-        public static readonly Color DarkRed = FromRgb(139, 0, 0);
         public static readonly Color IndianRed = FromRgb(205, 92, 92);
-        public static readonly Color Green = FromRgb(0, 128, 0);
         public static readonly Color DarkGreen = FromRgb(0, 100, 0);
-        public static readonly Color LightGreen = FromRgb(144, 238, 144);
-        public static readonly Color Lime = FromRgb(0, 255, 0);
-        public static readonly Color Blue = FromRgb(0, 0, 255);
-        public static readonly Color DarkBlue = FromRgb(0, 0, 139);
-        public static readonly Color LightBlue = FromRgb(173, 216, 230);
-        public static readonly Color Navy = FromRgb(0, 0, 128);
-        public static readonly Color Teal = FromRgb(0, 128, 128);
-        public static readonly Color Aqua = FromRgb(0, 255, 255);
-        public static readonly Color Yellow = FromRgb(255, 255, 0);
-        public static readonly Color Orange = FromRgb(255, 165, 0);
-        public static readonly Color Purple = FromRgb(128, 0, 128);
-        public static readonly Color Pink = FromRgb(255, 192, 203);
-        public static readonly Color Brown = FromRgb(165, 42, 42);
-        public static readonly Color Maroon = FromRgb(128, 0, 0);
-        public static readonly Color Olive = FromRgb(128, 128, 0);
-        public static readonly Color Fuchsia = FromRgb(255, 0, 255);
 
         public static Color FromRgb(int r, int g, int b)
         {
             return FromRgba(r, g, b, 255);
-        }
-
-        public static Color FromRgb(double r, double g, double b)
-        {
-            return new Color(r, g, b, 1);
         }
 
         public static Color FromRgba(int r, int g, int b, int a)
@@ -244,12 +140,7 @@ namespace Xamarin.Forms
             return new Color(r / 255.0, g / 255.0, b / 255.0, a / 255.0);
         }
 
-        public static Color FromRgba(double r, double g, double b, double a)
-        {
-            return new Color(r, g, b, a);
-        }
-
-        // "#rgb", "#argb", "#rrggbb", "#aarrggbb" (the leading '#' is optional), as Xamarin.Forms reads them.
+        // "#rgb", "#rrggbb" (the leading '#' is optional), as Xamarin.Forms reads them.
         public static Color FromHex(string hex)
         {
             if (hex == null || hex.Length < 3)
@@ -262,12 +153,8 @@ namespace Xamarin.Forms
             {
                 case 3:
                     return FromRgb(Nibble(digits[0]) * 17, Nibble(digits[1]) * 17, Nibble(digits[2]) * 17);
-                case 4:
-                    return FromRgba(Nibble(digits[1]) * 17, Nibble(digits[2]) * 17, Nibble(digits[3]) * 17, Nibble(digits[0]) * 17);
                 case 6:
                     return FromRgb(Byte(digits, 0), Byte(digits, 2), Byte(digits, 4));
-                case 8:
-                    return FromRgba(Byte(digits, 2), Byte(digits, 4), Byte(digits, 6), Byte(digits, 0));
                 default:
                     return Default;
             }
@@ -305,16 +192,6 @@ namespace Xamarin.Forms
         public static implicit operator Color(System.Drawing.Color color)
         {
             return FromRgba(color.R, color.G, color.B, color.A);
-        }
-
-        public static bool operator ==(Color a, Color b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Color a, Color b)
-        {
-            return !a.Equals(b);
         }
 
         public override bool Equals(object obj)
@@ -371,10 +248,6 @@ namespace Xamarin.Forms
         {
         }
 
-        public Thickness(double horizontalSize, double verticalSize) : this(horizontalSize, verticalSize, horizontalSize, verticalSize)
-        {
-        }
-
         public Thickness(double left, double top, double right, double bottom)
         {
             Left = left;
@@ -391,28 +264,9 @@ namespace Xamarin.Forms
 
         public double Bottom { get; set; }
 
-        public double HorizontalThickness => Left + Right;
-
-        public double VerticalThickness => Top + Bottom;
-
         public static implicit operator Thickness(double uniformSize)
         {
             return new Thickness(uniformSize);
-        }
-
-        public static implicit operator Thickness(Size size)
-        {
-            return new Thickness(size.Width, size.Height);
-        }
-
-        public static bool operator ==(Thickness a, Thickness b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Thickness a, Thickness b)
-        {
-            return !a.Equals(b);
         }
 
         public override bool Equals(object obj)
@@ -431,32 +285,6 @@ namespace Xamarin.Forms
         }
     }
 
-    public struct Size
-    {
-        public Size(double width, double height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public double Width { get; set; }
-
-        public double Height { get; set; }
-    }
-
-    public struct Point
-    {
-        public Point(double x, double y)
-        {
-            X = x;
-            Y = y;
-        }
-
-        public double X { get; set; }
-
-        public double Y { get; set; }
-    }
-
     public struct Rectangle
     {
         public Rectangle(double x, double y, double width, double height)
@@ -467,10 +295,6 @@ namespace Xamarin.Forms
             Height = height;
         }
 
-        public Rectangle(Point loc, Size sz) : this(loc.X, loc.Y, sz.Width, sz.Height)
-        {
-        }
-
         public double X { get; set; }
 
         public double Y { get; set; }
@@ -478,16 +302,6 @@ namespace Xamarin.Forms
         public double Width { get; set; }
 
         public double Height { get; set; }
-
-        public static bool operator ==(Rectangle a, Rectangle b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Rectangle a, Rectangle b)
-        {
-            return !a.Equals(b);
-        }
 
         public override bool Equals(object obj)
         {
@@ -534,8 +348,6 @@ namespace Xamarin.Forms
 
     public struct GridLength
     {
-        public static GridLength Auto => new GridLength(1, GridUnitType.Auto);
-
         public static GridLength Star => new GridLength(1, GridUnitType.Star);
 
         public GridLength(double value) : this(value, GridUnitType.Absolute)
@@ -555,12 +367,6 @@ namespace Xamarin.Forms
         public double Value { get; }
 
         public GridUnitType GridUnitType { get; }
-
-        public bool IsAbsolute => GridUnitType == GridUnitType.Absolute;
-
-        public bool IsAuto => GridUnitType == GridUnitType.Auto;
-
-        public bool IsStar => GridUnitType == GridUnitType.Star;
 
         public static implicit operator GridLength(double absoluteValue)
         {
@@ -594,19 +400,11 @@ namespace Xamarin.Forms
 
         public static Keyboard Default { get; } = new Keyboard("Default");
 
-        public static Keyboard Plain { get; } = new Keyboard("Plain");
-
-        public static Keyboard Chat { get; } = new Keyboard("Chat");
-
         public static Keyboard Email { get; } = new Keyboard("Email");
 
         public static Keyboard Numeric { get; } = new Keyboard("Numeric");
 
         public static Keyboard Telephone { get; } = new Keyboard("Telephone");
-
-        public static Keyboard Text { get; } = new Keyboard("Text");
-
-        public static Keyboard Url { get; } = new Keyboard("Url");
 
         public override string ToString()
         {
@@ -614,35 +412,15 @@ namespace Xamarin.Forms
         }
     }
 
+    // Nothing is animated: an easing is only passed along and stored.
     public class Easing
     {
-        readonly Func<double, double> _easingFunc;
-
-        public Easing(Func<double, double> easingFunc)
+        Easing()
         {
-            _easingFunc = easingFunc ?? throw new ArgumentNullException(nameof(easingFunc));
         }
 
-        public static readonly Easing Linear = new Easing(x => x);
-        public static readonly Easing SinOut = new Easing(x => Math.Sin(x * Math.PI * 0.5));
-        public static readonly Easing SinIn = new Easing(x => 1.0 - Math.Cos(x * Math.PI * 0.5));
-        public static readonly Easing SinInOut = new Easing(x => -Math.Cos(Math.PI * x) / 2.0 + 0.5);
-        public static readonly Easing CubicIn = new Easing(x => x * x * x);
-        public static readonly Easing CubicOut = new Easing(x => Math.Pow(x - 1.0, 3.0) + 1.0);
-        public static readonly Easing CubicInOut = new Easing(x => x < 0.5 ? Math.Pow(x * 2.0, 3.0) / 2.0 : (Math.Pow((x - 1) * 2.0, 3.0) + 2.0) / 2.0);
-        public static readonly Easing BounceOut = new Easing(x => x);
-        public static readonly Easing BounceIn = new Easing(x => x);
-        public static readonly Easing SpringIn = new Easing(x => x * x * (2.70158 * x - 1.70158));
-        public static readonly Easing SpringOut = new Easing(x => (x - 1) * (x - 1) * (2.70158 * (x - 1) + 1.70158) + 1);
-
-        public double Ease(double v)
-        {
-            return _easingFunc(v);
-        }
-
-        public static implicit operator Easing(Func<double, double> func)
-        {
-            return new Easing(func);
-        }
+        public static readonly Easing SinOut = new Easing();
+        public static readonly Easing SinIn = new Easing();
+        public static readonly Easing CubicInOut = new Easing();
     }
 }

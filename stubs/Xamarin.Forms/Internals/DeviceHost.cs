@@ -14,13 +14,12 @@ namespace Xamarin.Forms.Internals
         static readonly List<Page> s_popups = new List<Page>();
         static readonly List<DevicePrompt> s_prompts = new List<DevicePrompt>();
         static readonly List<string> s_browserHistory = new List<string>();
-        static readonly List<string> s_errors = new List<string>();
         static readonly List<string> s_notices = new List<string>();
 
         // Rg popups push/pop here (last = top). The screen shows the top popup above the page.
         public static IList<Page> Popups => s_popups;
 
-        // Open alerts / confirms / action sheets (last = top).
+        // Open alerts and confirms (last = top).
         public static IList<DevicePrompt> Prompts => s_prompts;
 
         // null: hidden; else the loading indicator's text.
@@ -29,12 +28,8 @@ namespace Xamarin.Forms.Internals
         // Every address the app asked the browser (or another app) to open, in order.
         public static IList<string> BrowserHistory => s_browserHistory;
 
-        // Unhandled exceptions of the UI loop and failed binding updates ("Type: message"), in order.
-        public static IList<string> Errors => s_errors;
-
         // Set by the popup plug-in: called by the hardware back button while Popups is not empty; returns true
-        // when it handled the press (Rg: the top popup's OnBackButtonPressed, else pop it). When null, the
-        // device asks the top popup itself and removes it from Popups unless it handled the press.
+        // when it handled the press (Rg: the top popup's OnBackButtonPressed, else pop it).
         public static Func<bool> PopupBackHandler { get; set; }
 
         // Raised on the UI loop by the device command `push Title|Message|key=value;key2=value2`
@@ -135,10 +130,6 @@ namespace Xamarin.Forms.Internals
         {
             Exception inner = exception is AggregateException aggregate && aggregate.InnerExceptions.Count == 1 ? aggregate.InnerException : exception;
             string text = inner.GetType().FullName + ": " + inner.Message;
-            lock (s_errors)
-            {
-                s_errors.Add(text);
-            }
             AddNotice("[error] " + text);
             System.Diagnostics.Debug.WriteLine(inner);
         }
@@ -151,15 +142,12 @@ namespace Xamarin.Forms.Internals
             }
         }
 
-        internal static List<string> TakeNotices(bool clear)
+        internal static List<string> TakeNotices()
         {
             lock (s_notices)
             {
                 List<string> notices = s_notices.ToList();
-                if (clear)
-                {
-                    s_notices.Clear();
-                }
+                s_notices.Clear();
                 return notices;
             }
         }
@@ -203,10 +191,6 @@ namespace Xamarin.Forms.Internals
             {
                 s_browserHistory.Clear();
             }
-            lock (s_errors)
-            {
-                s_errors.Clear();
-            }
             lock (s_notices)
             {
                 s_notices.Clear();
@@ -215,7 +199,7 @@ namespace Xamarin.Forms.Internals
         }
     }
 
-    // A view the device's `refresh` command can pull down (ListView; a plug-in's pull-to-refresh control).
+    // A view the device's `refresh` command can pull down (a plug-in's pull-to-refresh control).
     public interface IPullToRefreshView
     {
         bool IsPullToRefreshEnabled { get; }

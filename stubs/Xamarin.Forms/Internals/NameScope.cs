@@ -10,8 +10,6 @@ namespace Xamarin.Forms.Internals
         object FindByName(string name);
 
         void RegisterName(string name, object scopedElement);
-
-        void UnregisterName(string name);
     }
 
     public class NameScope : INameScope
@@ -51,15 +49,6 @@ namespace Xamarin.Forms.Internals
                 throw new ArgumentException("An element with the same key already exists in NameScope", nameof(name));
             }
             _names[name] = scopedElement;
-        }
-
-        public void UnregisterName(string name)
-        {
-            if (name == null)
-            {
-                throw new ArgumentNullException(nameof(name));
-            }
-            _names.Remove(name);
         }
     }
 }

@@ -4,8 +4,8 @@
 // main thread the UI loop; FormsAppCompatActivity.LoadApplication prints the screen and starts the command loop
 // on standard input (tap N, type N text, pick N item, date N yyyy-MM-dd, back, menu, answer BUTTON,
 // push Title|Message|key=value;key2=value2, quit; end of input = quit; also: refresh [N] pulls a list down,
-// type N url follows a link in a web view, sleep/resume send the app to the background and back, screen
-// reprints). After each command the device waits until the app is idle, then prints the screen again.
+// type N url follows a link in a web view, screen reprints). After each command the device waits until the app
+// is idle, then prints the screen again.
 // Screen lines: "N. text" labels, "[entry] Placeholder: text", "[editor]", "[button]", "[picker] Title: selection
 // {items}", "[date] yyyy-MM-dd", "[x]"/"[ ]" check boxes, "[row] texts" list rows, "[tap] texts" anything with a
 // TapGestureRecognizer, "[web] url", "[toolbar] text"; above: notices, "[loading] text", "[alert] title -- message"
@@ -13,20 +13,16 @@
 //
 // For tests (one app at a time; each Start replaces the previous app):
 //   string AndroidDevice.Start(Type activityType)      start the head in-process (UI loop on its own thread,
-//   string AndroidDevice.Start(Assembly headAssembly)   no stdin), wait until idle, return the first screen
+//                                                       no stdin), wait until idle, return the first screen
 //   string AndroidDevice.Run(string command)            run one command, wait until idle, return the screen;
 //                                                       throws InvalidOperationException when the device
 //                                                       refuses the command (bad number, no alert open...)
-//   string AndroidDevice.Screen                         the current screen (no waiting, notices stay)
-//   bool   AndroidDevice.WaitForIdle()                  false when IdleTimeout (30 s) passed first
-//   T      AndroidDevice.Invoke<T>(Func<T>) / Invoke(Action)   run code on the UI loop
+//   T      AndroidDevice.Invoke<T>(Func<T>)             run code on the UI loop
 //   void   AndroidDevice.Stop()                         stop the app's UI loop
 // Idle: UI queue empty, no HTTP request in flight, no async-void work outstanding except work waiting on an
 // open alert. Notices (toasts, "[browser] url", "[error] ...") are printed once, on the next screen.
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Xamarin.Forms.Internals;
 
@@ -41,35 +37,13 @@ namespace Xamarin.Forms.Platform.Android
         static TextWriter s_output;
         static int s_exitCode;
 
-        public static TimeSpan IdleTimeout { get; set; } = TimeSpan.FromSeconds(30);
+        static readonly TimeSpan IdleTimeout = TimeSpan.FromSeconds(30);
 
         // The running activity (null before a start).
         public static global::Android.App.Activity Activity { get; private set; }
 
-        public static string Screen
-        {
-            get
-            {
-                UiLoop loop = RequireLoop();
-                return loop.Invoke(() => Platform.Android.Screen.Render(false));
-            }
-        }
-
-        // The class marked [Activity(MainLauncher = true)] in the head assembly.
-        public static Type FindMainActivity(Assembly headAssembly)
-        {
-            if (headAssembly == null)
-            {
-                throw new ArgumentNullException(nameof(headAssembly));
-            }
-            Type activity = headAssembly.GetTypes().FirstOrDefault(t =>
-                typeof(global::Android.App.Activity).IsAssignableFrom(t) && !t.IsAbstract
-                && t.GetCustomAttribute<global::Android.App.ActivityAttribute>()?.MainLauncher == true);
-            return activity ?? throw new InvalidOperationException($"No [Activity(MainLauncher = true)] class in {headAssembly.GetName().Name}.");
-        }
-
         // The console device: the calling thread becomes the UI loop until `quit` or the end of the input.
-        public static int RunInteractive(Type activityType, TextReader input = null, TextWriter output = null)
+        public static int RunInteractive(Type activityType)
         {
             UiLoop loop;
             lock (s_gate)
@@ -77,8 +51,8 @@ namespace Xamarin.Forms.Platform.Android
                 StopCore();
                 ResetDevice();
                 s_interactive = true;
-                s_input = input ?? Console.In;
-                s_output = output ?? Console.Out;
+                s_input = Console.In;
+                s_output = Console.Out;
                 s_exitCode = 0;
                 loop = UiLoop.ForCurrentThread();
                 UiLoop.Current = loop;
@@ -106,11 +80,6 @@ namespace Xamarin.Forms.Platform.Android
             loop.Run();
             s_output.Flush();
             return s_exitCode;
-        }
-
-        public static string Start(Assembly headAssembly)
-        {
-            return Start(FindMainActivity(headAssembly));
         }
 
         public static string Start(Type activityType)
@@ -156,19 +125,9 @@ namespace Xamarin.Forms.Platform.Android
             return WaitAndRender(loop);
         }
 
-        public static bool WaitForIdle()
-        {
-            return RequireLoop().WaitForIdle(IdleTimeout);
-        }
-
         public static T Invoke<T>(Func<T> function)
         {
             return RequireLoop().Invoke(function);
-        }
-
-        public static void Invoke(Action action)
-        {
-            RequireLoop().Invoke(action);
         }
 
         public static void Stop()
@@ -219,16 +178,6 @@ namespace Xamarin.Forms.Platform.Android
                 {
                     return true;
                 }
-                if (DeviceHost.Popups.Count > 0 && handler == null)
-                {
-                    Page popup = DeviceHost.Popups.Last();
-                    if (!popup.SendBackButtonPressed())
-                    {
-                        DeviceHost.Popups.Remove(popup);
-                        popup.SendDisappearing();
-                    }
-                    return true;
-                }
             }
             Page top = Application.Current?.TopPage;
             return top != null && top.SendBackButtonPressed();
@@ -267,7 +216,6 @@ namespace Xamarin.Forms.Platform.Android
                     output.Write(WaitAndRender(loop));
                     output.Flush();
                 }
-                loop.Invoke(application.SendSleep);
             }
             catch (Exception e)
             {
@@ -283,7 +231,7 @@ namespace Xamarin.Forms.Platform.Android
         static string WaitAndRender(UiLoop loop)
         {
             bool idle = loop.WaitForIdle(IdleTimeout);
-            string screen = loop.Invoke(() => Platform.Android.Screen.Render(true));
+            string screen = loop.Invoke(() => Platform.Android.Screen.Render());
             return idle ? screen : $"[device] still busy after {IdleTimeout.TotalSeconds:0} s{Environment.NewLine}{screen}";
         }
 

@@ -1,6 +1,5 @@
 // Stand-in for the Android device's display and touch: prints what is on the screen as numbered lines and
-// carries out the device commands on it (tap, type, pick, date, back, menu, answer, push, refresh, sleep,
-// resume, screen).
+// carries out the device commands on it (tap, type, pick, date, back, menu, answer, push, refresh, screen).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,13 +23,13 @@ namespace Xamarin.Forms.Platform.Android
         const string Separator = "------------------------------------------------------------";
 
         // The screen as text. Everything here runs on the UI loop.
-        public static string Render(bool consumeNotices)
+        public static string Render()
         {
             var builder = new Builder();
             builder.Build();
             var text = new StringBuilder();
             text.AppendLine(Separator);
-            foreach (string notice in DeviceHost.TakeNotices(consumeNotices))
+            foreach (string notice in DeviceHost.TakeNotices())
             {
                 text.AppendLine(notice);
             }
@@ -42,7 +41,7 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         // Runs one command; returns null when done, else why the device refused it. Exceptions thrown by the
-        // app's own handlers are reported as errors (DeviceHost.Errors) as a crash would be, not returned.
+        // app's own handlers are reported as errors (DeviceHost.ReportError) as a crash would be, not returned.
         public static string Execute(string command)
         {
             string line = command.Trim();
@@ -107,18 +106,9 @@ namespace Xamarin.Forms.Platform.Android
                     return PreparePush(rest, out action);
                 case "refresh":
                     return PrepareRefresh(rest, out action);
-                case "sleep":
-                case "resume":
-                    Application app = Application.Current;
-                    if (app == null)
-                    {
-                        return "no application is running";
-                    }
-                    action = verb == "sleep" ? (Action)app.SendSleep : app.SendResume;
-                    return null;
                 default:
                     return $"unknown command \"{verb}\" (tap N, type N text, pick N item, date N yyyy-MM-dd, back, menu, answer BUTTON, "
-                        + "push Title|Message|key=value;key2=value2, refresh [N], sleep, resume, screen, quit)";
+                        + "push Title|Message|key=value;key2=value2, refresh [N], screen, quit)";
             }
         }
 
@@ -151,10 +141,6 @@ namespace Xamarin.Forms.Platform.Android
             switch (item.Element)
             {
                 case ToolbarItem toolbarItem when item.Kind == "toolbar":
-                    if (!toolbarItem.IsEnabled)
-                    {
-                        return $"{item.Number} is disabled";
-                    }
                     action = toolbarItem.Activate;
                     return null;
                 case Cell cell when item.Kind == "row":
@@ -245,14 +231,14 @@ namespace Xamarin.Forms.Platform.Android
             if (item.Element is WebView webView)
             {
                 string url = text.Trim();
-                action = () => webView.NavigateTo(url, new UrlWebViewSource { Url = url });
+                action = () => webView.NavigateTo(url);
                 return null;
             }
             if (!(item.Element is InputView input))
             {
                 return $"{item.Number} is not a text field";
             }
-            if (!input.IsEnabled || input.IsReadOnly)
+            if (!input.IsEnabled)
             {
                 return $"{item.Number} is disabled";
             }
@@ -352,15 +338,7 @@ namespace Xamarin.Forms.Platform.Android
                 DeviceHost.PromptSnapshot().Last().Dismiss();
                 return;
             }
-            global::Android.App.Activity activity = AndroidDevice.Activity;
-            if (activity != null)
-            {
-                activity.OnBackPressed();
-            }
-            else if (!AndroidDevice.SendBackToApplication())
-            {
-                DeviceHost.AddNotice("[device] back: the app would close");
-            }
+            AndroidDevice.Activity.OnBackPressed();
         }
 
         static string PrepareMenu(out Action action)
@@ -544,8 +522,7 @@ namespace Xamarin.Forms.Platform.Android
                 {
                     prefix.Append("< ");
                 }
-                string busy = leaf.IsBusy ? " [busy]" : "";
-                return $"=== {prefix}{Title(chain, leaf)} === ({leaf.GetType().Name}){busy}";
+                return $"=== {prefix}{Title(chain, leaf)} === ({leaf.GetType().Name})";
             }
 
             // The title bar: the page's TitleView texts, else its Title; none when the bar is hidden.
@@ -694,10 +671,6 @@ namespace Xamarin.Forms.Platform.Android
 
             void WalkList(ListView list)
             {
-                if (list.IsPullToRefreshEnabled)
-                {
-                    Lines.Add(list.IsRefreshing ? "   (list refreshing...)" : "   (list: pull to refresh)");
-                }
                 IReadOnlyList<Cell> cells = list.Cells;
                 for (int i = 0; i < cells.Count; i++)
                 {
@@ -734,7 +707,7 @@ namespace Xamarin.Forms.Platform.Android
 
             static string State(string open, VisualElement element)
             {
-                return open + (element.IsEnabled && !(element is InputView input && input.IsReadOnly) ? "] " : ", disabled] ");
+                return open + (element.IsEnabled ? "] " : ", disabled] ");
             }
 
             static string PickerLine(Picker picker)

@@ -42,10 +42,7 @@ namespace Xamarin.Forms.Xaml
         public XamlParseException(string message, IXmlLineInfo xmlInfo, Exception innerException = null)
             : base(FormatMessage(message, xmlInfo), innerException)
         {
-            XmlInfo = xmlInfo;
         }
-
-        public IXmlLineInfo XmlInfo { get; }
 
         private static string FormatMessage(string message, IXmlLineInfo xmlInfo)
         {

@@ -1,5 +1,5 @@
 // Stands in for the attributes of the Xamarin.Forms XAML loader (Xamarin.Forms.Xaml): XamlCompilation, whose
-// options are recorded only (XAML is always loaded at run time here), and XamlFilePath, which XamlG writes.
+// options change nothing (XAML is always loaded at run time here), and XamlFilePath, which XamlG writes.
 using System;
 
 namespace Xamarin.Forms.Xaml
@@ -7,7 +7,6 @@ namespace Xamarin.Forms.Xaml
     [Flags]
     public enum XamlCompilationOptions
     {
-        Skip = 1 << 0,
         Compile = 1 << 1
     }
 
@@ -16,10 +15,7 @@ namespace Xamarin.Forms.Xaml
     {
         public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions)
         {
-            XamlCompilationOptions = xamlCompilationOptions;
         }
-
-        public XamlCompilationOptions XamlCompilationOptions { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
@@ -27,9 +23,6 @@ namespace Xamarin.Forms.Xaml
     {
         public XamlFilePathAttribute(string filePath = "")
         {
-            FilePath = filePath;
         }
-
-        public string FilePath { get; }
     }
 }

@@ -30,8 +30,6 @@ namespace Xamarin.Forms.Xaml
     // One build: the loaded root, or one instance of a DataTemplate (its own name scope; Outer is the page's build).
     internal sealed class XamlContext
     {
-        private readonly List<Action> _deferred = new List<Action>();
-
         public XamlContext(object root, Type callingType, INameScope scope, XamlContext outer)
         {
             Root = root;
@@ -49,24 +47,6 @@ namespace Xamarin.Forms.Xaml
         public INameScope Scope { get; }
 
         public XamlContext Outer { get; }
-
-        public bool RunningDeferred { get; private set; }
-
-        public void Defer(Action action)
-        {
-            _deferred.Add(action);
-        }
-
-        // Values that name an element defined further down ({x:Reference}) are set once the whole tree exists.
-        public void RunDeferred()
-        {
-            RunningDeferred = true;
-            foreach (Action action in _deferred)
-            {
-                action();
-            }
-            _deferred.Clear();
-        }
 
         public XamlParseException Error(string message, IXmlLineInfo where, Exception inner = null)
         {
@@ -97,11 +77,6 @@ namespace Xamarin.Forms.Xaml
         {
             return XamlBuilder.FindResource(key, _chain, _element, _context);
         }
-    }
-
-    // A name for an x:Reference not yet registered: the value is set after the tree is built.
-    internal sealed class XamlDeferException : Exception
-    {
     }
 
     // What an attribute or property element names on an element.
@@ -135,7 +110,6 @@ namespace Xamarin.Forms.Xaml
             var context = new XamlContext(view, callingType, scope, null);
             Register(view, root, context);
             Fill(view, root, context, new XamlChain(view, null), null);
-            context.RunDeferred();
         }
 
         public static object FindResource(string key, XamlChain chain, XElement where, XamlContext context)
@@ -193,12 +167,6 @@ namespace Xamarin.Forms.Xaml
                     }
                     AddContent(instance, element, child, context, chain);
                 }
-                else if (node is XText text && !string.IsNullOrWhiteSpace(text.Value))
-                {
-                    XamlMember content = ContentMember(instance.GetType(), element, context)
-                        ?? throw context.Error($"{instance.GetType().Name} takes no text content.", element);
-                    SetMember(instance, content, text.Value.Trim(), element, context, chain);
-                }
             }
         }
 
@@ -211,13 +179,9 @@ namespace Xamarin.Forms.Xaml
                 string name = element.Name.LocalName;
                 if (XamlNames.IsX(ns))
                 {
-                    if (name == "Null")
-                    {
-                        return null;
-                    }
-                    Type primitive = XamlTypes.Find(ns, name, null, context.Assembly)
+                    Type primitive = XamlTypes.Find(ns, name, context.Assembly)
                         ?? throw context.Error($"Unknown element x:{name}.", element);
-                    return primitive == typeof(object) ? new object() : XamlValues.Convert(element.Value, primitive, null);
+                    return XamlValues.Convert(element.Value, primitive, null);
                 }
                 if (XamlNames.IsForms(ns) && (name == "OnIdiom" || name == "OnPlatform"))
                 {
@@ -227,13 +191,7 @@ namespace Xamarin.Forms.Xaml
                 {
                     return BuildDataTemplate(element, context, chain);
                 }
-                string typeArguments = DirectiveValue(element, "TypeArguments");
-                Type[] arguments = typeArguments == null ? null : XamlTypes.ParseList(typeArguments, element, context.Assembly);
-                Type type = XamlTypes.Find(ns, name, arguments, context.Assembly);
-                if (type == null && arguments == null)
-                {
-                    type = XamlTypes.FindExtension(ns, name, context.Assembly);
-                }
+                Type type = XamlTypes.FindExtension(ns, name, context.Assembly);
                 if (type == null)
                 {
                     throw context.Error($"Type {name} not found in xmlns {ns.NamespaceName}.", element);
@@ -244,18 +202,12 @@ namespace Xamarin.Forms.Xaml
                     Fill(extension, element, context, chain, used);
                     return ((IMarkupExtension)extension).ProvideValue(new XamlServiceProvider(context, chain, element));
                 }
-                string text = string.Concat(element.Nodes().OfType<XText>().Select(t => t.Value)).Trim();
-                if (text.Length > 0 && !element.Elements().Any() && ContentMember(type, element, context) == null)
-                {
-                    // A value written as text, e.g. <Color x:Key="Brand">#0B1E60</Color>.
-                    return XamlValues.Convert(text, type, null);
-                }
                 object instance = Create(type, element, context, chain, out ICollection<string> consumed);
                 Register(instance, element, context);
                 Fill(instance, element, context, new XamlChain(instance, chain), consumed);
                 return instance;
             }
-            catch (Exception e) when (!(e is XamlParseException) && !(e is XamlDeferException))
+            catch (Exception e) when (!(e is XamlParseException))
             {
                 throw context.Error(Unwrap(e).Message, element, Unwrap(e));
             }
@@ -341,7 +293,7 @@ namespace Xamarin.Forms.Xaml
                 if (dot >= 0)
                 {
                     XNamespace ns = attribute.Name.Namespace == XNamespace.None ? element.GetDefaultNamespace() : attribute.Name.Namespace;
-                    owner = XamlTypes.Find(ns, name.Substring(0, dot), null, context.Assembly)
+                    owner = XamlTypes.Find(ns, name.Substring(0, dot), context.Assembly)
                         ?? throw context.Error($"Type {name.Substring(0, dot)} not found in xmlns {ns.NamespaceName}.", element);
                     name = name.Substring(dot + 1);
                 }
@@ -359,10 +311,6 @@ namespace Xamarin.Forms.Xaml
                 object value = EvaluateText(attribute.Value, element, context, chain, TargetType(instance, member, chain), instance.GetType());
                 SetMember(instance, member, value, element, context, chain);
             }
-            catch (XamlDeferException)
-            {
-                context.Defer(() => ApplyAttribute(instance, element, attribute, context, chain));
-            }
             catch (Exception e) when (!(e is XamlParseException))
             {
                 throw context.Error($"{attribute.Name.LocalName}=\"{attribute.Value}\": {Unwrap(e).Message}", element, Unwrap(e));
@@ -374,20 +322,10 @@ namespace Xamarin.Forms.Xaml
         {
             string local = propertyElement.Name.LocalName;
             int dot = local.LastIndexOf('.');
-            Type owner = XamlTypes.Find(propertyElement.Name.Namespace, local.Substring(0, dot), null, context.Assembly)
+            Type owner = XamlTypes.Find(propertyElement.Name.Namespace, local.Substring(0, dot), context.Assembly)
                 ?? throw context.Error($"Type {local.Substring(0, dot)} not found in xmlns {propertyElement.Name.NamespaceName}.", propertyElement);
             XamlMember member = ResolveMember(instance.GetType(), owner, local.Substring(dot + 1), propertyElement, context);
-            List<XElement> children = propertyElement.Elements().ToList();
-            if (children.Count == 0)
-            {
-                string text = propertyElement.Value.Trim();
-                if (text.Length > 0)
-                {
-                    SetMember(instance, member, text, propertyElement, context, chain);
-                }
-                return;
-            }
-            foreach (XElement child in children)
+            foreach (XElement child in propertyElement.Elements())
             {
                 SetOrAdd(instance, member, BuildValue(child, context, chain), child, context, chain);
             }
@@ -563,19 +501,6 @@ namespace Xamarin.Forms.Xaml
             {
                 throw context.Error($"Undeclared xmlns prefix \"{node.Prefix}\" in {{{node.Prefix}:{node.Name}}}.", element);
             }
-            if (XamlNames.IsX(ns))
-            {
-                switch (node.Name)
-                {
-                    case "Null":
-                        return null;
-                    case "Static":
-                        return ResolveStatic(Argument(node, "Member", element, context), element, context);
-                    case "Reference":
-                        return ResolveReference(Argument(node, "Name", element, context), element, context);
-                }
-                throw context.Error($"Unknown markup extension x:{node.Name}.", element);
-            }
             if (XamlNames.IsForms(ns))
             {
                 switch (node.Name)
@@ -585,7 +510,6 @@ namespace Xamarin.Forms.Xaml
                     case "StaticResource":
                         return FindResource(Argument(node, "Key", element, context), chain, element, context);
                     case "OnIdiom":
-                    case "OnPlatform":
                         var values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
                         foreach (KeyValuePair<string, object> argument in node.Arguments)
                         {
@@ -641,7 +565,8 @@ namespace Xamarin.Forms.Xaml
 
         // <OnIdiom x:TypeArguments="T" Phone=".." Tablet=".."> (or <OnIdiom.Phone> elements) and
         // <OnPlatform x:TypeArguments="T"><On Platform="iOS, Android" Value=".." /></OnPlatform>: the value for this
-        // device (its idiom or platform, else Default), converted to T. Every value is built, as Xamarin.Forms does.
+        // device (its idiom or platform; none: the property is left alone), converted to T. Every value is built, as
+        // Xamarin.Forms does.
         private static object EvaluateOnElement(XElement element, string kind, XamlContext context, XamlChain chain)
         {
             string typeArguments = DirectiveValue(element, "TypeArguments")
@@ -663,11 +588,9 @@ namespace Xamarin.Forms.Xaml
                 {
                     string platforms = child.Attribute("Platform")?.Value
                         ?? throw context.Error("<On> needs a Platform.", child);
-                    XAttribute valueAttribute = child.Attribute("Value");
-                    XElement valueElement = child.Elements().FirstOrDefault(e => IsPropertyElement(e) && MemberName(e) == "Value");
-                    object value = valueAttribute != null
-                        ? EvaluateText(valueAttribute.Value, child, context, chain, target, elementType)
-                        : valueElement != null ? ElementValue(valueElement, context, chain) : ElementValue(child, context, chain);
+                    string text = child.Attribute("Value")?.Value
+                        ?? throw context.Error("<On> needs a Value.", child);
+                    object value = EvaluateText(text, child, context, chain, target, elementType);
                     foreach (string platform in platforms.Split(',').Select(p => p.Trim()).Where(p => p.Length > 0))
                     {
                         if (!values.ContainsKey(platform))
@@ -698,7 +621,7 @@ namespace Xamarin.Forms.Xaml
         private static object Select(string kind, Dictionary<string, object> values, Type target, Type elementType, XElement element, XamlContext context)
         {
             string key = kind == "OnIdiom" ? Device.Idiom.ToString() : Device.RuntimePlatform;
-            if (!values.TryGetValue(key, out object value) && !values.TryGetValue("Default", out value))
+            if (!values.TryGetValue(key, out object value))
             {
                 return Unset;
             }
@@ -729,7 +652,6 @@ namespace Xamarin.Forms.Xaml
                 {
                     NameScope.SetNameScope(bindable, templateContext.Scope);
                 }
-                templateContext.RunDeferred();
                 return view;
             });
         }
@@ -786,58 +708,6 @@ namespace Xamarin.Forms.Xaml
                 }
             }
             return null;
-        }
-
-        // {x:Static local:Constants.Name}: a static field, property or enum value.
-        private static object ResolveStatic(string text, XElement where, XamlContext context)
-        {
-            int dot = text.LastIndexOf('.');
-            if (dot < 0)
-            {
-                throw context.Error($"x:Static needs Type.Member, not \"{text}\".", where);
-            }
-            Type type = XamlTypes.Parse(text.Substring(0, dot), where, context.Assembly);
-            string name = text.Substring(dot + 1).Trim();
-            for (Type t = type; t != null; t = t.GetTypeInfo().BaseType)
-            {
-                FieldInfo field = t.GetTypeInfo().GetDeclaredField(name);
-                if (field != null && field.IsStatic)
-                {
-                    return field.GetValue(null);
-                }
-                PropertyInfo property = t.GetTypeInfo().GetDeclaredProperty(name);
-                if (property?.GetMethod != null && property.GetMethod.IsStatic)
-                {
-                    return property.GetValue(null);
-                }
-            }
-            throw context.Error($"No static member {name} on {type.FullName}.", where);
-        }
-
-        // {x:Reference Name}: this build's names, then the enclosing page's.
-        private static object ResolveReference(string name, XElement where, XamlContext context)
-        {
-            for (XamlContext scope = context; scope != null; scope = scope.Outer)
-            {
-                object value;
-                try
-                {
-                    value = scope.Scope.FindByName(name);
-                }
-                catch (Exception)
-                {
-                    value = null;
-                }
-                if (value != null)
-                {
-                    return value;
-                }
-            }
-            if (!context.RunningDeferred)
-            {
-                throw new XamlDeferException();
-            }
-            throw context.Error($"x:Reference: no element named {name}.", where);
         }
 
         private static XamlMember ResolveMember(Type type, Type owner, string name, XElement where, XamlContext context)

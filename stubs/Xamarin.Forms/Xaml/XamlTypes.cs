@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 
@@ -30,44 +29,27 @@ namespace Xamarin.Forms.Xaml
     {
         private static readonly Dictionary<string, Type> Primitives = new Dictionary<string, Type>
         {
-            { "Object", typeof(object) },
-            { "Boolean", typeof(bool) },
-            { "Byte", typeof(byte) },
-            { "Int16", typeof(short) },
-            { "Int32", typeof(int) },
-            { "Int64", typeof(long) },
-            { "Single", typeof(float) },
             { "Double", typeof(double) },
-            { "Decimal", typeof(decimal) },
-            { "Char", typeof(char) },
-            { "String", typeof(string) },
-            { "TimeSpan", typeof(TimeSpan) },
-            { "DateTime", typeof(DateTime) },
-            { "Uri", typeof(Uri) }
+            { "String", typeof(string) }
         };
 
         private static readonly ConcurrentDictionary<string, Type> Cache = new ConcurrentDictionary<string, Type>();
 
         private static readonly ConcurrentDictionary<Assembly, bool> ReferencesLoaded = new ConcurrentDictionary<Assembly, bool>();
 
-        // The CLR type for an XML name, or null. typeArguments: for x:TypeArguments (generic types).
-        public static Type Find(XNamespace ns, string name, Type[] typeArguments, Assembly callingAssembly)
+        // The CLR type for an XML name, or null.
+        public static Type Find(XNamespace ns, string name, Assembly callingAssembly)
         {
             string namespaceName = ns.NamespaceName;
             if (XamlNames.IsX(ns))
             {
                 return Primitives.TryGetValue(name, out Type primitive) ? primitive : null;
             }
-            string clrName = name;
-            if (typeArguments != null && typeArguments.Length > 0)
-            {
-                clrName += "`" + typeArguments.Length;
-            }
             Type type = null;
             if (XamlNames.IsForms(ns))
             {
-                type = FindClr("Xamarin.Forms." + clrName, callingAssembly)
-                    ?? FindClr("Xamarin.Forms.Xaml." + clrName, callingAssembly);
+                type = FindClr("Xamarin.Forms." + name, callingAssembly)
+                    ?? FindClr("Xamarin.Forms.Xaml." + name, callingAssembly);
             }
             else if (namespaceName.StartsWith("clr-namespace:", StringComparison.Ordinal))
             {
@@ -77,11 +59,7 @@ namespace Xamarin.Forms.Xaml
                 {
                     clrNamespace = clrNamespace.Substring(0, semicolon);
                 }
-                type = FindClr(clrNamespace.Trim() + "." + clrName, callingAssembly);
-            }
-            if (type != null && typeArguments != null && typeArguments.Length > 0)
-            {
-                type = type.MakeGenericType(typeArguments);
+                type = FindClr(clrNamespace.Trim() + "." + name, callingAssembly);
             }
             return type;
         }
@@ -89,7 +67,7 @@ namespace Xamarin.Forms.Xaml
         // A markup extension or element name: Name, else NameExtension.
         public static Type FindExtension(XNamespace ns, string name, Assembly callingAssembly)
         {
-            return Find(ns, name, null, callingAssembly) ?? Find(ns, name + "Extension", null, callingAssembly);
+            return Find(ns, name, callingAssembly) ?? Find(ns, name + "Extension", callingAssembly);
         }
 
         // "prefix:Name" or "Name" (default namespace), as in TargetType="buttons:SfButton" or x:TypeArguments="x:Double".
@@ -104,18 +82,12 @@ namespace Xamarin.Forms.Xaml
             {
                 throw new XamlParseException($"Undeclared xmlns prefix \"{prefix}\" in \"{qualifiedName}\".", scope);
             }
-            Type type = Find(ns, name, null, callingAssembly);
+            Type type = Find(ns, name, callingAssembly);
             if (type == null)
             {
                 throw new XamlParseException($"Type {qualifiedName} not found in xmlns {ns.NamespaceName}.", scope);
             }
             return type;
-        }
-
-        // x:TypeArguments="A, B"
-        public static Type[] ParseList(string qualifiedNames, XElement scope, Assembly callingAssembly)
-        {
-            return qualifiedNames.Split(',').Select(n => Parse(n, scope, callingAssembly)).ToArray();
         }
 
         private static Type FindClr(string fullName, Assembly callingAssembly)

@@ -1,6 +1,6 @@
 // Stands in for the type converters of the Xamarin.Forms XAML loader: attribute text to the property's type
 // (bool, numbers, named font sizes, Color, Thickness, LayoutOptions, GridLength, Rectangle, enums and flags,
-// Keyboard, Easing and other named static values, ImageSource, DateTime, TimeSpan, Uri, implicit from string).
+// Keyboard, Easing and other named static values, ImageSource).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -18,11 +18,6 @@ namespace Xamarin.Forms.Xaml
             if (type == typeof(string) || type == typeof(object))
             {
                 return text;
-            }
-            Type nullable = Nullable.GetUnderlyingType(type);
-            if (nullable != null)
-            {
-                return string.IsNullOrEmpty(text) ? null : Convert(text, nullable, elementType);
             }
             string value = text.Trim();
             if (type == typeof(bool))
@@ -45,21 +40,9 @@ namespace Xamarin.Forms.Xaml
                 }
                 throw Fail(text, type);
             }
-            if (type.GetTypeInfo().IsPrimitive || type == typeof(decimal))
+            if (type.GetTypeInfo().IsPrimitive)
             {
                 return System.Convert.ChangeType(value, type, Invariant);
-            }
-            if (type == typeof(DateTime))
-            {
-                return DateTime.Parse(value, Invariant);
-            }
-            if (type == typeof(TimeSpan))
-            {
-                return TimeSpan.Parse(value, Invariant);
-            }
-            if (type == typeof(Uri))
-            {
-                return new Uri(value, UriKind.RelativeOrAbsolute);
             }
             if (type == typeof(Color))
             {
@@ -72,8 +55,6 @@ namespace Xamarin.Forms.Xaml
                 {
                     case 1:
                         return new Thickness(parts[0]);
-                    case 2:
-                        return new Thickness(parts[0], parts[1]);
                     case 4:
                         return new Thickness(parts[0], parts[1], parts[2], parts[3]);
                 }
@@ -94,27 +75,14 @@ namespace Xamarin.Forms.Xaml
             }
             if (typeof(ImageSource).GetTypeInfo().IsAssignableFrom(type.GetTypeInfo()))
             {
-                ImageSource source = Uri.TryCreate(value, UriKind.Absolute, out Uri uri) && uri.Scheme != "file"
-                    ? ImageSource.FromUri(uri)
-                    : ImageSource.FromFile(value);
-                if (!type.GetTypeInfo().IsInstanceOfType(source))
-                {
-                    throw Fail(text, type);
-                }
-                return source;
+                // The images are the app's files.
+                return ImageSource.FromFile(value);
             }
-            // LayoutOptions.CenterAndExpand, Keyboard.Numeric, Easing.SinOut, Color.White, GridLength.Auto, ...
+            // LayoutOptions.CenterAndExpand, Keyboard.Numeric, Easing.SinOut, ...
             object named = FindStaticValue(StripTypeName(value, type.Name), type);
             if (named != null)
             {
                 return named;
-            }
-            // WebViewSource and the like: an implicit conversion from string.
-            MethodInfo fromString = type.GetRuntimeMethods().FirstOrDefault(m => m.IsStatic && m.IsPublic && m.Name == "op_Implicit"
-                && m.ReturnType == type && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(string));
-            if (fromString != null)
-            {
-                return fromString.Invoke(null, new object[] { value });
             }
             throw Fail(text, type);
         }
@@ -146,23 +114,19 @@ namespace Xamarin.Forms.Xaml
             return Enum.Parse(type, string.Join(",", parts), true);
         }
 
-        // "#RGB", "#ARGB", "#RRGGBB", "#AARRGGBB", or a Color name.
+        // "#RGB", "#RRGGBB", or a Color name.
         private static Color ParseColor(string value)
         {
             if (value.StartsWith("#", StringComparison.Ordinal))
             {
                 string hex = value.Substring(1);
-                if (hex.Length == 3 || hex.Length == 4)
+                if (hex.Length == 3)
                 {
                     hex = string.Concat(hex.Select(c => new string(c, 2)));
                 }
-                if ((hex.Length != 6 && hex.Length != 8) || !hex.All(Uri.IsHexDigit))
+                if (hex.Length != 6 || !hex.All(Uri.IsHexDigit))
                 {
                     throw Fail(value, typeof(Color));
-                }
-                if (hex.Length == 8 && hex.StartsWith("FF", StringComparison.OrdinalIgnoreCase))
-                {
-                    hex = hex.Substring(2);
                 }
                 return Color.FromHex("#" + hex);
             }
@@ -174,13 +138,9 @@ namespace Xamarin.Forms.Xaml
             return (Color)named;
         }
 
-        // "*", "2*", "Auto", "35"
+        // "*", "2*", "35"
         private static GridLength ParseGridLength(string value)
         {
-            if (string.Equals(value, "auto", StringComparison.OrdinalIgnoreCase))
-            {
-                return GridLength.Auto;
-            }
             if (value.EndsWith("*", StringComparison.Ordinal))
             {
                 string factor = value.Substring(0, value.Length - 1).Trim();
