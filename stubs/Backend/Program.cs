@@ -53,7 +53,7 @@ public static class BackendServer
         store.Log = app.Services.GetRequiredService<ILoggerFactory>().CreateLogger("MiroVio.Backend");
         Store.Current = store;
 
-        // The app appends paths with and without a final "/" (api/office/, api/servicerisk/lov/ + an empty code).
+        // The app appends paths with and without a final "/" (api/servicerisk/lov/ + an empty code).
         app.Use((context, next) =>
         {
             var path = context.Request.Path.Value;
@@ -170,22 +170,6 @@ public static class BackendServer
         lock (Current.Gate)
         {
             return Current.Outbox.ToList();
-        }
-    }
-
-    /// <summary>Confirms the account's e-mail address and phone number, as the confirmation link and code would.</summary>
-    public static bool ConfirmAccount(string userName)
-    {
-        lock (Current.Gate)
-        {
-            var user = Current.FindUser(userName);
-            if (user == null)
-            {
-                return false;
-            }
-            user.EmailConfirmed = true;
-            user.PhoneConfirmed = true;
-            return true;
         }
     }
 

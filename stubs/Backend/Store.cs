@@ -28,7 +28,6 @@ public sealed class Store
     public readonly List<FeedbackEntry> Feedback = new List<FeedbackEntry>();
     public readonly List<QuoteRequest> QuoteRequests = new List<QuoteRequest>();
     public readonly List<RoadsideRequest> Roadside = new List<RoadsideRequest>();
-    public readonly List<Device> Devices = new List<Device>();
     public readonly List<Notice> Notices = new List<Notice>();
     public readonly List<OutboxMessage> Outbox = new List<OutboxMessage>();
 
@@ -56,7 +55,6 @@ public sealed class Store
                 AgencyCode = seed.agencyCode,
                 EmailConfirmed = true,
                 PhoneConfirmed = true,
-                Created = DateTime.Now,
             };
             Users.Add(user);
         }
@@ -78,13 +76,13 @@ public sealed class Store
 
     public void Sms(string phone, string text)
     {
-        Outbox.Add(new OutboxMessage(DateTime.Now, "sms", phone, null, text));
+        Outbox.Add(new OutboxMessage("sms", phone, text));
         Log?.LogInformation("[sms] to {Phone}: {Text}", phone, text);
     }
 
     public void Email(string address, string subject, string text)
     {
-        Outbox.Add(new OutboxMessage(DateTime.Now, "email", address, subject, text));
+        Outbox.Add(new OutboxMessage("email", address, text));
         Log?.LogInformation("[email] to {Address}: {Subject}\n{Text}", address, subject, text);
     }
 
@@ -205,8 +203,6 @@ public sealed class Lov
     {
         public string CODE { get; set; }
         public string NAME { get; set; }
-        public string ADDRESS { get; set; }
-        public string PHONE { get; set; }
         public string EMAIL { get; set; }
         public double? LAT { get; set; }
         public double? LON { get; set; }
@@ -218,11 +214,9 @@ public sealed class Lov
     public List<Item> motorRisks { get; set; } = new List<Item>();
     public Dictionary<string, List<string>> serviceRisks { get; set; } = new Dictionary<string, List<string>>();
     public List<Item> cubicCapacities { get; set; } = new List<Item>();
-    public List<Item> vehicleMakes { get; set; } = new List<Item>();
     public List<Item> currencies { get; set; } = new List<Item>();
     public List<Item> homeCovers { get; set; } = new List<Item>();
     public List<Item> workNatures { get; set; } = new List<Item>();
-    public List<Item> travelCategories { get; set; } = new List<Item>();
     public Dictionary<string, List<Item>> destinationCategories { get; set; } = new Dictionary<string, List<Item>>();
     public List<Office> offices { get; set; } = new List<Office>();
 
@@ -297,7 +291,6 @@ public sealed class User
     public bool PhoneConfirmed { get; set; }
     public string EmailCode { get; set; }
     public string PasswordHash { get; set; }
-    public DateTime Created { get; set; }
 
     public string FullName => $"{FirstName} {LastName}".Trim();
 
@@ -315,10 +308,8 @@ public sealed class User
             email = Email,
             emailConfirmed = AccountConfirmed,
             phoneNumber = Phone,
-            phoneNumberConfirmed = PhoneConfirmed,
             firstName = FirstName,
             lastName = LastName,
-            fullName = FullName,
             gender = Gender,
             birthDate = BirthDate,
             occupation = Occupation,
@@ -343,7 +334,7 @@ public sealed class OneTimeCode
     public bool Used { get; set; }
 }
 
-public sealed record OutboxMessage(DateTime At, string Channel, string To, string Subject, string Text);
+public sealed record OutboxMessage(string Channel, string To, string Text);
 
 // ---- Quotes (INS_QUOTE_HEADER and its product rows) ---------------------------------------------------------------------
 
@@ -494,8 +485,6 @@ public sealed class PolicyHead
     [JsonIgnore] public string Branch { get; set; }
     [JsonIgnore] public string Channel { get; set; }
     [JsonIgnore] public int? SellerUuid { get; set; }
-    [JsonIgnore] public int? QuoteId { get; set; }
-    [JsonIgnore] public string Platform { get; set; }
     [JsonIgnore] public decimal ActualPrem { get; set; }
     [JsonIgnore] public decimal NetPremBc { get; set; }
     [JsonIgnore] public decimal AmountDueGhs { get; set; }
@@ -637,8 +626,6 @@ public sealed class Checkout
     public string ClientReference { get; set; }
     public string Description { get; set; }
     public decimal TotalAmount { get; set; }
-    public DateTime Created { get; set; }
-    public int? PolicyId { get; set; }
     public decimal? AmountDue { get; set; }
     public bool Paid { get; set; }
     public decimal? PaidAmount { get; set; }
@@ -707,18 +694,6 @@ public sealed class RoadsideRequest
     public string Office { get; set; }
     public double DistanceKm { get; set; }
     public DateTime Received { get; set; }
-}
-
-public sealed class Device
-{
-    public int DEV_SYS_ID { get; set; }
-    public string DEV_ID { get; set; }
-    public string DEV_USERNAME { get; set; }
-    public string DEV_USER_MOBILE { get; set; }
-    public string DEV_USER_EMAIL { get; set; }
-    public string DEV_PLATFORM { get; set; }
-    public int? DEV_USER_UUID { get; set; }
-    public DateTime? DEV_USER_DOB { get; set; }
 }
 
 public sealed class Notice

@@ -15,7 +15,6 @@ public static class AuthEndpoints
     public static void Map(RouteGroupBuilder auth)
     {
         auth.MapPost("/token", Token);
-        auth.MapPost("/api/userlogin", UserLogin);
         auth.MapPost("/api/account/register", Register);
         auth.MapPost("/api/account/userInfo", UserInfo);
         auth.MapPost("/api/account/otp", SendCode);
@@ -38,7 +37,7 @@ public static class AuthEndpoints
         return $"{request.Scheme}://{request.Host}{request.PathBase}/";
     }
 
-    // POST token  (form: username, password, grant_type=password)  ->  {access_token, token_type, expires_in, ...}; 400 on a bad grant
+    // POST token  (form: username, password, grant_type=password)  ->  {access_token}; 400 on a bad grant
     static async Task<IResult> Token(HttpRequest request, Store store)
     {
         if (!request.HasFormContentType)
@@ -58,30 +57,7 @@ public static class AuthEndpoints
                 return Results.Json(new { error = "invalid_grant", error_description = "The user name or password is incorrect." }, statusCode: 400);
             }
             var token = store.Issue(user, TokenLifetime);
-            return Results.Json(new Dictionary<string, object>
-            {
-                ["access_token"] = token.Value,
-                ["token_type"] = "bearer",
-                ["expires_in"] = (int)TokenLifetime.TotalSeconds - 1,
-                ["userName"] = user.UserName,
-                [".issued"] = DateTime.UtcNow.ToString("R"),
-                [".expires"] = token.Expires.ToString("R"),
-            });
-        }
-    }
-
-    // POST api/userlogin  SignInData  ->  ReturnTokenData {access_token, state}
-    static async Task<IResult> UserLogin(HttpRequest request, Store store)
-    {
-        var body = await Body.ReadAsync(request);
-        lock (store.Gate)
-        {
-            var user = store.FindUser(body.Str("userName"));
-            if (user == null || !Passwords.Verify(body.Str("password"), user.PasswordHash))
-            {
-                return Results.Json(new { access_token = "", state = false });
-            }
-            return Results.Json(new { access_token = store.Issue(user, TokenLifetime).Value, state = true });
+            return Results.Json(new { access_token = token.Value });
         }
     }
 
@@ -165,7 +141,6 @@ public static class AuthEndpoints
                 Platform = body.Str("platform"),
                 TwoFactor = body.Bool("twoFactor") ?? body.Bool("twoFactorYN") ?? false,
                 PasswordHash = Passwords.Hash(password),
-                Created = DateTime.Now,
             };
             store.Users.Add(user);
             if (email != null)

@@ -14,10 +14,8 @@ public static class PaymentEndpoints
         portal.MapGet("/api/delivery", () => Results.Json(Rates.DeliveryFee));
         portal.MapPost("/api/hubtel/Epaymentv2", CreateCheckout);
         portal.MapGet("/api/hubtel/response", CheckoutStatus);
-        portal.MapGet("/api/hubtel/EpaymentStatus", InvoiceStatus);
         portal.MapPost("/api/payment/log", LogPayment);
         portal.MapPost("/api/policy/confirm/CONFIRMED/{id}", ConfirmPosted);
-        portal.MapGet("/api/policy/confirm/{status}/{id}", ConfirmByStatus);
         portal.MapGet("/api/policy/receipt/{id}", Receipt);
         portal.MapPost("/api/hubtel/receipt", SendReceipt);
     }
@@ -41,7 +39,6 @@ public static class PaymentEndpoints
                 ClientReference = b.Str("ClientReference"),
                 Description = b.Str("Description") ?? "Insurance premium",
                 TotalAmount = Text.Money(amount),
-                Created = DateTime.Now,
             };
             store.Checkouts.Add(checkout);
             store.Log?.LogInformation("[gateway] checkout {Id} created for GHS {Amount}: {Url}", id, Text.Amount(checkout.TotalAmount), checkout.Url);
@@ -57,8 +54,6 @@ public static class PaymentEndpoints
                     {
                         checkoutId = checkout.Id,
                         checkoutUrl = checkout.Url,
-                        checkoutDirectUrl = checkout.Url,
-                        clientReference = checkout.ClientReference,
                     },
                 },
             });
@@ -98,32 +93,6 @@ public static class PaymentEndpoints
                     ExternalTransactionId = checkout.ExternalTransactionId,
                     ResponseCode = "0000",
                     Status = "Success",
-                },
-            });
-        }
-    }
-
-    // GET api/hubtel/EpaymentStatus?token=&user=&policy=  ->  InvoiceStatusResponse {state, data: {response_code, response_text, status, mode}}
-    static IResult InvoiceStatus(HttpRequest request, Store store)
-    {
-        var token = request.Query["token"].ToString();
-        lock (store.Gate)
-        {
-            var checkout = store.Checkouts.FirstOrDefault(c => c.Id == token);
-            if (checkout == null)
-            {
-                return Results.Json(new { state = false, data = (object)null });
-            }
-            return Results.Json(new
-            {
-                state = true,
-                data = new Dictionary<string, object>
-                {
-                    ["response_code"] = checkout.Paid ? "00" : "01",
-                    ["response_text"] = checkout.Paid ? "The payment is complete." : "The payment is pending.",
-                    ["status"] = checkout.Paid ? "completed" : "pending",
-                    ["mode"] = "test",
-                    ["custom_data"] = new { policy = checkout.PolicyId },
                 },
             });
         }
@@ -195,7 +164,6 @@ public static class PaymentEndpoints
                 PL_STATUS = "PENDING",
                 PL_AMOUNT = policy.AmountDueGhs,
             });
-            checkout.PolicyId = policy.PH_SYS_ID;
             checkout.AmountDue = policy.AmountDueGhs;
             return Results.Json(new { State = true, Message = $"GHS {Text.Amount(policy.AmountDueGhs)} is due for policy {policy.PH_SYS_ID}." });
         }
@@ -206,16 +174,6 @@ public static class PaymentEndpoints
     {
         var b = await Body.ReadAsync(request);
         return Confirm(request, store, id, b.Str("paymentMode"), b.Str("email"));
-    }
-
-    // GET api/policy/confirm/{status}/{id}  ->  PolicyConfirmReturnJson {state, message, PH_POL_NO}
-    static IResult ConfirmByStatus(HttpRequest request, Store store, string status, string id)
-    {
-        if (!Text.Same(status, "CONFIRMED"))
-        {
-            return Results.Json(new { state = false, message = $"A policy cannot be set to {status}.", PH_POL_NO = (string)null });
-        }
-        return Confirm(request, store, id, null, null);
     }
 
     static IResult Confirm(HttpRequest request, Store store, string id, string paymentMode, string email)

@@ -83,7 +83,6 @@ public static class PolicyEndpoints
                 data = new
                 {
                     EP_SYS_ID = policy.PH_SYS_ID,
-                    EP_POL_NO = policy.PH_POL_NO,
                     EP_AGENCY_CODE = agency,
                     EP_FULLNAME = policy.PH_CUST_NAME,
                     EP_PHONE = policy.PH_CUST_PHONE,
@@ -101,8 +100,6 @@ public static class PolicyEndpoints
                     EP_CURRENCY = policy.PH_CUR_CODE,
                     EP_CHASSIS = risk.MR_CHASSIS_NO,
                     EP_MAKE = risk.MR_MAKE,
-                    EP_MODEL = risk.MR_MODEL,
-                    EP_START_DATE = policy.PH_FROM_DATE?.ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture),
                     EP_END_DATE = policy.PH_TO_DATE?.ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture),
                 },
             });

@@ -62,7 +62,7 @@ public static class QuoteEndpoints
         }
     }
 
-    static object Answer(int id, Premium p, string name)
+    static object Answer(int id, Premium p)
     {
         return new
         {
@@ -71,15 +71,9 @@ public static class QuoteEndpoints
             DiscountAmount = p.DiscountFc,
             NetPremFC = p.NetFc,
             NetPremBC = p.NetBc,
-            FinalPrem = p.NetFc,
             SiMob = p.Benefit,
-            SumInsured = p.SumInsuredFc,
             CURRENCY = p.Currency,
             CURRENCY_RATE = p.Rate,
-            FULL_NAME = name,
-            STATUS = "U",
-            Days = p.Days,
-            Breakdown = p.Breakdown,
         };
     }
 
@@ -191,7 +185,7 @@ public static class QuoteEndpoints
                     break;
             }
             store.Quotes.Add(quote);
-            return Results.Json(new { state = true, message = "", data = Answer(id, p, quote.QH_FULL_NAME) });
+            return Results.Json(new { state = true, message = "", data = Answer(id, p) });
         }
     }
 
@@ -378,13 +372,12 @@ public static class QuoteEndpoints
             var quote = store.Quotes.FirstOrDefault(q => q.QH_SYS_ID == b.Int("QH_SYS_ID"));
             if (quote != null && quote.QH_PRD_CODE == policy.PH_PRD_CODE)
             {
-                policy.QuoteId = quote.QH_SYS_ID;
                 quote.QH_TXT_STATE = "C";
                 quote.QH_MOD_DATE = now;
             }
             store.Log?.LogInformation("[policy] {Id} {Product} for {Name}: {Currency} {Premium} (unpaid)",
                 id, policy.PH_PRD_NAME, name, p.Currency, Text.Amount(p.NetFc));
-            return Results.Json(new { state = true, message = "", data = Answer(id, p, name) });
+            return Results.Json(new { state = true, message = "", data = Answer(id, p) });
         }
     }
 
@@ -426,7 +419,6 @@ public static class QuoteEndpoints
         policy.Branch = b.Str("BRANCH") ?? client.Branch;
         policy.Channel = client.Channel;
         policy.SellerUuid = seller?.Uuid;
-        policy.Platform = b.Str("PLATFORM");
         policy.ActualPrem = p.ActualFc;
         policy.NetPremBc = p.NetBc;
         policy.AmountDueGhs = p.NetBc;

@@ -1,5 +1,5 @@
 // Stands in for the insurer's customer services: claims, feedback, quote requests for other products, roadside
-// assistance (the request goes to the nearest office), push devices and notifications, and the app version check
+// assistance (the request goes to the nearest office), notifications, and the app version check
 // (the current version comes from the MIROVIO_APP_VERSION setting).
 
 using System.Globalization;
@@ -16,7 +16,6 @@ public static class ServiceEndpoints
         portal.MapPost("/api/feedback/save", SaveFeedback);
         portal.MapPost("/api/requestquote/save", SaveQuoteRequest);
         portal.MapPost("/api/location/send_location", SendLocation);
-        portal.MapPost("/api/device/save", SaveDevice);
         portal.MapGet("/api/notification/{id?}", Notification);
         portal.MapGet("/api/mobileversion/check/{version?}/{platform?}", CheckVersion);
     }
@@ -224,33 +223,6 @@ public static class ServiceEndpoints
         return 2 * radius * Math.Asin(Math.Sqrt(a));
     }
 
-    // POST api/device/save  AppDevice  ->  AppDeviceResponse {state, message}
-    static async Task<IResult> SaveDevice(HttpRequest request, Store store)
-    {
-        var b = await Body.ReadAsync(request);
-        var deviceId = b.Str("DEV_ID");
-        if (deviceId == null)
-        {
-            return Results.Json(new { state = false, message = "The device id is missing." });
-        }
-        lock (store.Gate)
-        {
-            var device = store.Devices.FirstOrDefault(d => d.DEV_ID == deviceId);
-            if (device == null)
-            {
-                device = new Device { DEV_SYS_ID = store.Next("device"), DEV_ID = deviceId };
-                store.Devices.Add(device);
-            }
-            device.DEV_USERNAME = b.Str("DEV_USERNAME");
-            device.DEV_USER_MOBILE = Text.Phone(b.Str("DEV_USER_MOBILE"));
-            device.DEV_USER_EMAIL = b.Str("DEV_USER_EMAIL");
-            device.DEV_PLATFORM = b.Str("DEV_PLATFORM");
-            device.DEV_USER_UUID = b.Int("DEV_USER_UUID");
-            device.DEV_USER_DOB = b.Date("DEV_USER_DOB");
-            return Results.Json(new { state = true, message = $"Device {device.DEV_SYS_ID} registered." });
-        }
-    }
-
     // GET api/notification/{id}  ->  NotificationResponse {state, message, data: {NOT_TITLE, NOT_MESSAGE, NOT_IMAGE ("" when none), Id}}
     static IResult Notification(Store store, string id)
     {
@@ -265,13 +237,13 @@ public static class ServiceEndpoints
         }
     }
 
-    // GET api/mobileversion/check/{version}/{platform}  ->  VersionReturn {state, message, update, data: {latest_version, version_name, new_in_version}}
+    // GET api/mobileversion/check/{version}/{platform}  ->  VersionReturn {state, message, data: {latest_version, version_name, new_in_version}}
     static IResult CheckVersion(IConfiguration configuration, string version, string platform)
     {
         var setting = Environment.GetEnvironmentVariable("MIROVIO_APP_VERSION") ?? configuration["MIROVIO_APP_VERSION"] ?? "1";
         if (!decimal.TryParse(setting, NumberStyles.Number, CultureInfo.InvariantCulture, out var latest))
         {
-            return Results.Json(new { state = false, message = $"The server's MIROVIO_APP_VERSION ({setting}) is not a number.", update = false, data = (object)null });
+            return Results.Json(new { state = false, message = $"The server's MIROVIO_APP_VERSION ({setting}) is not a number.", data = (object)null });
         }
         var notes = Environment.GetEnvironmentVariable("MIROVIO_APP_VERSION_NOTES") ?? configuration["MIROVIO_APP_VERSION_NOTES"] ?? "";
         var known = decimal.TryParse(version, NumberStyles.Number, CultureInfo.InvariantCulture, out var current);
@@ -280,7 +252,6 @@ public static class ServiceEndpoints
         {
             state = known,
             message = !known ? $"{version} is not a version number." : update ? $"Version {setting} of the app is available for {platform}." : "The app is up to date.",
-            update,
             data = new { latest_version = latest, version_name = setting, new_in_version = notes },
         });
     }
