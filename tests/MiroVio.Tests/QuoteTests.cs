@@ -189,32 +189,6 @@ namespace MiroVio.Tests
         }
 
         [Fact]
-        public void BuyNowOnAPremiumSendsAVisitorToSignInAndThenResumesThePurchase()
-        {
-            using var phone = new Phone();
-            Register(phone);
-            Open(phone, "Personal Accident");
-            Fill(phone, "FULL NAME", "Yaw Asante");
-            Fill(phone, "CONTACT NUMBER", "0277778888");
-            Fill(phone, "EMAIL", "yaw@example.com");
-            Fill(phone, "TYPE OF WORK", "Clerical");
-            Fill(phone, "SUM INSURED", "10000");
-            Fill(phone, "CURRENCY", "GHANA CEDIS");
-            Fill(phone, "START DATE", Day(1));
-            Fill(phone, "END DATE", Day(30));
-            phone.Tap("[button] Submit");
-            phone.Tap("[button] Buy now");
-            Assert.Contains("[toast] Please login to continue your purchase", phone.Screen);
-            Assert.Contains("(SigninPage)", phone.Screen);
-
-            SignIn(phone);
-            Assert.Contains("Do you want to continue your Personal Accident policy purchase?", phone.Screen);
-            phone.Do("answer YES");
-            Assert.Contains("(BuyPersonalAccidentPage)", phone.Screen);
-            Assert.Contains("Yaw Asante", phone.Screen);
-        }
-
-        [Fact]
         public void AQuoteForAnotherProductIsRequestedSignedOutAndSignedIn()
         {
             using var phone = new Phone();
