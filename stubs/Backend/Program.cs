@@ -116,7 +116,7 @@ public static class BackendServer
         }
     }
 
-    /// <summary>Pays checkout checkoutId at the gateway (the amount the policy owes, once the app has logged it).
+    /// <summary>Pays checkout checkoutId at the gateway (the amount the checkout asked for).
     /// Its status then answers ResponseCode "0000", Status "Success". False when there is no such checkout.</summary>
     public static bool MarkCheckoutPaid(string checkoutId)
     {
@@ -132,7 +132,7 @@ public static class BackendServer
             {
                 checkout.Paid = true;
                 checkout.PaidAt = DateTime.Now;
-                checkout.PaidAmount = checkout.AmountDue ?? checkout.TotalAmount;
+                checkout.PaidAmount = checkout.TotalAmount;
                 checkout.TransactionId = Guid.NewGuid().ToString("N").Substring(0, 20);
                 checkout.ExternalTransactionId = Random.Shared.NextInt64(10_000_000_000, 99_999_999_999).ToString();
                 checkout.StatusId = store.Next("payment-status");

@@ -269,11 +269,6 @@ public static class Rating
 
     public static Premium Travel(Body b)
     {
-        var tripType = (b.Str("TRAVEL_TYPE") ?? "ST").ToUpperInvariant();
-        if (tripType != "ST")
-        {
-            return Premium.Refused("Only single-trip travel cover can be bought in the app. Please contact any of our offices for multiple-trip cover.");
-        }
         var zoneCode = b.Str("DESTINATION_TYPE")?.ToUpperInvariant();
         if (zoneCode == null || !Rates.TravelZones.TryGetValue(zoneCode, out var zone))
         {
@@ -334,6 +329,14 @@ public static class Rating
             var share = basePremium * Rates.TravelDependentShare;
             premium.Breakdown.Add($"Dependent {name}: {zone.Currency} {Text.Amount(share)}");
             total += share;
+        }
+        // The quote form only counts its dependents (NO_TRAVELLERS); the buy lists each one (DEPENDENTS).
+        var counted = b.Has("DEPENDENTS") ? 0 : b.Int("NO_TRAVELLERS") ?? 0;
+        if (counted > 0)
+        {
+            var shares = basePremium * Rates.TravelDependentShare * counted;
+            premium.Breakdown.Add($"{counted} dependents: {zone.Currency} {Text.Amount(shares)}");
+            total += shares;
         }
         premium.ActualFc = Text.Money(total);
         premium.DiscountFc = 0m;

@@ -203,9 +203,6 @@ public sealed class Lov
     {
         public string CODE { get; set; }
         public string NAME { get; set; }
-        public string EMAIL { get; set; }
-        public double? LAT { get; set; }
-        public double? LON { get; set; }
         public bool PICKUP { get; set; }
     }
 
@@ -626,7 +623,6 @@ public sealed class Checkout
     public string ClientReference { get; set; }
     public string Description { get; set; }
     public decimal TotalAmount { get; set; }
-    public decimal? AmountDue { get; set; }
     public bool Paid { get; set; }
     public decimal? PaidAmount { get; set; }
     public DateTime? PaidAt { get; set; }
@@ -691,8 +687,6 @@ public sealed class RoadsideRequest
     public string FullName { get; set; }
     public string Email { get; set; }
     public string PhoneNumber { get; set; }
-    public string Office { get; set; }
-    public double DistanceKm { get; set; }
     public DateTime Received { get; set; }
 }
 

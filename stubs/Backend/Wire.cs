@@ -138,6 +138,11 @@ public sealed class Body
         return null;
     }
 
+    public bool Has(string name)
+    {
+        return _anyCase.ContainsKey(name);
+    }
+
     public IReadOnlyList<Body> List(string name)
     {
         if (_anyCase.TryGetValue(name, out var node) && node is JsonArray array)

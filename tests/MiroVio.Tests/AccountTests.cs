@@ -20,12 +20,19 @@ namespace MiroVio.Tests
             Assert.Contains("(DashboardPage)", phone.Screen);
             Assert.Contains("[toolbar] Sign Out", phone.Screen);
             Assert.Contains(BackendServer.Outbox(), m => m.To == "ama@example.com" && m.Text.Contains("confirmemail"));
+
+            phone.Do("menu");
+            phone.Tap("Customer Profile");
+            phone.Tap("[button] Update Profile");
+            Assert.Contains("Customer Profile Update completed successfully", phone.Screen);
         }
 
-        [Fact]
-        public void SigningUpWithOnlyAPhoneVerifiesItByCodeAndANewCodeCanBeAsked()
+        [Theory]
+        [InlineData("Android", "(DashboardPage)")]
+        [InlineData("iOS", "(iOSDashboardPage)")]
+        public void SigningUpWithOnlyAPhoneVerifiesItByCodeAndANewCodeCanBeAsked(string platform, string dashboard)
         {
-            using var phone = new Phone();
+            using var phone = new Phone(platform);
             FillSignUp(phone, "Yaw", "0551112223", null);
             phone.Tap("[button] Sign Up");
             Assert.Contains("A code has been sent via SMS to 0551112223", phone.Screen);
@@ -33,20 +40,19 @@ namespace MiroVio.Tests
             phone.Tap("[button] Verify");
             Assert.Contains("[toast] Please enter the code.", phone.Screen);
 
-            phone.Type("Enter code here", first == "000000" ? "111111" : "000000");
-            phone.Tap("[button] Verify");
-            Assert.Contains("Verification failed", phone.Screen);
-            phone.Tap("[tap] OK");
-
             WaitFor(phone, "[button] Request New code");
             phone.Tap("Request New code");
             Assert.Contains("A new code has been sent.", phone.Screen);
             string second = BackendServer.LastCode("0551112223");
-            Assert.NotNull(second);
+            Assert.NotEqual(first, second);
 
+            phone.Type("Enter code here", first);
+            phone.Tap("[button] Verify");
+            Assert.Contains("Verification failed", phone.Screen);
+            phone.Tap("[tap] OK");
             phone.Type("Enter code here", second);
             phone.Tap("[button] Verify");
-            Assert.Contains("(DashboardPage)", phone.Screen);
+            Assert.Contains(dashboard, phone.Screen);
         }
 
         [Fact]

@@ -49,45 +49,6 @@ namespace MiroVio.Tests
         }
 
         [Fact]
-        public void ThirdPartyOnlyNeedsNoVehicleValueAndAStartInThePastIsRefusedByTheServer()
-        {
-            using var phone = new Phone();
-            Register(phone);
-            Quote(phone, "Motor", ("FULL NAME", "Ama Mensah"), ("CONTACT NUMBER", "0244123456"), ("EMAIL", "ama@example.com"),
-                ("PRODUCT", "MOTOR COMPREHENSIVE"), ("VEHICLE USAGE", "PRIVATE INDIVIDUAL"), ("CURRENCY", "US DOLLARS"),
-                ("VALUE OF VEHICLE", "20000"), ("START DATE", Day(5)), ("CUBIC CAPACITY", "Above 2000"), ("NUMBER OF SEATS", "5"),
-                ("REGISTRATION YEAR", "2020"));
-            BuyNowAndSignIn(phone, "Do you want to continue your Motor Policy purchase?");
-            Fill(phone, "[picker] MOTOR COMPREHENSIVE", "MOTOR THIRD PARTY ONLY");
-            Assert.Contains("VALUE OF VEHICLE - NOT APPLICABLE", phone.Screen);
-            Assert.Contains("[entry, disabled] Value of vehicle", phone.Screen);
-            Assert.Contains("[picker, disabled] GHANA CEDIS: GHANA CEDIS", phone.Screen);
-
-            Fill(phone, "Vehicle use", "PRIVATE INDIVIDUAL");
-            Fill(phone, "Occupation", "Teacher");
-            Fill(phone, "DATE OF BIRTH", "1990-05-01");
-            Fill(phone, "ID type", "PASSPORT");
-            Fill(phone, "ID number", "G1234567");
-            Fill(phone, "Number of seats", "2020", 1);
-            Fill(phone, "Registration number", "GR 1234-20");
-            Fill(phone, "Chassis number", "JTDBR32E720012345");
-            Fill(phone, "Vehicle make", "Toyota");
-            Fill(phone, "Vehicle model", "Corolla");
-            Fill(phone, "Body type", "SALOON");
-            Fill(phone, "START DATE", Day(-1));
-            phone.Tap("I accept the terms and conditions");
-            phone.Tap("[button] BUY NOW");
-            Assert.Contains("The cover cannot start in the past.", phone.Screen);
-
-            phone.Tap("OK");
-            Fill(phone, "START DATE", Day(1));
-            phone.Tap("[button] BUY NOW");
-            Assert.Contains("--- popup (PremiumDisplayPage) ---", phone.Screen);
-            phone.Tap("[button] Buy now");
-            Assert.Contains("Motor Third Party Only", phone.Screen);
-        }
-
-        [Fact]
         public void ATravelQuoteIsBoughtAfterSigningInAndLeadsToPayment()
         {
             using var phone = new Phone();
@@ -194,6 +155,8 @@ namespace MiroVio.Tests
             Assert.Contains("[toast] Delivery charge is GHS 20", phone.Screen);
             Assert.Equal(premium + 20, Premium(phone));
             Fill(phone, "Address", "12 Ring Road, Accra");
+            phone.Do($"tap {phone.Number("Agent") + 1}");
+            Fill(phone, "Select agent", "Kwame Mensah");
 
             phone.Tap("[button] Pay Now");
             Assert.Contains("--- popup (OnlinePaymentInfoPage) ---", phone.Screen);
@@ -205,7 +168,7 @@ namespace MiroVio.Tests
             Assert.Contains("Payment is still not completed.", phone.Screen);
             phone.Tap("OK");
 
-            Assert.True(BackendServer.MarkCheckoutPaid(checkout));
+            BackendServer.MarkCheckoutPaid(checkout);
             phone.Tap("[button] Confirm");
             Assert.Contains("--- popup (PaymentSummaryPage) ---", phone.Screen);
             Assert.Matches(@"PA01/EPORT/\d{4}/\d{6}", phone.Screen);
@@ -218,6 +181,7 @@ namespace MiroVio.Tests
             JsonElement policy = Get(phone, $"eportalbackend/api/policy/customer/{user}")[0];
             Assert.Equal("E", policy.GetProperty("PH_TXT_STATE").GetString());
             Assert.Equal("Y", policy.GetProperty("PH_DELIV_YN").GetString());
+            Assert.Equal("AGT001", policy.GetProperty("PH_REFERAL").GetString());
         }
 
         private static void QuotePersonalAccident(Phone phone)

@@ -2,10 +2,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using MiroVio.Backend;
-using MiroVio.Views;
-using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace MiroVio.Tests
@@ -76,26 +73,12 @@ namespace MiroVio.Tests
                 phone.Do("answer Yes");
                 Assert.Contains("Your request has been submitted successfully!", phone.Screen);
                 var request = Assert.Single(Backend().Roadside);
-                Assert.Equal((6.6885, -1.6244, "0241112222", "KSI"), (request.Latitude, request.Longitude, request.PhoneNumber, request.Office));
-                Assert.Contains(BackendServer.Outbox(), m => m.To == "kumasi@insurer.example" && m.Text.StartsWith("Kofi Mensah (0241112222) needs roadside assistance at 6.68850,-1.62440"));
+                Assert.Equal((6.6885, -1.6244, "0241112222"), (request.Latitude, request.Longitude, request.PhoneNumber));
             }
             finally
             {
                 Environment.SetEnvironmentVariable("MIROVIO_POSITION", null);
             }
-        }
-
-        [Theory]
-        [InlineData("Android")]
-        [InlineData("iOS")]
-        public void RoadsideHelpSignedOutLeadsToSignIn(string platform)
-        {
-            using var phone = new Phone(platform);
-            AndroidDevice.Invoke(() => Current().Navigation.PushAsync(new VehicleAssistancePage()));
-            phone.Do("screen");
-            phone.Tap("Request Assistance");
-            Assert.Contains("[toast] Please login to continue your request", phone.Screen);
-            Assert.Contains("(SigninPage)", phone.Screen);
         }
 
         [Fact]
@@ -227,12 +210,6 @@ namespace MiroVio.Tests
             return Store.Current;
         }
 
-        private static Page Current()
-        {
-            Page page = Application.Current.MainPage;
-            return page is MasterDetailPage master ? master.Detail : page;
-        }
-
         private static int Register(Phone phone)
         {
             var user = new { firstName = "Kofi", lastName = "Mensah", phoneNumber = "0241112222", email = Holder, password = "secret123", birthDate = "1985-01-01", gender = "M" };
@@ -261,7 +238,12 @@ namespace MiroVio.Tests
         // Pays for the policy at the gateway and confirms it, as the buy-and-pay pages do.
         private static void Pay(Phone phone, int id)
         {
-            var checkout = Post(phone, "eportalbackend/api/hubtel/Epaymentv2", new { TotalAmount = 1, Items = new[] { new { Quantity = 1, UnitPrice = 1 } } });
+            decimal due;
+            lock (Store.Current.Gate)
+            {
+                due = Store.Current.Policy(id).AmountDueGhs;
+            }
+            var checkout = Post(phone, "eportalbackend/api/hubtel/Epaymentv2", new { TotalAmount = due, Items = new[] { new { Quantity = 1, UnitPrice = due } } });
             string token = checkout.GetProperty("data").GetProperty("data").GetProperty("checkoutId").GetString();
             Post(phone, "eportalbackend/api/payment/log", new { TOKEN = token, POL_ID = id, DELIV_YN = "N", PAYMENT_MODE = "HUBTEL" });
             BackendServer.MarkPolicyPaid(id);

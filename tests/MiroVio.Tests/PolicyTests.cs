@@ -23,10 +23,15 @@ namespace MiroVio.Tests
             Assert.Matches(@"\[tap\] PENDING \| MOTOR COMPREHENSIVE \| PREMIUM \| 2300.00 .*\| Complete Purchase", phone.Screen);
 
             Pay(phone, Motor(phone, user, "GR-1002-20"));
-            Log(phone, Motor(phone, user, "GR-1003-20"));
+            int unconfirmed = Motor(phone, user, "GR-1003-20");
+            Log(phone, unconfirmed);
             phone.Do("refresh");
             Assert.Matches(@"\[tap\] UNCONFIRMED \| MOTOR COMPREHENSIVE .*\| Confirm Payment", phone.Screen);
             Assert.Matches(@"\[tap\] ACTIVE \| MOTOR COMPREHENSIVE .*\| View Policy Details", phone.Screen);
+
+            BackendServer.MarkPolicyPaid(unconfirmed);
+            phone.Tap("UNCONFIRMED");
+            Assert.Contains("GHS 1.00 was paid but GHS 2,300.00 is due.", phone.Screen);
         }
 
         [Fact]
@@ -46,9 +51,8 @@ namespace MiroVio.Tests
             phone.Tap("(close2.png)");
             phone.Tap("Schedule");
             Assert.Contains(Page(phone, $"PolicySchedule/HomeOwnersSchedule/{id}"), BrowserPage());
-            Assert.Contains("Home Owners Insurance Schedule", Get(BrowserPage()));
             phone.Tap("Receipt");
-            Assert.Contains("Premium Receipt", Get(BrowserPage()));
+            Assert.Contains(Page(phone, $"PolicySchedule/Receipt/{id}"), BrowserPage());
         }
 
         [Fact]
@@ -108,6 +112,13 @@ namespace MiroVio.Tests
             phone.Tap("[tap] OK");
             Assert.Contains("(BuyMotorPage)", phone.Screen);
             Assert.Contains("[entry] Registration number: GR-1005-20", phone.Screen);
+            DateTime renewal = DateTime.Today.AddYears(1).AddDays(-1);
+            Assert.Contains($"[date] {renewal:yyyy-MM-dd}", phone.Screen);
+            Assert.Contains($"[date] {renewal.AddYears(1).AddDays(-1):yyyy-MM-dd}", phone.Screen);
+            Fill(phone, "Vehicle use", "PRIVATE INDIVIDUAL");
+            BuyNow(phone);
+            Assert.Contains("--- popup (PremiumDisplayPage) ---", phone.Screen);
+            phone.Tap("[button] Cancel");
 
             phone.Do("menu");
             phone.Tap("Dashboard");
@@ -116,6 +127,14 @@ namespace MiroVio.Tests
             Assert.Contains("[entry] Registration number: GR-1006-20", phone.Screen);
             Assert.Contains($"[date] {DateTime.Today:yyyy-MM-dd}", phone.Screen);
             Assert.Contains($"[date] {DateTime.Today.AddYears(1).AddDays(-1):yyyy-MM-dd}", phone.Screen);
+            Fill(phone, "Year of registration", "2020");
+            BuyNow(phone);
+            Assert.Contains("--- popup (PremiumDisplayPage) ---", phone.Screen);
+            lock (Store.Current.Gate)
+            {
+                Assert.Equal(DateTime.Today.AddDays(-1), Store.Current.Policy(expired).PH_TO_DATE);
+                Assert.Equal(4, Store.Current.Policies.Count);
+            }
         }
 
         [Fact]
@@ -220,6 +239,21 @@ namespace MiroVio.Tests
             Assert.Contains("(DashboardPage)", phone.Screen);
         }
 
+        // Completes the owner's and vehicle's details that a renewal does not carry, and asks for the premium.
+        private static void BuyNow(Phone phone)
+        {
+            Fill(phone, "Address", "12 Ring Road, Accra");
+            Fill(phone, "Occupation", "Teacher");
+            Fill(phone, "DATE OF BIRTH", "1990-01-01");
+            Fill(phone, "ID type", "GHANA CARD");
+            Fill(phone, "ID number", "GHA-123456789-0");
+            Fill(phone, "Chassis number", "JTDBR32E720012345");
+            Fill(phone, "Vehicle model", "COROLLA");
+            Fill(phone, "{SALOON", "SALOON");
+            phone.Tap("I accept the terms and conditions");
+            phone.Tap("[button] BUY NOW");
+        }
+
         private static int Motor(Phone phone, int user, string registration)
         {
             return Buy(phone, "motorpolicy", new
@@ -246,17 +280,23 @@ namespace MiroVio.Tests
             return Post(phone, $"eportalbackend/api/{product}/process", premium).GetProperty("data").GetProperty("ID").GetInt32();
         }
 
-        // Starts the payment at the gateway, as the app's payment page does; the policy then awaits confirmation.
-        private static void Log(Phone phone, int id)
+        // Starts the payment at the gateway, as the app's payment page does, for the amount given (short of what is due
+        // unless given); the policy then awaits confirmation.
+        private static void Log(Phone phone, int id, decimal amount = 1)
         {
-            var checkout = Post(phone, "eportalbackend/api/hubtel/Epaymentv2", new { TotalAmount = 1, Items = new[] { new { Quantity = 1, UnitPrice = 1 } } });
+            var checkout = Post(phone, "eportalbackend/api/hubtel/Epaymentv2", new { TotalAmount = amount, Items = new[] { new { Quantity = 1, UnitPrice = amount } } });
             string token = checkout.GetProperty("data").GetProperty("data").GetProperty("checkoutId").GetString();
             Post(phone, "eportalbackend/api/payment/log", new { TOKEN = token, POL_ID = id, DELIV_YN = "N", PAYMENT_MODE = "HUBTEL" });
         }
 
         private static void Pay(Phone phone, int id)
         {
-            Log(phone, id);
+            decimal due;
+            lock (Store.Current.Gate)
+            {
+                due = Store.Current.Policy(id).AmountDueGhs;
+            }
+            Log(phone, id, due);
             BackendServer.MarkPolicyPaid(id);
             Assert.True(Post(phone, $"eportalbackend/api/policy/confirm/CONFIRMED/{id}", new { email = Holder }).GetProperty("state").GetBoolean());
         }
@@ -277,19 +317,14 @@ namespace MiroVio.Tests
             return DeviceHost.BrowserHistory.Last();
         }
 
-        private static string Get(string url)
-        {
-            using var http = new HttpClient();
-            return http.GetStringAsync(url).Result;
-        }
-
         // Types, picks or sets the first field at or below the line holding the caption.
         private static void Fill(Phone phone, string caption, string value)
         {
             string[] lines = phone.Screen.Split('\n');
             int at = Array.FindIndex(lines, line => line.Contains(caption));
-            Match field = lines.Skip(at).Select(line => Regex.Match(line, @"^\s*(\d+)\. \[(entry|editor|picker)\]")).First(match => match.Success);
-            phone.Do($"{(field.Groups[2].Value == "picker" ? "pick" : "type")} {field.Groups[1].Value} {value}");
+            Match field = lines.Skip(at).Select(line => Regex.Match(line, @"^\s*(\d+)\. \[(entry|editor|picker|date)\]")).First(match => match.Success);
+            string kind = field.Groups[2].Value;
+            phone.Do($"{(kind == "picker" ? "pick" : kind == "date" ? "date" : "type")} {field.Groups[1].Value} {value}");
         }
     }
 }

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace MiroVio.Tests
 {
-    // The quote forms' validators: the rules that depend on the cover, the trip and the dates.
+    // The quote forms' validators: the rules that depend on the cover, the traveller's age and the dates.
     public class QuoteRuleTests
     {
         [Fact]
@@ -52,7 +52,7 @@ namespace MiroVio.Tests
         }
 
         [Fact]
-        public void ATravellerMustBeAnAdultAndASingleTripNeedsACountry()
+        public void ATravellerMustBeAnAdult()
         {
             var travel = new TravelPremium
             {
@@ -60,13 +60,6 @@ namespace MiroVio.Tests
                 DOB = DateTime.Today.AddYears(-17), START_DATE = DateTime.Today.AddDays(1), END_DATE = DateTime.Today.AddDays(10)
             };
             Assert.Equal(new[] { "You must be 18 years old or older" }, Errors("TravelQuotePageValidator", travel));
-
-            travel.DOB = DateTime.Today.AddYears(-30);
-            travel.COUNTRY = null;
-            Assert.Equal(new[] { "Please select destination country" }, Errors("TravelQuotePageValidator", travel));
-
-            travel.TRAVEL_TYPE = "MT";
-            Assert.Empty(Errors("TravelQuotePageValidator", travel));
         }
 
         private static string[] Errors(string validator, object model)

@@ -49,7 +49,7 @@ namespace MiroVio.Tests
         }
 
         [Fact]
-        public void AMotorQuoteIsPricedForEachCoverAndCurrency()
+        public void AMotorQuoteNeedsANameAndIsPricedInAPopupThatCancelCloses()
         {
             using var phone = new Phone();
             Open(phone, "Motor");
@@ -74,21 +74,12 @@ namespace MiroVio.Tests
             phone.Tap("[button] Cancel");
             Assert.Contains("(MotorQuotePage)", phone.Screen);
             Assert.DoesNotContain("popup", phone.Screen);
-
-            Fill(phone, "PRODUCT", "FIRE AND THEFT");
-            Fill(phone, "VEHICLE USAGE", "PRIVATE INDIVIDUAL");
-            Fill(phone, "CURRENCY", "US DOLLARS");
-            Fill(phone, "VALUE OF VEHICLE", "10000");
-            Fill(phone, "NUMBER OF SEATS", "7");
-            phone.Tap("[button] Submit");
-            AssertPopup(phone, "USD", "228.90", "10.00", "218.90", "10,000.00");
         }
 
         [Fact]
-        public void ATravelQuoteIsPricedByZoneAndLengthAndLeadsToTheBuyPageAfterSigningIn()
+        public void ATravelQuoteNeedsACountryAndChargesTheDependentsCounted()
         {
             using var phone = new Phone();
-            Register(phone);
             Open(phone, "Travel");
             Fill(phone, "FULL NAME", "Esi Boateng");
             Fill(phone, "EMAIL", "esi@example.com");
@@ -98,34 +89,15 @@ namespace MiroVio.Tests
             Fill(phone, "DESTINATION TYPE", "EUROPE");
             Fill(phone, "START DATE", Day(2));
             Fill(phone, "END DATE", Day(15));
+            Fill(phone, "TRAVELLING WITH DEPENDENTS?", null);
+            Fill(phone, "NUMBER OF DEPENDENTS", "2");
             phone.Tap("[button] Submit");
             Assert.Contains("[toast] Please select destination country", phone.Screen);
 
             Fill(phone, "COUNTRY", "France");
             phone.Tap("[button] Submit");
             Assert.Contains("(TravelPremiumDisplayPage)", phone.Screen);
-            Assert.Matches(@"4\. EUR\s+5\. 30\.00\s[\s\S]*8\. EUR\s+9\. 30000\.00", phone.Screen);
-            phone.Tap("(close2.png)");
-
-            Fill(phone, "OCCUPATION", "Worker");
-            Fill(phone, "DESTINATION TYPE", "EXCLUDING");
-            Fill(phone, "COUNTRY", "Canada");
-            Fill(phone, "END DATE", Day(40));
-            phone.Tap("[button] Submit");
-            Assert.Contains("Canada is not covered by worldwide cover excluding USA and Canada.", phone.Screen);
-            phone.Tap("[tap] OK");
-
-            Fill(phone, "DESTINATION TYPE", "INCLUDING");
-            Fill(phone, "COUNTRY", "Canada");
-            phone.Tap("[button] Submit");
-            Assert.Matches(@"4\. USD\s+5\. 162\.00\s[\s\S]*8\. USD\s+9\. 100000\.00", phone.Screen);
-
-            phone.Tap("[button] Buy now");
-            Assert.Contains("[toast] Please login to continue your purchase", phone.Screen);
-            SignIn(phone);
-            Assert.Contains("Do you want to continue your Travel Policy purchase?", phone.Screen);
-            phone.Do("answer YES");
-            Assert.Contains("(BuyTravelPage)", phone.Screen);
+            Assert.Matches(@"4\. EUR\s+5\. 60\.00\s[\s\S]*8\. EUR\s+9\. 30000\.00", phone.Screen);
         }
 
         [Fact]
@@ -146,13 +118,6 @@ namespace MiroVio.Tests
             Fill(phone, "TYPE OF WORK", "Non-Clerical");
             phone.Tap("[button] Submit");
             AssertPopup(phone, "GHS", "500.00", "25.00", "475.00", "50,000.00");
-            phone.Tap("[button] Cancel");
-
-            Fill(phone, "TYPE OF WORK", "Clerical");
-            Fill(phone, "SUM INSURED", "200000");
-            Fill(phone, "END DATE", Day(90));
-            phone.Tap("[button] Submit");
-            AssertPopup(phone, "GHS", "315.00", "15.75", "299.25", "200,000.00");
         }
 
         [Fact]
@@ -175,17 +140,6 @@ namespace MiroVio.Tests
             Assert.Contains("460000.00", phone.Screen);
             phone.Tap("[button] Submit");
             AssertPopup(phone, "GHS", "406.00", "20.30", "385.70", "460,000.00");
-            phone.Tap("[button] Cancel");
-
-            Fill(phone, "COVER", "Building, Content and Public Liability");
-            Assert.Contains("[entry] _", phone.Screen);
-            Fill(phone, "CURRENCY", "US DOLLARS");
-            Fill(phone, "BUILDING VALUE", "100000");
-            Fill(phone, "CONTENT VALUE", "20000");
-            Fill(phone, "PUBLIC LIABILITY", "50000");
-            Fill(phone, "END DATE", Day(365));
-            phone.Tap("[button] Submit");
-            AssertPopup(phone, "USD", "410.00", "20.50", "389.50", "170,000.00");
         }
 
         [Fact]

@@ -20,6 +20,11 @@ namespace MiroVio.Tests
 
             phone.Do("back");
             Assert.Contains("Sign In", phone.Screen);
+
+            phone.Tap("[button] Sign In");
+            Assert.Contains("=== [menu] < SOLRALIX GH Mobile === (SigninPage)", phone.Screen);
+            phone.Do("up");
+            Assert.Contains("(LandingPage)", phone.Screen);
         }
 
         [Fact]

@@ -288,7 +288,7 @@ CancelBtn.CornerRadius = 15;
         {
             var picker = (Picker)sender;
             int selectedIndex = picker.SelectedIndex;
-            if (refBranch.SelectedIndex != -1)
+            if (selectedIndex != -1)
             {
                 makelov selectedItem = (makelov)picker.ItemsSource[selectedIndex];
                 LocalCache.Instance.REF_BRANCH = selectedItem.CODE;

@@ -411,7 +411,7 @@ namespace MiroVio.ViewModels
 
                                 if (Device.RuntimePlatform == "iOS")
                                 {
-                                    Application.Current.MainPage = new DashboardPageMenuMaster();
+                                    Application.Current.MainPage = new NavigationPage(new iOSDashboardPage());
                                     UserDialogs.Instance.Toast("Login successful, welcome to your dashboard.", TimeSpan.FromSeconds(2));
                                 }
                                 else

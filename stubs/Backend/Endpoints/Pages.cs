@@ -215,7 +215,7 @@ public static class Pages
             {
                 return Page("Checkout not found", "<p>There is no such checkout.</p>", 404);
             }
-            var amount = checkout.AmountDue ?? checkout.TotalAmount;
+            var amount = checkout.TotalAmount;
             var body = Table(new List<(string, object)>
             {
                 ("Merchant", "SOLRALIX Insurance"),

@@ -164,7 +164,6 @@ public static class PaymentEndpoints
                 PL_STATUS = "PENDING",
                 PL_AMOUNT = policy.AmountDueGhs,
             });
-            checkout.AmountDue = policy.AmountDueGhs;
             return Results.Json(new { State = true, Message = $"GHS {Text.Amount(policy.AmountDueGhs)} is due for policy {policy.PH_SYS_ID}." });
         }
     }

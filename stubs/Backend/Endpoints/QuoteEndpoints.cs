@@ -223,7 +223,7 @@ public static class QuoteEndpoints
             }
             if (product == Product.Motor)
             {
-                var clash = store.Policies.FirstOrDefault(x => x.PH_TXT_STATE == "E" && x.PH_TO_DATE >= p.Start
+                var clash = store.Policies.FirstOrDefault(x => x.PH_TXT_STATE == "E" && x.PH_TO_DATE > p.Start
                     && x.INS_MOTOR_RISK.Any(m => Text.RegNo(m.MR_REG_NO) == Text.RegNo(regNo)));
                 if (clash != null)
                 {

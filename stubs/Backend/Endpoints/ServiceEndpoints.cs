@@ -1,5 +1,5 @@
 // Stands in for the insurer's customer services: claims, feedback, quote requests for other products, roadside
-// assistance (the request goes to the nearest office), notifications, and the app version check
+// assistance (the request is kept with its position), notifications, and the app version check
 // (the current version comes from the MIROVIO_APP_VERSION setting).
 
 using System.Globalization;
@@ -183,11 +183,6 @@ public static class ServiceEndpoints
         }
         lock (store.Gate)
         {
-            var nearest = store.Lov.offices
-                .Where(o => o.LAT.HasValue && o.LON.HasValue)
-                .Select(o => (Office: o, Km: Kilometres(latitude.Value, longitude.Value, o.LAT.Value, o.LON.Value)))
-                .OrderBy(x => x.Km)
-                .First();
             var entry = new RoadsideRequest
             {
                 Id = store.Next("roadside"),
@@ -196,31 +191,13 @@ public static class ServiceEndpoints
                 FullName = b.Str("FullName"),
                 Email = b.Str("Email"),
                 PhoneNumber = Text.Phone(b.Str("PhoneNumber")),
-                Office = nearest.Office.CODE,
-                DistanceKm = Math.Round(nearest.Km, 1),
                 Received = DateTime.Now,
             };
             store.Roadside.Add(entry);
-            store.Email(nearest.Office.EMAIL, $"Roadside assistance request {entry.Id}",
-                $"{entry.FullName} ({entry.PhoneNumber}) needs roadside assistance at {latitude.Value.ToString("F5", CultureInfo.InvariantCulture)},"
-                + $"{longitude.Value.ToString("F5", CultureInfo.InvariantCulture)}, {entry.DistanceKm.ToString("F1", CultureInfo.InvariantCulture)} km from the office.");
-            return Results.Json(new
-            {
-                state = true,
-                message = $"Your request has been sent to our {nearest.Office.NAME} office, {entry.DistanceKm.ToString("F1", CultureInfo.InvariantCulture)} km away.",
-                data = (object)null,
-            });
+            store.Log?.LogInformation("[roadside] {Id} {Name} ({Phone}) at {Latitude},{Longitude}", entry.Id, entry.FullName, entry.PhoneNumber,
+                latitude.Value.ToString("F5", CultureInfo.InvariantCulture), longitude.Value.ToString("F5", CultureInfo.InvariantCulture));
+            return Results.Json(new { state = true, message = "Your request has been received.", data = (object)null });
         }
-    }
-
-    static double Kilometres(double lat1, double lon1, double lat2, double lon2)
-    {
-        const double radius = 6371.0;
-        double Rad(double degrees) => degrees * Math.PI / 180.0;
-        var dLat = Rad(lat2 - lat1);
-        var dLon = Rad(lon2 - lon1);
-        var a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(Rad(lat1)) * Math.Cos(Rad(lat2)) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
-        return 2 * radius * Math.Asin(Math.Sqrt(a));
     }
 
     // GET api/notification/{id}  ->  NotificationResponse {state, message, data: {NOT_TITLE, NOT_MESSAGE, NOT_IMAGE ("" when none), Id}}

@@ -2,7 +2,7 @@
 //
 // From the console (Launcher.Main, linked into the head): AndroidDevice.RunInteractive(activityType) makes the
 // main thread the UI loop; FormsAppCompatActivity.LoadApplication prints the screen and starts the command loop
-// on standard input (tap N, type N text, pick N item, date N yyyy-MM-dd, back, menu, answer BUTTON,
+// on standard input (tap N, type N text, pick N item, date N yyyy-MM-dd, back, up, menu, answer BUTTON,
 // push Title|Message|key=value;key2=value2, quit; end of input = quit; also: refresh [N] pulls a list down,
 // type N url follows a link in a web view, screen reprints). After each command the device waits until the app
 // is idle, then prints the screen again.

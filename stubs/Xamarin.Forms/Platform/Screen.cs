@@ -78,6 +78,7 @@ namespace Xamarin.Forms.Platform.Android
                 case "pick":
                 case "date":
                 case "menu":
+                case "up":
                 case "refresh":
                     if (modal)
                     {
@@ -100,6 +101,8 @@ namespace Xamarin.Forms.Platform.Android
                     return null;
                 case "menu":
                     return PrepareMenu(out action);
+                case "up":
+                    return PrepareUp(out action);
                 case "answer":
                     return PrepareAnswer(rest, out action);
                 case "push":
@@ -107,7 +110,7 @@ namespace Xamarin.Forms.Platform.Android
                 case "refresh":
                     return PrepareRefresh(rest, out action);
                 default:
-                    return $"unknown command \"{verb}\" (tap N, type N text, pick N item, date N yyyy-MM-dd, back, menu, answer BUTTON, "
+                    return $"unknown command \"{verb}\" (tap N, type N text, pick N item, date N yyyy-MM-dd, back, up, menu, answer BUTTON, "
                         + "push Title|Message|key=value;key2=value2, refresh [N], screen, quit)";
             }
         }
@@ -357,6 +360,25 @@ namespace Xamarin.Forms.Platform.Android
                 return "there is no menu on this screen";
             }
             action = () => masterDetail.IsPresented = !masterDetail.IsPresented;
+            return null;
+        }
+
+        // The title bar's back arrow ("<"): pops the navigation page that shows it, as a phone's title bar does.
+        static string PrepareUp(out Action action)
+        {
+            action = null;
+            if (DeviceHost.Popups.Count > 0)
+            {
+                return "a popup is open";
+            }
+            var chain = new List<Page>();
+            Page leaf = Builder.Leaf(Application.Current?.TopPage, chain);
+            NavigationPage navigation = chain.OfType<NavigationPage>().LastOrDefault(n => n.Stack.Count > 1);
+            if (navigation == null || !NavigationPage.GetHasBackButton(leaf) || !NavigationPage.GetHasNavigationBar(leaf))
+            {
+                return "there is no back arrow in the title bar";
+            }
+            action = () => navigation.PopAsyncCore(true);
             return null;
         }
 

@@ -71,7 +71,7 @@ namespace MiroVio
 
         public static List<string> GetPolicyYears()
         {
-            return Enumerable.Range(DateTime.Today.Year - 1, 3).Select(y => y.ToString()).ToList();
+            return Enumerable.Range(DateTime.Today.Year - 1, 4).Select(y => y.ToString()).ToList();
         }
 
         public static List<string> GetDobYears()

@@ -246,6 +246,8 @@ namespace MiroVio.ViewModels
                                             LocalCache.Instance.UserChannel = Settings.UserChannel;
                                             LocalCache.Instance.UserBranch = Settings.UserBranch;
                                             LocalCache.Instance.AgencyCode = Settings.AgencyCode;
+                                            LocalCache.Instance.Gender = Settings.Gender;
+                                            LocalCache.Instance.Password = Settings.Password;
                                             LocalCache.Instance.UserImgUrl = UserData.profilePicture;
                                             LocalCache.Instance.LoginStatus = true;
 

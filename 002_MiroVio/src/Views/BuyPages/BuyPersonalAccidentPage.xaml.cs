@@ -48,7 +48,7 @@ namespace MiroVio.Views.BuyPages
         {
             InitializeComponent();
             BindingContext = new BuyPAViewModel(Navigation);
-            ((BuyPAViewModel)BindingContext).PaPremium.POL_ID = policy.PH_SYS_ID;
+            ((BuyPAViewModel)BindingContext).PaPremium.POL_ID = policy.PH_TXT_STATE == "P" ? policy.PH_SYS_ID : (int?)null;
             Utilities.Instance.iOSUIChange(true, null, this.FormFrame);
 
             this.StartDate.YearItemsSource = Utilities.GetPolicyYears();

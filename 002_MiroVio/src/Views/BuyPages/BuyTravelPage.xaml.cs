@@ -31,7 +31,7 @@ namespace MiroVio.Views.BuyPages
 			var risk = policy.INS_TRAVEL_RISK?.FirstOrDefault();
 			((BuyTravelViewModel)BindingContext).TravelPremium = new TravelPremium
 			{
-				POL_ID = policy.PH_SYS_ID.ToString(),
+				POL_ID = policy.PH_TXT_STATE == "P" ? policy.PH_SYS_ID.ToString() : null,
 				FULL_NAME = policy.PH_CUST_NAME,
 				PHONE = policy.PH_CUST_PHONE,
 				EMAIL = policy.PH_CUST_EMAIL,

@@ -115,7 +115,7 @@ namespace MiroVio.Views.BuyPages
             InitializeComponent();
 
             BindingContext = new BuyHomeViewModel(this.Navigation);
-            ((BuyHomeViewModel)BindingContext).HomePremium.POL_ID = policy.PH_SYS_ID;
+            ((BuyHomeViewModel)BindingContext).HomePremium.POL_ID = policy.PH_TXT_STATE == "P" ? policy.PH_SYS_ID : (int?)null;
 
             StartDate.YearItemsSource = Utilities.GetPolicyYears();
             EndDate.YearItemsSource = Utilities.GetPolicyYears();

@@ -291,7 +291,7 @@ namespace MiroVio.Views.BuyPages
         {
             InitializeComponent();
             BindingContext = new BuyMotorViewModel(Navigation);
-            ((BuyMotorViewModel)BindingContext).MotorPremium.POL_ID = policy.PH_SYS_ID;
+            ((BuyMotorViewModel)BindingContext).MotorPremium.POL_ID = policy.PH_TXT_STATE == "P" ? policy.PH_SYS_ID : (int?)null;
             Utilities.Instance.iOSUIChange(true, null, FormFrame);
 
             FullName.Text = policy.PH_CUST_NAME;
