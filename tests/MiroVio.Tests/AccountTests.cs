@@ -181,9 +181,11 @@ namespace MiroVio.Tests
             Assert.Contains("[picker] Male: Male", phone.Screen);
             Fill(phone, "LAST NAME", "Owusu-Ansah");
             Fill(phone, "OCCUPATION", "Teacher");
-            Fill(phone, "ADDRESS", "12 Ring Road, Accra");
             phone.Tap("[button] Update Profile");
             Assert.Contains("Customer Profile Update completed successfully", phone.Screen);
+            phone.Tap("[tap] OK");
+            Fill(phone, "ADDRESS", "12 Ring Road, Accra");
+            phone.Tap("[button] Update Profile");
             phone.Tap("[tap] OK");
             phone.Do("menu");
             phone.Tap("Customer Profile");
@@ -215,9 +217,19 @@ namespace MiroVio.Tests
 
             Fill(phone, "FIRST NAME", "Kofi");
             Fill(phone, "DATE OF BIRTH", "1985-01-02");
+            Fill(phone, "GENDER", "Male");
             Fill(phone, "CONFIRM PASSWORD", "secret123");
             phone.Tap("[button] Sign Up");
             Assert.Contains("An account with the phone number 0241234568 already exists.", phone.Screen);
+
+            phone.Tap("[tap] OK");
+            Fill(phone, "PHONE NUMBER", "0241234569");
+            Fill(phone, "EMAIL", "kofi2@example.com");
+            phone.Tap("[button] Sign Up");
+            phone.Do("answer OK");
+            phone.Do("menu");
+            phone.Tap("Customer Profile");
+            Assert.Contains("[picker] Male: Male", phone.Screen);
         }
 
         // Types, picks or sets the first field below the line holding the caption.

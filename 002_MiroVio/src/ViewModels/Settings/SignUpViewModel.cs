@@ -170,7 +170,7 @@ namespace MiroVio.ViewModels
                     var signinServ = new SigninService();
 
 
-                    _signupData.gender = (SignupData.gender == "Male") ? "M" : "F";
+                    _signupData.gender = (SignupData.gender == "Male" || SignupData.gender == "M") ? "M" : "F";
                     _signupData.confirmPhoneNumber = SignupData.phoneNumber;
                     _signupData.userName = SignupData.email ?? SignupData.phoneNumber;
                     _signupData.clientUrl = "https://www.insurer-portal.example/eportal";
@@ -331,7 +331,7 @@ namespace MiroVio.ViewModels
                             _signupData.id = LocalCache.Instance.Id;
                             _signupData.userName = LocalCache.Instance.UserName;
                             _signupData.platform = Device.RuntimePlatform;
-                            _signupData.gender = (SignupData.gender == "Male") ? "M" : "F";
+                            _signupData.gender = (SignupData.gender == "Male" || SignupData.gender == "M") ? "M" : "F";
                             var result = await serv.Update(_signupData, token);
                             UserDialogs.Instance.HideLoading();
 
