@@ -85,6 +85,12 @@ namespace MiroVio.Tests
 
             phone.Start();
             Assert.Contains("(DashboardPage)", phone.Screen);
+            Assert.DoesNotContain("secret123", File.ReadAllText(Environment.GetEnvironmentVariable("MIROVIO_SETTINGS")));
+            phone.Do("menu");
+            phone.Tap("Customer Profile");
+            phone.Tap("[button] Update Profile");
+            Assert.Contains("Customer Profile Update completed successfully", phone.Screen);
+            phone.Tap("[tap] OK");
 
             phone.Tap("[toolbar] Sign Out");
             Assert.Contains("Are you sure you want to sign out?", phone.Screen);
@@ -200,6 +206,11 @@ namespace MiroVio.Tests
             Assert.Contains("[entry] Teacher", phone.Screen);
             Assert.Contains("[editor] 12 Ring Road, Accra", phone.Screen);
             Assert.Contains("[picker] Male: Male", phone.Screen);
+
+            ChangePasswordElsewhere(phone, "kofi@example.com", "secret123", "newpass42");
+            phone.Tap("[button] Update Profile");
+            Assert.Contains("There seems to be a problem", phone.Screen);
+            Assert.DoesNotContain("[loading]", phone.Screen);
         }
 
         [Fact]
@@ -264,6 +275,18 @@ namespace MiroVio.Tests
             using var http = new HttpClient();
             var user = new { firstName = "Kofi", lastName = "Owusu", phoneNumber = number, email, password = "secret123", birthDate = "1985-01-02", gender = "M" };
             http.PostAsync(phone.Server + "authserver/api/account/register", JsonContent.Create(user)).Result.EnsureSuccessStatusCode();
+        }
+
+        // The password is changed from another device, with a token of the server's own.
+        private static void ChangePasswordElsewhere(Phone phone, string userName, string oldPassword, string newPassword)
+        {
+            using var http = new HttpClient();
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["username"] = userName, ["password"] = oldPassword, ["grant_type"] = "password" });
+            string token = http.PostAsync(phone.Server + "authserver/token", form).Result.Content.ReadFromJsonAsync<System.Text.Json.JsonElement>().Result
+                .GetProperty("access_token").GetString();
+            http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            var change = new { oldPassword, newPassword, confirmPassword = newPassword };
+            http.PostAsync(phone.Server + "authserver/api/account/changePassword", JsonContent.Create(change)).Result.EnsureSuccessStatusCode();
         }
 
         private static void SignIn(Phone phone, string userName, string password)

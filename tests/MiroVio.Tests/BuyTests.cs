@@ -22,6 +22,9 @@ namespace MiroVio.Tests
             BuyNowAndSignIn(phone, "Do you want to continue your Motor Policy purchase?");
             Assert.Contains("(BuyMotorPage)", phone.Screen);
             Assert.Contains("[entry] Value of vehicle: 60000", phone.Screen);
+            phone.Tap("I am buying for someone else");
+            phone.Tap("I am buying for myself");
+            Assert.Contains("[entry] Full name: Ama Mensah", phone.Screen);
 
             Fill(phone, "Occupation", "Teacher");
             Fill(phone, "DATE OF BIRTH", DateTime.Today.AddYears(-17).ToString("yyyy-MM-dd"));
@@ -78,6 +81,7 @@ namespace MiroVio.Tests
             Fill(phone, "Beneficiary phone number", "0244123457");
             phone.Tap("[button] BUY NOW");
             Assert.Contains("--- popup (TravelPremiumDisplayPage) ---", phone.Screen);
+            Assert.DoesNotContain("[loading]", phone.Screen);
             phone.Tap("[button] Buy now");
             AssertPaymentPage(phone, "Travel", "EUR", "30,000.00");
         }
@@ -88,6 +92,7 @@ namespace MiroVio.Tests
             using var phone = new Phone();
             Register(phone);
             QuotePersonalAccident(phone);
+            Assert.Contains("[picker] Currency: GHANA CEDIS", phone.Screen);
             Fill(phone, "Phone number", "024412345");
             phone.Tap("I accept the terms and conditions");
             phone.Tap("[button] BUY NOW");
@@ -110,6 +115,13 @@ namespace MiroVio.Tests
                 ("END DATE", Day(300)));
             BuyNowAndSignIn(phone, "Do you want to continue your Home owners policy purchase?");
             Assert.Contains("(BuyHomeOwnersPage)", phone.Screen);
+            Assert.Contains("[picker] Currency: GHANA CEDIS", phone.Screen);
+            phone.Tap("I am buying for someone else");
+            phone.Tap("I am buying for myself");
+            Assert.Contains("[entry] Full name: Ama Mensah", phone.Screen);
+            Fill(phone, "CONTENT VALUE", ".");
+            Assert.DoesNotContain("[error]", phone.Screen);
+            Fill(phone, "CONTENT VALUE", "40000");
 
             Fill(phone, "Address", "12 Ring Road, Accra");
             Fill(phone, "Occupation", "Teacher");

@@ -36,6 +36,12 @@ namespace MiroVio.Tests
             return Screen = AndroidDevice.Start(typeof(MainActivity));
         }
 
+        // The server goes down; the app stays up.
+        public void StopServer()
+        {
+            _server.StopAsync().Wait();
+        }
+
         public string Do(string command)
         {
             return Screen = AndroidDevice.Run(command);
@@ -79,7 +85,10 @@ namespace MiroVio.Tests
         {
             AndroidDevice.Stop();
             _server.StopAsync().Wait();
-            File.Delete(_settings);
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(_settings), Path.GetFileName(_settings) + "*"))
+            {
+                File.Delete(file);
+            }
         }
     }
 }

@@ -49,10 +49,14 @@ namespace MiroVio.Tests
             home.PL_SI = 50000;
             home.END_DATE = DateTime.Today.AddDays(366);
             Assert.Equal(new[] { "Your End Date cannot be more than 1 year" }, Errors("HomeQuotePageValidator", home));
+
+            home.START_DATE = DateTime.Today.AddDays(21);
+            home.END_DATE = home.START_DATE.AddYears(1).AddDays(-1);
+            Assert.Empty(Errors("HomeQuotePageValidator", home));
         }
 
         [Fact]
-        public void ATravellerMustBeAnAdult()
+        public void ATravellerMustBeAnAdultAndTheTripMustEndAfterItStarts()
         {
             var travel = new TravelPremium
             {
@@ -60,6 +64,23 @@ namespace MiroVio.Tests
                 DOB = DateTime.Today.AddYears(-17), START_DATE = DateTime.Today.AddDays(1), END_DATE = DateTime.Today.AddDays(10)
             };
             Assert.Equal(new[] { "You must be 18 years old or older" }, Errors("TravelQuotePageValidator", travel));
+
+            travel.DOB = DateTime.Today.AddYears(-18).AddDays(1);
+            Assert.Equal(new[] { "You must be 18 years old or older" }, Errors("TravelQuotePageValidator", travel));
+
+            travel.DOB = DateTime.Today.AddYears(-18);
+            travel.END_DATE = DateTime.Today;
+            Assert.Equal(new[] { "Your End Date cannot be less than your start date" }, Errors("TravelQuotePageValidator", travel));
+        }
+
+        [Fact]
+        public void AMotorBuyerMustHaveTurnedEighteen()
+        {
+            var motor = new MotorPremium { DOB = DateTime.UtcNow.Date.AddYears(-18).AddDays(1) };
+            Assert.Contains("You must be 18 years and above to buy this policy", Errors("MotorPremiumValidator", motor));
+
+            motor.DOB = DateTime.UtcNow.Date.AddYears(-18);
+            Assert.DoesNotContain("You must be 18 years and above to buy this policy", Errors("MotorPremiumValidator", motor));
         }
 
         private static string[] Errors(string validator, object model)

@@ -84,11 +84,14 @@ namespace MiroVio.Tests
             Fill(phone, "FULL NAME", "Esi Boateng");
             Fill(phone, "EMAIL", "esi@example.com");
             Fill(phone, "CONTACT NUMBER", "0205556666");
+            Fill(phone, "DATE OF BIRTH", DateTime.Today.AddYears(-30).AddDays(1).ToString("yyyy-MM-dd"));
+            Assert.Contains("29 years", phone.Screen);
             Fill(phone, "DATE OF BIRTH", "1990-03-04");
             Fill(phone, "OCCUPATION", "Non-Worker");
             Fill(phone, "DESTINATION TYPE", "EUROPE");
             Fill(phone, "START DATE", Day(2));
             Fill(phone, "END DATE", Day(15));
+            phone.Tap("[ ] No");
             Fill(phone, "TRAVELLING WITH DEPENDENTS?", null);
             Fill(phone, "NUMBER OF DEPENDENTS", "2");
             phone.Tap("[button] Submit");
@@ -130,6 +133,8 @@ namespace MiroVio.Tests
             Fill(phone, "EMAIL", "akua@example.com");
             Fill(phone, "COVER", "Building and Content");
             Fill(phone, "CURRENCY", "GHANA CEDIS");
+            Fill(phone, "BUILDING VALUE", ".");
+            Assert.DoesNotContain("[error]", phone.Screen);
             Fill(phone, "BUILDING VALUE", "400000");
             Fill(phone, "START DATE", Day(1));
             Fill(phone, "END DATE", Day(182));
@@ -140,6 +145,21 @@ namespace MiroVio.Tests
             Assert.Contains("460000.00", phone.Screen);
             phone.Tap("[button] Submit");
             AssertPopup(phone, "GHS", "406.00", "20.30", "385.70", "460,000.00");
+        }
+
+        [Fact]
+        public void AQuoteFormWhoseListsCannotBeLoadedSaysSo()
+        {
+            using var phone = new Phone();
+            phone.StopServer();
+            foreach (string product in new[] { "Home Owners", "Personal Accident" })
+            {
+                Open(phone, product);
+                Assert.Contains("There seems to be a problem. Please try again", phone.Screen);
+                Assert.DoesNotContain("[loading]", phone.Screen);
+                phone.Tap("[tap] OK");
+                phone.Do("back");
+            }
         }
 
         [Fact]

@@ -62,6 +62,7 @@ namespace MiroVio.Views
             catch (Exception)
             {
                 PullToRefresh.IsRefreshing = false;
+                Acr.UserDialogs.UserDialogs.Instance.Toast(SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError));
             }
         }
     }

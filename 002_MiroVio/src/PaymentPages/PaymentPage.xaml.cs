@@ -174,6 +174,7 @@ CancelBtn.CornerRadius = 15;
             LocalCache.Instance.staticPrem = gp.data.NetPremBC;
             this.startDate.Date = startDate;
             this.polType.Text = product;
+            this.ProductName.Text = product;
             LocalCache.Instance.PolicyType = "Personal Accident";
             this.additPrem.IsVisible = false;
             this.SiCurr.Text = siCurr;
@@ -238,6 +239,10 @@ CancelBtn.CornerRadius = 15;
             }
             else if(selectedVal == 1)
             {// Branch
+                if (delivYN.Text != "Y")
+                {
+                    del_Charge = 0; // no delivery charge was added to the total
+                }
                 if (LocalCache.Instance.PaymmentPageData.Json.CURRENCY != "GHS")
                 {
                     var delCharge = Convert.ToDecimal(del_Charge) / LocalCache.Instance.PaymmentPageData.Json.CURRENCY_RATE;
@@ -300,7 +305,8 @@ CancelBtn.CornerRadius = 15;
         {
             if (!string.IsNullOrEmpty(extraPrem.Text))
             {
-				LocalCache.Instance.EXTRA_PREM = Convert.ToDouble(extraPrem.Text);
+				double.TryParse(extraPrem.Text, out var extraPremium);
+				LocalCache.Instance.EXTRA_PREM = extraPremium;
             }
             else
             {
@@ -315,15 +321,15 @@ CancelBtn.CornerRadius = 15;
 	            if (!string.IsNullOrEmpty(this.extraPrem.Text))
 
 	            {
-		            var xpPrem = Convert.ToDecimal(this.extraPrem.Text);
+		            decimal.TryParse(this.extraPrem.Text, out var xpPrem);
 		            var netPrem = LocalCache.Instance.staticPrem;
-		            var newPremium = xpPrem + netPrem;
+		            var newPremium = xpPrem + netPrem + DeliveryCharge();
 		            l6.Text = $"{newPremium:f2}";
 		            
 	            }
 	            else
 	            {
-		            l6.Text = $"{LocalCache.Instance.staticPrem:f2}";
+		            l6.Text = $"{LocalCache.Instance.staticPrem + DeliveryCharge():f2}";
 		            
 	            }
             }
@@ -343,12 +349,24 @@ CancelBtn.CornerRadius = 15;
 			        break;
 			    case 1 :
 				    extraPrem.IsVisible = false;
-				    l6.Text = $"{LocalCache.Instance.staticPrem:f2}";
+				    l6.Text = $"{LocalCache.Instance.staticPrem + DeliveryCharge():f2}";
 				    LocalCache.Instance.EXTRA_PREM = 0;
 	                extraPrem.Text = string.Empty;
 				    break;
 				    
 	        }
+        }
+
+        // The delivery charge in the policy's currency once postal delivery is chosen, else nothing.
+        private decimal? DeliveryCharge()
+        {
+            if (delivYN.Text != "Y")
+            {
+                return 0;
+            }
+            return LocalCache.Instance.PaymmentPageData.Json.CURRENCY != "GHS"
+                ? (LocalCache.Instance.DeliveryAmount ?? 0) / LocalCache.Instance.PaymmentPageData.Json.CURRENCY_RATE
+                : LocalCache.Instance.DeliveryAmount ?? 0;
         }
 
         private void Branch_StateChanged(object sender, StateChangedEventArgs e)

@@ -60,7 +60,7 @@ namespace MiroVio.Plugin.RestClient
             catch (Exception ex)
             {
 
-                return JsonConvert.DeserializeObject<OUTPUT_TYPE>(ex.Message);
+                throw;
             }
 
 
@@ -180,7 +180,7 @@ namespace MiroVio.Plugin.RestClient
             var client = new HttpClient();
             HttpContent postdata = new StringContent(JsonConvert.SerializeObject(t));
             postdata.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-            var response = await client.PutAsync("kk"+id, postdata);
+            var response = await client.PutAsync(id, postdata);
             return response.IsSuccessStatusCode;
     }
         public async Task<bool> DeleteAsync(string id) {

@@ -74,7 +74,7 @@ namespace MiroVio.Services
             try
             {
                 var result = await RestClient<string, InvoiceStatusResponse<InvoiceStatusResponseData>>
-                    .GetSingleAsync(APIs.CardPaymentStatus + "?token=" + token + "&user=" + user + "&policy=" + policy);
+                    .GetSingleAsync(APIs.CardPaymentStatus + "?token=" + Uri.EscapeDataString(token) + "&user=" + Uri.EscapeDataString(user) + "&policy=" + policy);
                 return result;
             }
             catch (Exception)
@@ -95,8 +95,7 @@ namespace MiroVio.Services
             }
             catch (Exception)
             {
-                decimal r = 0;
-                return r;
+                throw;
             }
         }
 

@@ -80,7 +80,7 @@ namespace MiroVio.Services
         {
             try
             {
-                var response = await RestClient<string, PassResetResponse>.GetSingleAsync(APIs.ResetPassewordUrl + "?email=" + email);
+                var response = await RestClient<string, PassResetResponse>.GetSingleAsync(APIs.ResetPassewordUrl + "?email=" + Uri.EscapeDataString(email));
                 return response;
             }
             catch (Exception)

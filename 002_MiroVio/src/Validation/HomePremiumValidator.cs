@@ -20,7 +20,7 @@ namespace MiroVio.Validation {
             RuleFor(h => h.CONTENT_DESCRIPTION).NotEmpty().WithMessage("Please provide a description of the contents").When(h => h.COVER_CODE != "HC01");
             RuleFor(h => h.CONTENT_LIST).NotEmpty().WithMessage("Please provide a list of the contents").When(h => h.COVER_CODE != "HC01");
             RuleFor(homePremium => homePremium.START_DATE).NotEmpty().WithMessage("Please select a valid start date greater than or equal today");
-            RuleFor(homePremium => homePremium.END_DATE).NotEmpty().WithMessage("Please select a valid end date").LessThan(homePremium => DateTime.Now.AddDays(365))
+            RuleFor(homePremium => homePremium.END_DATE).NotEmpty().WithMessage("Please select a valid end date").LessThanOrEqualTo(homePremium => homePremium.START_DATE.AddDays(365))
                 .WithMessage("Your End Date cannot be more than 1 year").GreaterThan(homePremium => homePremium.START_DATE).WithMessage("Your End Date cannot be less than your start date");
             RuleFor(h => h.PL_SI).NotEmpty().WithMessage("Please enter a value for public liability").When(h => h.COVER_CODE == "HC04" || h.COVER_CODE == "HC05");
 

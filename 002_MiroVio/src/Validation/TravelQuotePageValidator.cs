@@ -43,10 +43,12 @@ namespace MiroVio.Validation
 
             RuleFor(travelPremium => travelPremium.END_DATE)
                 .NotEmpty()
-                .WithMessage("Please select a valid end date");
+                .WithMessage("Please select a valid end date")
+                .GreaterThan(travelPremium => travelPremium.START_DATE)
+                .WithMessage("Your End Date cannot be less than your start date");
 
         }
 
-        private bool BeWithinRange(DateTime dateOfBirth) => DateTime.Today.Year - dateOfBirth.Year >= 18;
+        private bool BeWithinRange(DateTime dateOfBirth) => dateOfBirth.Date <= DateTime.Today.AddYears(-18);
     }
 }

@@ -468,9 +468,12 @@ namespace MiroVio.ViewModels
 
                     UserDialogs.Instance.Toast("A new code has been sent.", TimeSpan.FromSeconds(3));
 
+                    CanRequestCode = false;
                     CountDown();
                 }
                 else {
+                    UserDialogs.Instance.HideLoading();
+                    await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
                     CanRequestCode = true;
                 }
             }

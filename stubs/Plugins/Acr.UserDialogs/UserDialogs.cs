@@ -1,6 +1,7 @@
 // Stand-in for Acr.UserDialogs 7.x (namespace Acr.UserDialogs): alerts and confirms open as prompts on the
-// device (DeviceHost.Prompt, answered with `answer`), toasts go to DeviceHost.Toast and the loading indicator
-// to DeviceHost.Loading.
+// device (DeviceHost.Prompt, answered with `answer`), toasts go to DeviceHost.Toast and loading indicators to
+// DeviceHost.LoadingIndicators. As in Acr, HideLoading closes the one ShowLoading opened, not one that Loading()
+// returned: that one stays until it is hidden or disposed.
 using System;
 using System.Linq;
 using System.Threading;
@@ -139,14 +140,19 @@ namespace Acr.UserDialogs
             return new NoOp();
         }
 
+        private DeviceProgressDialog _loading;
+
         public void ShowLoading(string title = null)
         {
-            DeviceHost.Loading = title ?? DefaultLoadingTitle;
+            HideLoading();
+            _loading = new DeviceProgressDialog(title ?? DefaultLoadingTitle);
+            _loading.Show();
         }
 
         public void HideLoading()
         {
-            DeviceHost.Loading = null;
+            _loading?.Hide();
+            _loading = null;
         }
 
         public IProgressDialog Loading(string title = null)
@@ -203,8 +209,11 @@ namespace Acr.UserDialogs
 
         public void Show()
         {
-            IsShowing = true;
-            DeviceHost.Loading = _title ?? DeviceUserDialogs.DefaultLoadingTitle;
+            if (!IsShowing)
+            {
+                IsShowing = true;
+                DeviceHost.LoadingIndicators.Add(this);
+            }
         }
 
         public void Hide()
@@ -212,8 +221,13 @@ namespace Acr.UserDialogs
             if (IsShowing)
             {
                 IsShowing = false;
-                DeviceHost.Loading = null;
+                DeviceHost.LoadingIndicators.Remove(this);
             }
+        }
+
+        public override string ToString()
+        {
+            return _title ?? DeviceUserDialogs.DefaultLoadingTitle;
         }
 
         public void Dispose()

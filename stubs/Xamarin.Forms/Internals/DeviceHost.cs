@@ -15,6 +15,7 @@ namespace Xamarin.Forms.Internals
         static readonly List<DevicePrompt> s_prompts = new List<DevicePrompt>();
         static readonly List<string> s_browserHistory = new List<string>();
         static readonly List<string> s_notices = new List<string>();
+        static readonly List<object> s_loading = new List<object>();
 
         // Rg popups push/pop here (last = top). The screen shows the top popup above the page.
         public static IList<Page> Popups => s_popups;
@@ -22,8 +23,11 @@ namespace Xamarin.Forms.Internals
         // Open alerts and confirms (last = top).
         public static IList<DevicePrompt> Prompts => s_prompts;
 
-        // null: hidden; else the loading indicator's text.
-        public static string Loading { get; set; }
+        // Open loading indicators (last = shown); each one's text is its ToString().
+        public static IList<object> LoadingIndicators => s_loading;
+
+        // null: hidden; else the shown loading indicator's text.
+        public static string Loading => s_loading.LastOrDefault()?.ToString();
 
         // Every address the app asked the browser (or another app) to open, in order.
         public static IList<string> BrowserHistory => s_browserHistory;
@@ -195,7 +199,7 @@ namespace Xamarin.Forms.Internals
             {
                 s_notices.Clear();
             }
-            Loading = null;
+            s_loading.Clear();
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
+using Xamarin.Essentials;
 
 namespace MiroVio
 {
@@ -90,7 +91,7 @@ namespace MiroVio
         public static int? UserId
         {
             get => AppSettings.GetValueOrDefault(UserIdKey, UserIdDefault);
-            set => AppSettings.AddOrUpdateValue(UserIdKey, value.Value);
+            set => AppSettings.AddOrUpdateValue(UserIdKey, value ?? UserIdDefault);
         }
 
         private const string OccupationKey = "occupation_key";
@@ -113,8 +114,8 @@ namespace MiroVio
         private static readonly string PasswordDefault = string.Empty;
         public static string Password
         {
-            get => AppSettings.GetValueOrDefault(PasswordKey, PasswordDefault);
-            set => AppSettings.AddOrUpdateValue(PasswordKey, value);
+            get => SecureStorage.GetAsync(PasswordKey).Result ?? PasswordDefault;
+            set => SecureStorage.SetAsync(PasswordKey, value).Wait();
         }
 
         private const string AccessTokenKey = "accesstoken_key";
@@ -171,6 +172,7 @@ namespace MiroVio
         public static void ClearEverything()
         {
             AppSettings.Clear();
+            SecureStorage.RemoveAll();
         }
 
         private static bool IsUserSet => AppSettings.Contains(
@@ -179,6 +181,6 @@ namespace MiroVio
 #pragma warning restore RCS1035 // Remove empty argument list from Attribute.
             );
 
-        public static void RemoveUserName() => AppSettings.Remove(nameof(UserId));
+        public static void RemoveUserName() => AppSettings.Remove(UserNameKey);
     }
 }

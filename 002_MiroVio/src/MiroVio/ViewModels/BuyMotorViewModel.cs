@@ -144,6 +144,7 @@ namespace MiroVio.ViewModels
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
+                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
             }
         }
 

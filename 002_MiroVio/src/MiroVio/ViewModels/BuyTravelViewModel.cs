@@ -243,7 +243,7 @@ namespace MiroVio.ViewModels
             //ensuring each item is filled in
             if (!string.IsNullOrEmpty(TravelPremium.DEP_NAME) && !string.IsNullOrEmpty(TravelPremium.DEP_PASSPORT))
             {
-                if (DateTime.Now.Year - TravelPremium.DEP_DOB.Year > 18)
+                if (TravelPremium.DEP_DOB.Date <= DateTime.Today.AddYears(-18))
                 {
                     UserDialogs.Instance.Toast("Dependent mus be below the age of 18");
                 }
@@ -487,7 +487,11 @@ namespace MiroVio.ViewModels
                     await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.NoInternet));
                 }
             }
-            catch (Exception){ UserDialogs.Instance.HideLoading(); }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
+            }
         }
 
         public PayReturnJson<InvoiceReturnJson> PayToken
@@ -535,7 +539,7 @@ namespace MiroVio.ViewModels
             {
                 if (Utilities.Instance.CheckInternetConnectivity())
                 {
-                    UserDialogs.Instance.Loading("Please wait...");
+                    UserDialogs.Instance.ShowLoading("Please wait...");
                     var service = new BuyTravelService();
                     if (string.IsNullOrEmpty(_travelPremium.POL_ID))
                     {
@@ -569,6 +573,7 @@ namespace MiroVio.ViewModels
                     LocalCache.Instance.CustomerEmail = _travelPremium.EMAIL;
                     LocalCache.Instance.CustomerPhone = _travelPremium.PHONE;
                     _travelPremium.AGE = DateTime.Now.Year - _travelPremium.DOB.Year;
+                    if (_travelPremium.DOB.Date > DateTime.Today.AddYears(-_travelPremium.AGE)) _travelPremium.AGE--;
                     _travelPremium.TRAVEL_TYPE = "ST";
                     var siCurr = "";
                     switch (_travelPremium.DESTINATION_TYPE)

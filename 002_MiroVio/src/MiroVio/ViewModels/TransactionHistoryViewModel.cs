@@ -227,6 +227,7 @@ namespace MiroVio.ViewModels
                         h.FormattedDate = h.BR_CRTE_DATE?.ToString("MM/dd/yyyy");
                     }
 
+                    History = History.OrderByDescending(h => h.BR_CRTE_DATE);
                     LocalCache.Instance.Payments = History;
                     IsSeen = false;
                     PaymentsIsVisible = true;

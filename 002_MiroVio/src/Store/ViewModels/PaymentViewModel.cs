@@ -297,7 +297,7 @@ namespace MiroVio.ViewModels
             {
                 _isProcessing = value;
                 OnPropertyChanged("IsProcessing");
-                OnPropertyChanged("NotIsBusy");
+                OnPropertyChanged("NotIsProcessing");
             }
         }
 
@@ -441,7 +441,7 @@ namespace MiroVio.ViewModels
                 if (token != string.Empty)
                 {
                     // check if the user has confirmed email
-                    var userinfo = await APIs.GetUserInfo.SetQueryParam("id", $"${LocalCache.Instance.UserId}")
+                    var userinfo = await APIs.GetUserInfo.SetQueryParam("id", $"{LocalCache.Instance.UserId}")
                                        .WithOAuthBearerToken(token)
                                        .GetAsync()
                                        .ReceiveJson<ReturnUserData>();
@@ -475,6 +475,11 @@ namespace MiroVio.ViewModels
                                     UserDialogs.Instance.HideLoading();
                                     await _navigation.PushPopupAsync(new PopupPage(PopupType.Success, "Account confirmation email has been sent successfully. Please check it and click on the confirmation link."));
                                 }
+                                else
+                                {
+                                    UserDialogs.Instance.HideLoading();
+                                    await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
+                                }
                             }
                             else
                             {
@@ -501,10 +506,15 @@ namespace MiroVio.ViewModels
                         }
                     }
                 }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                }
             }
             catch (Exception ex)
             {
                 string msg = ex.Message;
+                UserDialogs.Instance.HideLoading();
                 await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
             }
         }
@@ -544,7 +554,7 @@ namespace MiroVio.ViewModels
                             {
                                 Quantity = 1,
                                 Name = Constants.PaymentDescription,
-                                UnitPrice = (long)Convert.ToDecimal(TotalAmount)
+                                UnitPrice = amt
                             }
                         };
                         #endregion

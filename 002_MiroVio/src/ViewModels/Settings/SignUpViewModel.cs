@@ -275,6 +275,11 @@ namespace MiroVio.ViewModels
                                         UserDialogs.Instance.HideLoading();
                                         await _navigation.PushAsync(new VerificationPage(_signInData.userName, _signInData.password, SSignedIn.access_token, UserData.phoneNumber, UserData.uuid));
                                     }
+                                    else
+                                    {
+                                        UserDialogs.Instance.HideLoading();
+                                        await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
+                                    }
 
                                 }
 
@@ -371,6 +376,7 @@ namespace MiroVio.ViewModels
                         }
                         else
                         {
+                            UserDialogs.Instance.HideLoading();
                             await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
                         }
                     }

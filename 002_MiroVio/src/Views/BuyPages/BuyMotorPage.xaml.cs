@@ -129,10 +129,10 @@ namespace MiroVio.Views.BuyPages
             {
                 if (isChecked.Value)
                 {
+                    BuyingCheckBoxNo.IsChecked = false;
                     FullName.Text = LocalCache.Instance.FullName;
                     ContactNo.Text = LocalCache.Instance.UserTel;
                     Email.Text = LocalCache.Instance.UserEmail;
-                    BuyingCheckBoxNo.IsChecked = false;
                     Address.Text = LocalCache.Instance.PAddress;
                     return;
                 }
@@ -209,6 +209,7 @@ namespace MiroVio.Views.BuyPages
             {
                 UserDialogs.Instance.HideLoading();
                 string mgs = ex.Message;
+                Acr.UserDialogs.UserDialogs.Instance.Toast(SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError));
             }
         }
 
@@ -217,7 +218,7 @@ namespace MiroVio.Views.BuyPages
             if (ProductPicker.SelectedItem == null)
             {
                 UserDialogs.Instance.Toast("Please select a product first");
-                Unfocus();
+                UsagePicker.Unfocus();
             }
         }
 

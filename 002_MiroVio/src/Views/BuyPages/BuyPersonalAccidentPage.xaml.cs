@@ -34,7 +34,7 @@ namespace MiroVio.Views.BuyPages
             this.FullName.Text = pp.FULL_NAME;
             this.ContactNo.Text = pp.PHONE;
             this.Email.Text = pp.EMAIL;
-            CurrencyPicker.SelectedItem = pp.CURRENCY == "GHS" ? "GHANA CEDIS" : "US Dollar";
+            SelectCurrency(pp.CURRENCY);
             CurrencyLabel.Text = pp.CURRENCY;
             this.SI.Text = pp.SUM_INSURED.ToString();
             this.StartDate.SetDate(pp.START_DATE);
@@ -58,7 +58,7 @@ namespace MiroVio.Views.BuyPages
             this.ContactNo.Text = policy.PH_CUST_PHONE;
             this.Email.Text = policy.PH_CUST_EMAIL;
             this.Address.Text = policy.PH_ADDRESS;
-            CurrencyPicker.SelectedItem = policy.PH_CUR_CODE;
+            SelectCurrency(policy.PH_CUR_CODE);
             CurrencyLabel.Text = policy.PH_CUR_CODE;
             this.SI.Text = policy.PH_SI.ToString();
             this.StartDate.SetDate(policy.PH_FROM_DATE ?? DateTime.Now);
@@ -87,6 +87,19 @@ namespace MiroVio.Views.BuyPages
                 Email.Text = string.Empty;
                 Address.Text = string.Empty;
             }
+        }
+
+        // Selects the currency of this code once the view model's list has arrived.
+        private void SelectCurrency(string code)
+        {
+            var viewModel = (BuyPAViewModel)BindingContext;
+            viewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "Curren")
+                {
+                    CurrencyPicker.SelectedItem = viewModel.Curren.FirstOrDefault(c => c.CODE == code);
+                }
+            };
         }
 
         //to get the currency value and update the SI description

@@ -234,7 +234,7 @@ namespace MiroVio.Views.QuotePages
             }
             else if (no == false)
             {
-                Dependents.IsEnabled = false;
+                Dependents.IsEnabled = true;
                 Dependents.Text = "";
             }
         }
@@ -246,7 +246,8 @@ namespace MiroVio.Views.QuotePages
 
         private void Dob_DateSelected(object sender, EventArgs e)
         {
-            AgeLabel.Text = String.Format("{0} years", (DateTime.Now.Year - Dob.Date.Year));
+            var age = DateTime.Now.Year - Dob.Date.Year;
+            AgeLabel.Text = String.Format("{0} years", Dob.Date > DateTime.Now.AddYears(-age) ? age - 1 : age);
         }
 
         private void PCountry_Focused(object sender, FocusEventArgs e)

@@ -57,6 +57,7 @@ namespace MiroVio.Views.TabPages
             catch (Exception)
             {
                 PullToRefresh.IsRefreshing = false;
+                Acr.UserDialogs.UserDialogs.Instance.Toast(SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError));
             }
         }
 

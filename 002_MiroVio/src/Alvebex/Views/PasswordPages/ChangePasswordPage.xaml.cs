@@ -29,7 +29,7 @@ namespace MiroVio.Views.PasswordPages
 
         private async void TapGestureRecognizer_OnTapped( object sender, EventArgs e )
         {
-            await Navigation.PopModalAsync();
+            await Navigation.PopPopupAsync();
         }
 
         private void Password_OnUnfocused( object sender, FocusEventArgs e )

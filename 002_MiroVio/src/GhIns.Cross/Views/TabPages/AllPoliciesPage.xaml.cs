@@ -87,6 +87,7 @@ namespace MiroVio.Views.TabPages
             }
             catch (System.Exception ex)
             {
+                await Navigation.PushPopupAsync(new PopupPage(PopupType.Error, "Something went wrong unfortunately. Please try again"));
             }
         }
 
@@ -109,7 +110,7 @@ namespace MiroVio.Views.TabPages
                                 ?.PL_TOKEN;
                             var confirmPay = new ConfirmPayJson();
                             var receipt = new ReceiptJson();
-                            if (token != string.Empty)
+                            if (!string.IsNullOrEmpty(token))
                             {
                                 var rc = await PaymentService.Instance.GetRCResponse(token);
                                 if (rc.state)
@@ -297,7 +298,8 @@ namespace MiroVio.Views.TabPages
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                await Navigation.PushPopupAsync(new PopupPage(PopupType.Error, "Something went wrong unfortunately. Please try again"));
             }
         }
 
@@ -334,7 +336,7 @@ namespace MiroVio.Views.TabPages
                         new Item()
                         {
                             Quantity = 1, Name = Constants.PaymentDescription,
-                            UnitPrice = (long)xx
+                            UnitPrice = xx
                         }
                     }
                 };

@@ -19,6 +19,6 @@ namespace MiroVio.Models.PaymentModels
     {
         public string Name { get; set; }
         public int Quantity { get; set; }
-        public long UnitPrice { get; set; }
+        public decimal? UnitPrice { get; set; }
     }
 }

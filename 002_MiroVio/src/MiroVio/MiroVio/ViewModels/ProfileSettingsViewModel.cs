@@ -128,7 +128,7 @@ namespace MiroVio.ViewModels
                     _userSettings.id = LocalCache.Instance.Id;
                     _userSettings.userName = LocalCache.Instance.UserName;
                     _userSettings.password = LocalCache.Instance.Password;
-                    _userSettings.gender = UserSettings.gender == "Male" ? "M" : "F";
+                    _userSettings.gender = UserSettings.gender == "Male" ? "M" : UserSettings.gender == "Female" ? "F" : UserSettings.gender;
 
 
 

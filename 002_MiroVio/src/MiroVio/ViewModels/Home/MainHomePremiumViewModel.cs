@@ -125,15 +125,23 @@ namespace MiroVio.ViewModels
         }
         private async Task InitializeDataAsync()
         {
-            if (Utilities.Instance.CheckInternetConnectivity())
+            try
             {
-                Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Constants.Loading);
-                VehicleMakeService vms = new VehicleMakeService();              
-                HomeCovers = await new HomeService().GetHomeLov();               
-                Curren = await vms.GetCurrenciesLov();
-                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                if (Utilities.Instance.CheckInternetConnectivity())
+                {
+                    Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Constants.Loading);
+                    VehicleMakeService vms = new VehicleMakeService();              
+                    HomeCovers = await new HomeService().GetHomeLov();               
+                    Curren = await vms.GetCurrenciesLov();
+                    Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                }
+                else { await _navigation.PushPopupAsync(new PopupPage(PopupType.NoInternet)); }
             }
-            else { await _navigation.PushPopupAsync(new PopupPage(PopupType.NoInternet)); }
+            catch (Exception)
+            {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
+            }
         }
         public async void Post()
         {

@@ -52,7 +52,7 @@ namespace MiroVio.Views.BuyPages
                 case "HC01":
                     CoverPicker.SelectedItem = "Building";
 
-                    ProductLabel.Text = "FPO1";
+                    ProductLabel.Text = "FP01";
                     CoverLabel.Text = "HC01";
 
                     BuildingValue.Text = hp.BUILDING_SI.ToString("F");
@@ -67,7 +67,7 @@ namespace MiroVio.Views.BuyPages
                 case "HC03":
                     CoverPicker.SelectedItem = "Content";
 
-                    ProductLabel.Text = "FPO1";
+                    ProductLabel.Text = "FP01";
                     CoverLabel.Text = "HC03";
 
                     ContentValue.IsEnabled = true;
@@ -81,7 +81,7 @@ namespace MiroVio.Views.BuyPages
 
                 case "HC02":
                     CoverPicker.SelectedItem = "Building and Content";
-                    ProductLabel.Text = "FPO1";
+                    ProductLabel.Text = "FP01";
 
                     CoverLabel.Text = "HC03";
 
@@ -98,7 +98,7 @@ namespace MiroVio.Views.BuyPages
                     break;
             }
 
-            CurrencyPicker.SelectedItem = hp.CURRENCY_NAME;
+            SelectCurrency(hp.CURRENCY_CODE);
             CurrencyLabel.Text = hp.CURRENCY_CODE;
 
             StartDate.SetDate(hp.START_DATE);
@@ -131,10 +131,10 @@ namespace MiroVio.Views.BuyPages
                 case "HC01":
                     CoverPicker.SelectedItem = "Building";
 
-                    ProductLabel.Text = "FPO1";
+                    ProductLabel.Text = "FP01";
                     CoverLabel.Text = "HC01";
 
-                    BuildingValue.Text = riskDetail.HR_BUILD_VAL.Value.ToString("F");
+                    BuildingValue.Text = riskDetail?.HR_BUILD_VAL?.ToString("F");
                     BuildingValue.IsEnabled = true;
                     BuildingLabel.Text = "BUILDING VALUE";
 
@@ -146,12 +146,12 @@ namespace MiroVio.Views.BuyPages
                 case "HC03":
                     CoverPicker.SelectedItem = "Content";
 
-                    ProductLabel.Text = "FPO1";
+                    ProductLabel.Text = "FP01";
                     CoverLabel.Text = "HC03";
 
                     ContentValue.IsEnabled = true;
                     ContentLabel.Text = "CONTENT VALUE";
-                    ContentValue.Text = riskDetail.HR_CONTENT_VAL.Value.ToString("F");
+                    ContentValue.Text = riskDetail?.HR_CONTENT_VAL?.ToString("F");
 
                     BuildingValue.Text = "";
                     BuildingValue.IsEnabled = false;
@@ -160,15 +160,15 @@ namespace MiroVio.Views.BuyPages
 
                 case "HC02":
                     CoverPicker.SelectedItem = "Building and Content";
-                    ProductLabel.Text = "FPO1";
+                    ProductLabel.Text = "FP01";
 
                     CoverLabel.Text = "HC03";
 
-                    BuildingValue.Text = riskDetail.HR_BUILD_VAL.Value.ToString("F");
+                    BuildingValue.Text = riskDetail?.HR_BUILD_VAL?.ToString("F");
                     BuildingValue.IsEnabled = true;
                     BuildingLabel.Text = "BUILDING VALUE";
 
-                    ContentValue.Text = riskDetail.HR_CONTENT_VAL.Value.ToString("F");
+                    ContentValue.Text = riskDetail?.HR_CONTENT_VAL?.ToString("F");
                     ContentValue.IsEnabled = true;
                     ContentLabel.Text = "CONTENT VALUE";
                     CoverLabel.Text = "HC02";
@@ -177,7 +177,7 @@ namespace MiroVio.Views.BuyPages
                     break;
             }
 
-            CurrencyPicker.SelectedItem = policy.PH_CUR_CODE == "GHS" ? "GHANA CEDIS" : "US DOLLAR";
+            SelectCurrency(policy.PH_CUR_CODE);
             CurrencyLabel.Text = policy.PH_CUR_CODE;
 
             StartDate.SetDate(policy.PH_FROM_DATE ?? DateTime.UtcNow);
@@ -208,11 +208,11 @@ namespace MiroVio.Views.BuyPages
             if (BuyingCheckBox.IsChecked == true)
             {
 
+                BuyingCheckBoxNo.IsChecked = false;
                 FullName.Text = LocalCache.Instance.FullName;
                 ContactNo.Text = LocalCache.Instance.UserTel;
                 Email.Text = LocalCache.Instance.UserEmail;
                 Address.Text = LocalCache.Instance.PAddress;
-                BuyingCheckBoxNo.IsChecked = false;
             }
             else if (BuyingCheckBox.IsChecked == false)
             {
@@ -341,6 +341,19 @@ namespace MiroVio.Views.BuyPages
         }
 
 
+        // Selects the currency of this code once the view model's list has arrived.
+        private void SelectCurrency(string code)
+        {
+            var viewModel = (BuyHomeViewModel)BindingContext;
+            viewModel.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "Curren")
+                {
+                    CurrencyPicker.SelectedItem = viewModel.Curren.FirstOrDefault(c => c.CODE == code);
+                }
+            };
+        }
+
         private void CurrencyPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
 
@@ -381,10 +394,10 @@ namespace MiroVio.Views.BuyPages
         private void BuildingValue_Unfocused(object sender, FocusEventArgs e)
         {
             decimal content = 0;
-            decimal building = BuildingValue.Text == "" ? 0 : Convert.ToDecimal(BuildingValue.Text);
-            decimal contentVal = ContentValue.Text == "" ? 0 : Convert.ToDecimal(ContentValue.Text);
+            decimal.TryParse(BuildingValue.Text, out decimal building);
+            decimal.TryParse(ContentValue.Text, out decimal contentVal);
             decimal plVal = default(decimal);
-            plVal = PlValue.Text == "" ? 0 : Convert.ToDecimal(PlValue.Text);
+            decimal.TryParse(PlValue.Text, out plVal);
             content = building + contentVal + plVal;
 
             TotalValue.Text = content.ToString("F");

@@ -140,9 +140,9 @@ namespace MiroVio.Views.QuotePages
             decimal amount2 = 0;
             decimal amount3 = 0;
 
-            amount1 = (BuildingValue.Text == "") ? decimal.Zero : Convert.ToDecimal(BuildingValue.Text);
-            amount2 = (ContentValue.Text == "") ? decimal.Zero : Convert.ToDecimal(ContentValue.Text);
-            amount3= (PlValue.Text == "") ? decimal.Zero : Convert.ToDecimal(PlValue.Text);
+            decimal.TryParse(BuildingValue.Text, out amount1);
+            decimal.TryParse(ContentValue.Text, out amount2);
+            decimal.TryParse(PlValue.Text, out amount3);
 
             decimal sum = amount1 + amount2+amount3;
             TotalValue.Text = sum.ToString("F");

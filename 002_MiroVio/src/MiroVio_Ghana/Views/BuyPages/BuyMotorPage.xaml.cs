@@ -27,7 +27,7 @@ namespace MiroVio.Views.BuyPages
             if (LocalCache.Instance.UserChannel == "AGT" || LocalCache.Instance.UserChannel == "BRKR"
             )
             {
-                if (LocalCache.Instance.AgencyCode == renewPremium.EP_AGENCY_CODE)
+                if (renewPremium == null || LocalCache.Instance.AgencyCode == renewPremium.EP_AGENCY_CODE)
                 {
                     if (renewPremium != null && renewPremium.EP_SYS_ID > 0)
                     {
@@ -272,7 +272,7 @@ namespace MiroVio.Views.BuyPages
                         out outResult)) existingChecker = DateTime.ParseExact(chdate, format.Remove(0, 1), CultureInfo.InvariantCulture);
                     if (existingChecker < DateTime.UtcNow)
                     {
-                        StartDate.SetDate(DateTime.UtcNow);
+                        StartDate.SetDate(DateTime.Now);
                         EndDate.SetDate(DateTime.Now.AddYears(1).Subtract(TimeSpan.FromDays(1)));
                     }
                     else

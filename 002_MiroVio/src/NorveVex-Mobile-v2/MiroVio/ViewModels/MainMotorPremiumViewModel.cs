@@ -125,6 +125,7 @@ namespace MiroVio.ViewModels
             catch (Exception exception)
             {
                 UserDialogs.Instance.HideLoading();
+                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
             }
         }
         public async void Post()

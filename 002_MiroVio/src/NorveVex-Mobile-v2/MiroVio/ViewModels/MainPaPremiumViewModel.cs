@@ -85,16 +85,24 @@ namespace MiroVio.ViewModels
         }
         private async Task InitializeDataAsync()
         {
-            if (Utilities.Instance.CheckInternetConnectivity())
+            try
             {
-                UserDialogs.Instance.ShowLoading(Constants.Loading);
-                var vehicleMakeService = new VehicleMakeService();
-                Curren = await vehicleMakeService.GetCurrenciesLov();
-                UserDialogs.Instance.HideLoading();
+                if (Utilities.Instance.CheckInternetConnectivity())
+                {
+                    UserDialogs.Instance.ShowLoading(Constants.Loading);
+                    var vehicleMakeService = new VehicleMakeService();
+                    Curren = await vehicleMakeService.GetCurrenciesLov();
+                    UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
+                    await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.NoInternet));
+                }
             }
-            else
+            catch (Exception)
             {
-                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.NoInternet));
+                UserDialogs.Instance.HideLoading();
+                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
             }
         }
         public async void Post()

@@ -221,6 +221,7 @@ namespace MiroVio.ViewModels
             catch (Exception exception)
             {
                 UserDialogs.Instance.HideLoading();
+                await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError)));
             }
         }
         public async void Post()
@@ -244,6 +245,7 @@ namespace MiroVio.ViewModels
                             break;
                     }
                     _travelPremium.AGE = DateTime.Today.Year - _travelPremium.DOB.Year;
+                    if (_travelPremium.DOB.Date > DateTime.Today.AddYears(-_travelPremium.AGE)) _travelPremium.AGE--;
                     _travelPremium.TRAVEL_TYPE = "ST";
 
                     LocalCache.Instance.TravelQuote = _travelPremium;

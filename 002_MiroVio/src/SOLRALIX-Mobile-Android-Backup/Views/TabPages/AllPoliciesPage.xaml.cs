@@ -146,6 +146,7 @@ namespace MiroVio.Views.TabPages
             catch (Exception ex)
             {
                 pullToRefresh.IsRefreshing = false;
+                Acr.UserDialogs.UserDialogs.Instance.Toast(SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError));
             }
         }
     }

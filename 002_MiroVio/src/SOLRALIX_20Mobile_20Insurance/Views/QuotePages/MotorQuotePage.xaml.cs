@@ -148,7 +148,7 @@ namespace MiroVio.Views.QuotePages
 
                 if (dt1 < DateTime.UtcNow)
                 {
-                    StartDate.SetDate(DateTime.UtcNow);
+                    StartDate.SetDate(DateTime.Now);
                     EndDate.SetDate(DateTime.Now.AddYears(1).Subtract(TimeSpan.FromDays(1)));
                 }
                 else
@@ -292,6 +292,7 @@ namespace MiroVio.Views.QuotePages
             {
                 UserDialogs.Instance.HideLoading();
                 var mes = ex.Message;
+                Acr.UserDialogs.UserDialogs.Instance.Toast(SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError));
             }
         }
 
@@ -300,7 +301,7 @@ namespace MiroVio.Views.QuotePages
             if (ProductPicker.SelectedItem == null)
             {
                 UserDialogs.Instance.Toast("Please select a product first");
-                Unfocus();
+                UsagePicker.Unfocus();
             }
         }
 

@@ -165,6 +165,7 @@ namespace MiroVio.Views.BuyPages
 
                         ManYearPicker.SelectedItem = mp.YEAR_MANUFACTURE;
                         ManYearPicker.Title = mp.YEAR_MANUFACTURE;
+                        RegYearPicker.SelectedItem = mp.REGISTRATION_YEAR;
 
                         SeatingCapacity.Text = mp.SEATING_CAPACITY.ToString();
 
@@ -324,6 +325,7 @@ namespace MiroVio.Views.BuyPages
 
                     ManYearPicker.SelectedItem = mp.YEAR_MANUFACTURE;
                     ManYearPicker.Title = mp.YEAR_MANUFACTURE;
+                    RegYearPicker.SelectedItem = mp.REGISTRATION_YEAR;
 
                     SeatingCapacity.Text = mp.SEATING_CAPACITY.ToString();
 

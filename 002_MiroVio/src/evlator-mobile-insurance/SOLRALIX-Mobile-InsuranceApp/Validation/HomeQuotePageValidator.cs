@@ -16,7 +16,7 @@ namespace MiroVio.Validation
                 .NotEmpty().WithMessage("Please select a valid start date greater than or equal today");
             RuleFor(homePremium => homePremium.END_DATE)
                 .NotEmpty().WithMessage("Please select a valid end date")
-                .LessThan(homePremium => DateTime.Now.AddDays(365)).WithMessage("Your End Date cannot be more than 1 year")
+                .LessThanOrEqualTo(homePremium => homePremium.START_DATE.AddDays(365)).WithMessage("Your End Date cannot be more than 1 year")
                 .GreaterThan(homePremium => homePremium.START_DATE).WithMessage("Your End Date cannot be less than your start date");
             RuleFor(homePremium => homePremium.CURRENCY_CODE).NotEmpty().WithMessage("Please select currency type");
             RuleFor(homePremium => homePremium.COVER_CODE).NotEmpty().WithMessage("Please choose cover");

@@ -83,6 +83,7 @@ namespace MiroVio.Views.TabPages
             }
             catch (Exception)
             {
+                Acr.UserDialogs.UserDialogs.Instance.Toast(SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError));
             }
         }
 
@@ -131,6 +132,7 @@ namespace MiroVio.Views.TabPages
             catch (Exception)
             {
                 PullToRefresh.IsRefreshing = false;
+                Acr.UserDialogs.UserDialogs.Instance.Toast(SystemExceptionMessages.GetSystemErrorMessage(ErrorCodes.GeneralError));
             }
         }
     }

@@ -181,7 +181,7 @@ namespace MiroVio.Views.PolicyDetailsPages {
             personalFrame.Content = personalGrid;
 
             // Policy details
-            var policyGrid = CreateGrid(7);
+            var policyGrid = CreateGrid(8);
             policyGrid.Children.Add(CreateRow(0, "Policy No:", policyNoLabel, true));
             policyGrid.Children.Add(CreateRow(1, "Cover:", coverLabel, true));
             policyGrid.Children.Add(CreateRow(2, "Currency:", currencyLabel, true));
