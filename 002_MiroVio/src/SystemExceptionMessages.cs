@@ -16,7 +16,7 @@ namespace MiroVio
             {ErrorCodes.ConfirmationError, "Something went wrong during confirmation of your transaction. Try confirming again or contact our customer service on 0555550100."}
         };
 
-        private static readonly Dictionary<SuccessCodes, string> WarningMessages = new Dictionary<SuccessCodes, string>
+        private static readonly Dictionary<SuccessCodes, string> SuccessMessages = new Dictionary<SuccessCodes, string>
         {
             {SuccessCodes.PaymentSuccess, "Congratulations! Payment was processed and completed successfully."}
         };
@@ -39,12 +39,12 @@ namespace MiroVio
 
         public static string GetSystemSuccessMessage(SuccessCodes code)
         {
-            if (!WarningMessages.ContainsKey(code))
+            if (!SuccessMessages.ContainsKey(code))
             {
                 return "Error message not setup";
             }
 
-            return WarningMessages[code] != null ? WarningMessages[code] : "";
+            return SuccessMessages[code] != null ? SuccessMessages[code] : "";
         }
 
         public static string GetSystemInfoMessage(InfoCodes code)
