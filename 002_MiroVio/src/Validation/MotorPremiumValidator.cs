@@ -33,7 +33,7 @@ namespace MiroVio.Validation
             RuleFor(motorPremium => motorPremium.REGISTRATION_YEAR).NotNull().WithMessage("Please select your vehicle's Registration year");
             RuleFor(m => m.ID).NotEmpty().WithMessage("Please provide an ID");
             RuleFor(m => m.ID_TYPE).NotEmpty().WithMessage("Please select an ID type");
-            RuleFor(m => m.DOB).Must(m => !m.HasValue || m.Value.Date <= DateTime.UtcNow.Date.AddYears(-18)).WithMessage("You must be 18 years and above to buy this policy").NotNull().WithMessage("Please select your Date of Birth");
+            RuleFor(m => m.DOB).Must(dob => !dob.HasValue || dob.Value.Date <= DateTime.UtcNow.Date.AddYears(-18)).WithMessage("You must be 18 years and above to buy this policy").NotNull().WithMessage("Please select your Date of Birth");
         }
     }
 }

@@ -38,7 +38,7 @@ namespace MiroVio.Validation
             RuleFor(travelPremium => travelPremium.START_DATE)
                 .NotEmpty()
                 .WithMessage("Your Start Date cannot be before today")
-                .LessThan(motorPremium => DateTime.Now.AddDays(365))
+                .LessThan(travelPremium => DateTime.Now.AddDays(365))
                 .WithMessage("Your End Date cannot be more than 1 year");
 
             RuleFor(travelPremium => travelPremium.END_DATE)
