@@ -21,7 +21,7 @@ namespace MiroVio.Services
         public static async Task<System.Collections.Generic.IEnumerable<CLAIMS>> GetAllClaims()
         {
             var claims =
-              await RestClient<int, CLAIMS>.GetListAsync("" + APIs.GetAllClaimsUrl);
+              await RestClient<int, CLAIMS>.GetListAsync(APIs.GetAllClaimsUrl);
             return claims;
         }
 

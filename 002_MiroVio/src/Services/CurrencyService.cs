@@ -14,7 +14,7 @@ namespace MiroVio.Services
             try
             {
                 var currency =
-                   await RestClient<int, Models.Lovs.makelov>.GetListAsync($"{APIs.GetCurrencyUrl}");
+                   await RestClient<int, Models.Lovs.makelov>.GetListAsync(APIs.GetCurrencyUrl);
 
                 return currency;
             }

@@ -23,7 +23,7 @@ namespace MiroVio.Services
 
         public async Task<System.Collections.Generic.IList<makelov>> GetHomeLov()
         {
-            var lovs = await RestClient<int, makelov>.GetListAsync($"{APIs.HomeCoverLov}");         
+            var lovs = await RestClient<int, makelov>.GetListAsync(APIs.HomeCoverLov);         
             return lovs;
             
         }
