@@ -176,16 +176,16 @@ namespace MiroVio.Plugin.RestClient
 
         }
 
-        public async Task<bool> PutAsync(string id,INPUT_TYPE t) {
+        public async Task<bool> PutAsync(string url,INPUT_TYPE t) {
             var client = new HttpClient();
             HttpContent postdata = new StringContent(JsonConvert.SerializeObject(t));
             postdata.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-            var response = await client.PutAsync(id, postdata);
+            var response = await client.PutAsync(url, postdata);
             return response.IsSuccessStatusCode;
     }
-        public async Task<bool> DeleteAsync(string id) {
+        public async Task<bool> DeleteAsync(string url) {
             var client = new HttpClient();
-            var response = await client.DeleteAsync(id ?? "");
+            var response = await client.DeleteAsync(url ?? "");
             return response.IsSuccessStatusCode;
         }
     }

@@ -14,9 +14,9 @@ namespace MiroVio.Services
             try
             {
 
-                var books =
+                var branches =
                    await RestClient<string, List<Branches>>.GetSingleAsync(APIs.BranchesUrl);
-                return books;
+                return branches;
             }
             catch (Exception)
             {
