@@ -42,9 +42,8 @@ namespace MiroVio.Services
                 var response = await RestClient<SignInData, ReturnUserData>.GetUserInfoAsync(APIs.UserInfoUrl, jsonLogin, token);
                 return response;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                var m = e.Message;
                 return null;
             }
         }
