@@ -71,4 +71,5 @@ namespace MiroVio
         {
             get { return "SOLRALIX Insurance Policy Payment"; }
         }
-    }}
+    }
+}
