@@ -25,18 +25,6 @@ namespace MiroVio.ViewModels
             set => _validator = value;
         }
 
-        public IValidator validator
-        {
-            get => _validator;
-            set => _validator = value;
-        }
-
-        public IValidator anj
-        {
-            get => _validator;
-            set => _validator = value;
-        }
-
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -94,7 +94,7 @@ namespace MiroVio.ViewModels
         public BuyHomeViewModel(INavigation navigation)
         {
             InitializeDataAsync();
-            anj = new HomePremiumValidator();
+            Validator = new HomePremiumValidator();
             _navigation = navigation;
         }
 
@@ -125,7 +125,7 @@ namespace MiroVio.ViewModels
         {
             if (_acceptTerms)
             {
-                ValidationResult result = anj.Validate(_homePremium);
+                ValidationResult result = Validator.Validate(_homePremium);
                 if (result.IsValid)
                 {
                     Post();

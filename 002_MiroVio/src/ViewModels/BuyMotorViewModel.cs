@@ -120,7 +120,7 @@ namespace MiroVio.ViewModels
         public BuyMotorViewModel(INavigation navigation)
         {
             InitializeDataAsync();
-            anj = new MotorPremiumValidator();
+            Validator = new MotorPremiumValidator();
             _navigation = navigation;
         }
 
@@ -152,7 +152,7 @@ namespace MiroVio.ViewModels
         {
             if (_acceptTerms)
             {
-                ValidationResult result = anj.Validate(_motorPremium);
+                ValidationResult result = Validator.Validate(_motorPremium);
                 if (result.IsValid)
                 {
                     Post();

@@ -92,7 +92,7 @@ namespace MiroVio.ViewModels
         public BuyPAViewModel(INavigation navigation)
         {
             InitializeDataAsync();
-            anj = new PAPremiumValidator();
+            Validator = new PAPremiumValidator();
             _navigation = navigation;
         }
 
@@ -122,7 +122,7 @@ namespace MiroVio.ViewModels
         {
             if (_acceptTerms)
             {
-                ValidationResult result = anj.Validate(_paPremium);
+                ValidationResult result = Validator.Validate(_paPremium);
                 if (result.IsValid)
                 {
                     Post();

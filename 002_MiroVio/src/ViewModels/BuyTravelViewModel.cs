@@ -369,7 +369,7 @@ namespace MiroVio.ViewModels
                 //first check the validity of the fields
                 if (_verifyInfo == true)
                 {
-                    ValidationResult result = anj.Validate(_travelPremium);
+                    ValidationResult result = Validator.Validate(_travelPremium);
                     if (result.IsValid == true)
                     {
                         Post();
@@ -455,7 +455,7 @@ namespace MiroVio.ViewModels
         {
             InitializeDataAsync();
             //for validation
-            anj = new TravelPremiumValidator();
+            Validator = new TravelPremiumValidator();
             _navigation = navigation;
             //commands
             PostCommand = new Command(Post);

@@ -79,7 +79,7 @@ namespace MiroVio.ViewModels
         protected async Task ExecuteQuoteCommand()
         {
             // ValidationResult arguments passed to Validate function.  
-            ValidationResult results = validator.Validate(_motorPremium);
+            ValidationResult results = Validator.Validate(_motorPremium);
             //check validations
             if (results.IsValid)
             {
@@ -99,7 +99,7 @@ namespace MiroVio.ViewModels
         public MainMotorPremiumViewModel(INavigation navigation)
         {
             InitializeDataAsync();
-            validator = new MotorQuotePageValidator();
+            Validator = new MotorQuotePageValidator();
             _navigation = navigation;
             PostCommand = new Command(Post);
         }

@@ -60,7 +60,7 @@ namespace MiroVio.ViewModels
         protected async Task ExecuteQuoteCommand()
         {
             // ValidationResult arguments passed to Validate function.  
-            ValidationResult results = validator.Validate(_paPremium);
+            ValidationResult results = Validator.Validate(_paPremium);
             //check validations
             if (results.IsValid)
             {
@@ -79,7 +79,7 @@ namespace MiroVio.ViewModels
         public MainPaPremiumViewModel(Xamarin.Forms.INavigation navigation)
         {
             InitializeDataAsync();
-            validator = new PAQuotePageValidator();
+            Validator = new PAQuotePageValidator();
             _navigation = navigation;
             PostCommand = new Command(Post);
         }

@@ -63,7 +63,7 @@ namespace MiroVio.ViewModels
         protected async Task ExecuteQuoteCommand()
         {
             // ValidationResult arguments passed to Validate function.  
-            ValidationResult results = validator.Validate(_travelPremium);
+            ValidationResult results = Validator.Validate(_travelPremium);
             //check validations
             if (results.IsValid)
             {
@@ -188,7 +188,7 @@ namespace MiroVio.ViewModels
         public MainTravelPremiumViewModel(INavigation navigation)
         {
             InitializeDataAsync();
-            validator = new TravelQuotePageValidator();
+            Validator = new TravelQuotePageValidator();
             _navigation = navigation;
             PostCommand = new Command(Post);
             Dependents = new ObservableCollection<Dependent>();

@@ -98,7 +98,7 @@ namespace MiroVio.ViewModels
             _navigation = navigation;
             PayCommand = new Command(Pay);
             IsConfirming = false;
-            anj = new PaymentValidator();
+            Validator = new PaymentValidator();
         }
         #endregion
 

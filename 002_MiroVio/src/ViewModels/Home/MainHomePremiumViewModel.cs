@@ -77,7 +77,7 @@ namespace MiroVio.ViewModels
         }
         protected async Task ExecuteQuoteCommand()
         {
-            ValidationResult results = anj.Validate(_homePremium);
+            ValidationResult results = Validator.Validate(_homePremium);
             if (results.IsValid)
             {
                 Post();
@@ -120,7 +120,7 @@ namespace MiroVio.ViewModels
         {
             _navigation = navigation;
             InitializeDataAsync();
-            anj = new HomeQuotePageValidator();
+            Validator = new HomeQuotePageValidator();
             PostCommand = new Command(Post);
         }
         private async Task InitializeDataAsync()

@@ -21,7 +21,7 @@ namespace MiroVio.ViewModels
 
         public SignUpViewModel(INavigation navigation)
         {
-            anj = new SignupPageValidator();
+            Validator = new SignupPageValidator();
             _navigation = navigation;
             PostCommand = new Command(Post);
         }
@@ -142,7 +142,7 @@ namespace MiroVio.ViewModels
 
         protected async Task ExecuteSignUpCommand()
         {
-            var results = anj.Validate(_signupData);
+            var results = Validator.Validate(_signupData);
             if (results.IsValid)
             {
                 Post();
@@ -323,7 +323,7 @@ namespace MiroVio.ViewModels
             {
                 if (Utilities.Instance.CheckInternetConnectivity())
                 {
-                    var results = anj.Validate(_signupData);
+                    var results = Validator.Validate(_signupData);
                     if (results.IsValid)
                     {
                         UserDialogs.Instance.ShowLoading(Constants.Loading);
