@@ -110,7 +110,7 @@ namespace MiroVio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading(Constants.Loading);
-                var motorService = new PaQuoteService();
+                var paQuoteService = new PaQuoteService();
                 _paPremium.STATUS = "U";
                 if(_paPremium.WORK_NATURE == "Non-Clerical")
                 {
@@ -131,7 +131,7 @@ namespace MiroVio.ViewModels
                         break;
                 }
                 LocalCache.Instance.PAQuote = _paPremium;
-                GrossPremium = await motorService.Premium(_paPremium);
+                GrossPremium = await paQuoteService.Premium(_paPremium);
                 if (GrossPremium.state)
                 {
                     LocalCache.Instance.PAQuote.QH_SYS_ID = GrossPremium.data.ID;

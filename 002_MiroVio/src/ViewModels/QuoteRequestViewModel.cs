@@ -90,11 +90,11 @@ namespace MiroVio.ViewModels
                     requestQuote.REQ_STATUS = "U";
                     requestQuote.PROD_NAME = _product;
                     
-                    var quteRequest = await quoteRequestService.Send(requestQuote);
-                    if (quteRequest.state == true)
+                    var response = await quoteRequestService.Send(requestQuote);
+                    if (response.state == true)
                     {
                         Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                        await _navigation.PushPopupAsync(new PopupPage(PopupType.Success, quteRequest.message));
+                        await _navigation.PushPopupAsync(new PopupPage(PopupType.Success, response.message));
                     }
                     else
                     {

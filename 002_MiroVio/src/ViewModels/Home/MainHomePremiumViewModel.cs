@@ -130,9 +130,9 @@ namespace MiroVio.ViewModels
                 if (Utilities.Instance.CheckInternetConnectivity())
                 {
                     Acr.UserDialogs.UserDialogs.Instance.ShowLoading(Constants.Loading);
-                    VehicleMakeService vms = new VehicleMakeService();              
+                    VehicleMakeService vehicleMakeService = new VehicleMakeService();              
                     HomeCovers = await new HomeService().GetHomeLov();               
-                    Curren = await vms.GetCurrenciesLov();
+                    Curren = await vehicleMakeService.GetCurrenciesLov();
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 }
                 else { await _navigation.PushPopupAsync(new PopupPage(PopupType.NoInternet)); }

@@ -268,9 +268,9 @@ namespace MiroVio.ViewModels
 
                                 else
                                 {
-                                    var istwoFactor = await signinServ.TwoFactor(_signInData, SSignedIn.access_token);
+                                    var twoFactorCode = await signinServ.TwoFactor(_signInData, SSignedIn.access_token);
 
-                                    if (!String.IsNullOrEmpty(istwoFactor))
+                                    if (!String.IsNullOrEmpty(twoFactorCode))
                                     {
                                         UserDialogs.Instance.HideLoading();
                                         await _navigation.PushAsync(new VerificationPage(_signInData.userName, _signInData.password, SSignedIn.access_token, UserData.phoneNumber, UserData.uuid));
