@@ -140,7 +140,7 @@ namespace MiroVio.ViewModels
         }
         public Command VerifyCommand
         {
-            get { return _verifyCommand ?? (_verifyCommand = new Command(async () => await VCommand())); }
+            get { return _verifyCommand ?? (_verifyCommand = new Command(async () => await ExecuteVerifyCommand())); }
         }
 
         public Command ResendCommand
@@ -246,13 +246,13 @@ namespace MiroVio.ViewModels
                 if (Utilities.Instance.CheckInternetConnectivity())
                 {
                     UserDialogs.Instance.ShowLoading(Constants.Loading);
-                    SigninService sis = new SigninService();
+                    SigninService signinServ = new SigninService();
                     _signInData.grant_type = "password";
-                    SSignedin = await sis.GetToken(_signInData);
+                    SSignedin = await signinServ.GetToken(_signInData);
                                      
                     if (SSignedin.state)
                     {
-                        UserData = await sis.LogIn(_signInData, SSignedin.access_token);
+                        UserData = await signinServ.LogIn(_signInData, SSignedin.access_token);
 
                         if (UserData != null && UserData.id.Length > 0)
                         {
@@ -344,7 +344,7 @@ namespace MiroVio.ViewModels
             }
         }
         
-        public async Task VCommand()
+        public async Task ExecuteVerifyCommand()
         {
             try
             {
@@ -353,15 +353,15 @@ namespace MiroVio.ViewModels
                     if (Utilities.Instance.CheckInternetConnectivity())
                     {
                         IsVerifying = true;
-                        SigninService sis = new SigninService();
+                        SigninService signinServ = new SigninService();
                         UserDialogs.Instance.ShowLoading("Verifying...");
                         _signInData.userName = SignInData.userName;
                         _signInData.password = SignInData.password;
                         _signInData.code = _otp;
-                        Verify = await sis.Verify(_signInData, SSignedin.access_token);
+                        Verify = await signinServ.Verify(_signInData, SSignedin.access_token);
                         if (Verify.state)
                         {
-                            UserData = await sis.LogIn(_signInData, SSignedin.access_token);
+                            UserData = await signinServ.LogIn(_signInData, SSignedin.access_token);
 
                             if (UserData != null && UserData.id != "")
                             {
@@ -459,8 +459,8 @@ namespace MiroVio.ViewModels
             try
             {
                 UserDialogs.Instance.ShowLoading($"Resending code...");
-                var sis = new SigninService();
-                string VerCode = await sis.TwoFactor(_signInData, SSignedin.access_token);
+                var signinServ = new SigninService();
+                string VerCode = await signinServ.TwoFactor(_signInData, SSignedin.access_token);
 
                 if (VerCode != string.Empty)
                 {
