@@ -80,8 +80,7 @@ namespace MiroVio.ViewModels
             {
                 UserDialogs.Instance.ShowLoading("Please wait...");
                 RenewService renewServ = new RenewService();
-                var renewPolicyResponse = await renewServ.Post(_regNumber);
-                RenewPolicy = renewPolicyResponse;
+                RenewPolicy = await renewServ.Post(_regNumber);
                 if (RenewPolicy.state == true)
                 {
                     if(RenewPolicy.data != null)
@@ -89,32 +88,32 @@ namespace MiroVio.ViewModels
                         UserDialogs.Instance.HideLoading();
                         if (LocalCache.Instance.LoginStatus)
                         {
-                            await (_navigation.PushAsync(new BuyMotorPage(RenewPolicy.data)));
-                            await (_navigation.PushPopupAsync(new PopupPage(PopupType.Success, "Your policy details were fetched successfully. Please complete the form to continue the process.")));
+                            await _navigation.PushAsync(new BuyMotorPage(RenewPolicy.data));
+                            await _navigation.PushPopupAsync(new PopupPage(PopupType.Success, "Your policy details were fetched successfully. Please complete the form to continue the process."));
                         }
                         else
                         {
-                            await (_navigation.PushAsync(new MotorQuotePage(RenewPolicy.data)));
-                            await (_navigation.PushPopupAsync(new PopupPage(PopupType.Success, "Your policy details were fetched successfully. Please complete the form to continue the process.")));
+                            await _navigation.PushAsync(new MotorQuotePage(RenewPolicy.data));
+                            await _navigation.PushPopupAsync(new PopupPage(PopupType.Success, "Your policy details were fetched successfully. Please complete the form to continue the process."));
                         }
 
                     }
                     else
                     {
                         UserDialogs.Instance.HideLoading();
-                        await (_navigation.PushPopupAsync(new PopupPage(PopupType.Error, "No policy was found for the registration number provided.")));
+                        await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, "No policy was found for the registration number provided."));
                     }
                 }
                 else
                 {
                     UserDialogs.Instance.HideLoading();
-                    await (_navigation.PushPopupAsync(new PopupPage(PopupType.Error, "There seems to be a problem. Please try again .")));
+                    await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, "There seems to be a problem. Please try again ."));
                 }
             }
             catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
-                await (_navigation.PushPopupAsync(new PopupPage(PopupType.Error, "There seems to be a problem. Please try again .")));
+                await _navigation.PushPopupAsync(new PopupPage(PopupType.Error, "There seems to be a problem. Please try again ."));
             }
         }
     }
