@@ -132,8 +132,7 @@ namespace MiroVio.ViewModels
 
 
 
-                    var IsSignin = await signServ.Update(_userSettings, LocalCache.Instance.AccessToken);
-                    SSignedup = IsSignin;
+                    SSignedup = await signServ.Update(_userSettings, LocalCache.Instance.AccessToken);
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     if (SSignedup.succeeded)
                     {
@@ -142,7 +141,7 @@ namespace MiroVio.ViewModels
                         _signInData.password = LocalCache.Instance.Password;
 
                         UserData = await signinServ.LogIn(_signInData, LocalCache.Instance.AccessToken);
-                        if (UserData != null && (UserData.id.Length) > 0)
+                        if (UserData != null && UserData.id.Length > 0)
                         {
                             Settings.FullName = UserData.fullName;
                             Settings.CNumber = UserData.phoneNumber;

@@ -137,16 +137,14 @@ namespace MiroVio.ViewModels
                     TransText = "Tap to reload";
                     ImageSource = "reload.png";
                     IsSeen = true;
-                    await _navigation.PushPopupAsync(new PopupPage(PopupType.NoInternet, null, null, null, null));
+                    await _navigation.PushPopupAsync(new PopupPage(PopupType.NoInternet));
                 }
                 else
                 {
                     IsSeen = false;
                     IsBusy = true;
 
-                    IEnumerable<Models.Entities.INS_BILLING_REGISTER> res = await PolicyService.PaymentHistory(LocalCache.Instance.UserId);
-
-                    History = res.ToList();
+                    History = (await PolicyService.PaymentHistory(LocalCache.Instance.UserId)).ToList();
 
                     IsBusy = false;
 
@@ -201,9 +199,7 @@ namespace MiroVio.ViewModels
             try
             {
                 IsBusy = true;
-                IEnumerable<Models.Entities.INS_BILLING_REGISTER> res = await PolicyService.PaymentHistory(LocalCache.Instance.UserId);
-
-                History = res.ToList();
+                History = (await PolicyService.PaymentHistory(LocalCache.Instance.UserId)).ToList();
 
                 IsBusy = false;
 

@@ -159,8 +159,7 @@ namespace MiroVio.ViewModels
 
                 var locator = CrossGeolocator.Current;
                 locator.DesiredAccuracy = 10;
-                var tempPos = await locator.GetPositionAsync(TimeSpan.FromSeconds(10), null, true);
-                position = tempPos;
+                position = await locator.GetPositionAsync(TimeSpan.FromSeconds(10), null, true);
 
 
                 _locationData.Latitude = position.Latitude;
