@@ -478,7 +478,6 @@ namespace MiroVio.ViewModels
                 {
                     UserDialogs.Instance.ShowLoading("Please wait...");
                     Curren = await new VehicleMakeService().GetCurrenciesLov();
-                    _ = new TravelTypeService();
                     DestinationTypes = (await TravelTypeService.Instance.GetDestTravelTypes("ST")).data;
                     UserDialogs.Instance.HideLoading();
                 }
@@ -651,7 +650,6 @@ namespace MiroVio.ViewModels
             }
             catch(Exception ex)
             {
-                _ = ex;
                 UserDialogs.Instance.HideLoading();
                 await _navigation.PushPopupAsync(new PopupPage(Enums.PopupType.Error, "Premium generation failed. Please try again"));
             }
