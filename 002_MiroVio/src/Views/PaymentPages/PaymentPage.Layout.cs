@@ -9,10 +9,10 @@ namespace MiroVio.Views.PaymentPages
     /// </summary>
     public partial class PaymentPage : ContentPage
     {
-        private Label ProductName, lPCurrency, l6, SumInsText, SiCurr, Si, l1, l2, l3, l4, l5, lPID, lCurren, polType, delivYN, referBranch, custBranch, lPAmount;
+        private Label ProductName, lPCurrency, totalAmount, SumInsText, SiCurr, Si, merchantKey, invoiceAmount, sendInvoice, orderCode, emailOrMobileNumber, lPID, lCurren, polType, delivYN, referBranch, custBranch, lPAmount;
         private Frame ProductFrame, additPrem, DeliveryFrame, ReferralFrame;
         private Picker ExtraPremPicker, delvOpt, ppickupbranch, refBranch, refAgent;
-        private Entry extraPrem, l7;
+        private Entry extraPrem, grossPremiumId;
         private Editor entdelAddress;
         private StackLayout sPostalAddress, sBranch;
         private Grid gContainer;
@@ -160,9 +160,9 @@ namespace MiroVio.Views.PaymentPages
                     Tablet = dataLabelTablet
                 }
             };
-            l6 = new Label();
-            l6.SetBinding(Label.TextProperty, new Binding("TotalAmount", BindingMode.TwoWay));
-            l6.Style = new OnIdiom<Style>
+            totalAmount = new Label();
+            totalAmount.SetBinding(Label.TextProperty, new Binding("TotalAmount", BindingMode.TwoWay));
+            totalAmount.Style = new OnIdiom<Style>
             {
                 Phone = dataLabel,
                 Tablet = dataLabelTablet
@@ -192,7 +192,7 @@ namespace MiroVio.Views.PaymentPages
                             Children =
                             {
                                 lPCurrency,
-                                l6
+                                totalAmount
                             }
                         },
                         new BoxView { Style = underline },
@@ -516,19 +516,19 @@ namespace MiroVio.Views.PaymentPages
             buttonGrid.Children.Add(btnPay);
 
             // Hidden data holders
-            l5 = new Label();
-            l5.SetBinding(Label.TextProperty, new Binding("InvoiceJson.emailOrMobileNumber", BindingMode.TwoWay));
-            l1 = new Label();
-            l1.SetBinding(Label.TextProperty, new Binding("InvoiceJson.merchantKey", BindingMode.TwoWay));
-            l2 = new Label();
-            l2.SetBinding(Label.TextProperty, new Binding("InvoiceJson.amount", BindingMode.TwoWay));
-            l3 = new Label();
-            l3.SetBinding(Label.TextProperty, new Binding("InvoiceJson.sendInvoice", BindingMode.TwoWay));
-            l4 = new Label();
-            l4.SetBinding(Label.TextProperty, new Binding("InvoiceJson.orderCode", BindingMode.TwoWay));
-            l7 = new Entry();
-            l7.SetBinding(Entry.TextProperty, new Binding("GrossPremium.data.ID"));
-            l7.TextChanged += L7_OnTextChanged;
+            emailOrMobileNumber = new Label();
+            emailOrMobileNumber.SetBinding(Label.TextProperty, new Binding("InvoiceJson.emailOrMobileNumber", BindingMode.TwoWay));
+            merchantKey = new Label();
+            merchantKey.SetBinding(Label.TextProperty, new Binding("InvoiceJson.merchantKey", BindingMode.TwoWay));
+            invoiceAmount = new Label();
+            invoiceAmount.SetBinding(Label.TextProperty, new Binding("InvoiceJson.amount", BindingMode.TwoWay));
+            sendInvoice = new Label();
+            sendInvoice.SetBinding(Label.TextProperty, new Binding("InvoiceJson.sendInvoice", BindingMode.TwoWay));
+            orderCode = new Label();
+            orderCode.SetBinding(Label.TextProperty, new Binding("InvoiceJson.orderCode", BindingMode.TwoWay));
+            grossPremiumId = new Entry();
+            grossPremiumId.SetBinding(Entry.TextProperty, new Binding("GrossPremium.data.ID"));
+            grossPremiumId.TextChanged += GrossPremiumId_OnTextChanged;
             lPID = new Label { IsVisible = false };
             lPID.SetBinding(Label.TextProperty, new Binding("PayData.ID", BindingMode.TwoWay));
             startDate = new DatePicker();
@@ -553,12 +553,12 @@ namespace MiroVio.Views.PaymentPages
                 IsVisible = false,
                 Children =
                 {
-                    l5,
-                    l1,
-                    l2,
-                    l3,
-                    l4,
-                    l7,
+                    emailOrMobileNumber,
+                    merchantKey,
+                    invoiceAmount,
+                    sendInvoice,
+                    orderCode,
+                    grossPremiumId,
                     lPID,
                     startDate,
                     lCurren,

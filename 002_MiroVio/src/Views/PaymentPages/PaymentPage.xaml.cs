@@ -53,10 +53,10 @@ namespace MiroVio.Views.PaymentPages
             lPCurrency.Text = "GHS";
             lPAmount.Text = string.Format("{0:f2}", gp.data.NetPremBC);
             lPID.Text = gp.data.ID.ToString();
-            l2.Text = string.Format("{0:f2}", gp.data.NetPremBC);
-            l7.Text = gp.data.ID.ToString();
+            invoiceAmount.Text = string.Format("{0:f2}", gp.data.NetPremBC);
+            grossPremiumId.Text = gp.data.ID.ToString();
             lCurren.Text = "GHS";
-            l6.Text = string.Format("{0:f2}", gp.data.NetPremBC);
+            totalAmount.Text = string.Format("{0:f2}", gp.data.NetPremBC);
             LocalCache.Instance.PolicyMaturityDate = endDate;
             LocalCache.Instance.staticPrem = gp.data.NetPremBC;
             this.startDate.Date = startDate;
@@ -85,9 +85,9 @@ CancelBtn.CornerRadius = 15;
             lPCurrency.Text = data.Json.CURRENCY ?? "GHS";
             lPAmount.Text = string.Format("{0:f2}", data.Json.NetPremFC);
             lPID.Text = data.Json.ID.ToString();
-            l2.Text = string.Format("{0:f2}", data.Json.NetPremFC);
-            l7.Text = data.Json.ID.ToString();
-            l6.Text = string.Format("{0:f2}", data.Json.NetPremFC);
+            invoiceAmount.Text = string.Format("{0:f2}", data.Json.NetPremFC);
+            grossPremiumId.Text = data.Json.ID.ToString();
+            totalAmount.Text = string.Format("{0:f2}", data.Json.NetPremFC);
             LocalCache.Instance.staticPrem = data.Json.NetPremFC;
             LocalCache.Instance.PolicyMaturityDate = data.EndDate;
             this.startDate.Date = data.StartDate;
@@ -136,9 +136,9 @@ CancelBtn.CornerRadius = 15;
             lPCurrency.Text = data.SiCurrency;
             lPAmount.Text = string.Format("{0:f2}", data.Json.NetPremFC);
             lPID.Text = data.Json.ID.ToString();
-            l2.Text = string.Format("{0:f2}", data.Json.NetPremFC);
-            l7.Text = data.Json.ID.ToString();
-            l6.Text = string.Format("{0:f2}", data.Json.NetPremFC);
+            invoiceAmount.Text = string.Format("{0:f2}", data.Json.NetPremFC);
+            grossPremiumId.Text = data.Json.ID.ToString();
+            totalAmount.Text = string.Format("{0:f2}", data.Json.NetPremFC);
             LocalCache.Instance.staticPrem = Convert.ToDecimal(data.Json.NetPremFC);
             LocalCache.Instance.PolicyMaturityDate = data.EndDate;
             this.startDate.Date = data.StartDate;
@@ -166,10 +166,10 @@ CancelBtn.CornerRadius = 15;
             lPCurrency.Text = "GHS";
             lPAmount.Text = string.Format("{0:f2}", gp.data.NetPremBC);
             lPID.Text = gp.data.ID.ToString();
-            l2.Text = string.Format("{0:f2}", gp.data.NetPremBC);
-            l7.Text = gp.data.ID.ToString();
+            invoiceAmount.Text = string.Format("{0:f2}", gp.data.NetPremBC);
+            grossPremiumId.Text = gp.data.ID.ToString();
             lCurren.Text = "GHS";
-            l6.Text = string.Format("{0:f2}", gp.data.NetPremBC);
+            totalAmount.Text = string.Format("{0:f2}", gp.data.NetPremBC);
             LocalCache.Instance.PolicyMaturityDate = endDate;
             LocalCache.Instance.staticPrem = gp.data.NetPremBC;
             this.startDate.Date = startDate;
@@ -198,19 +198,19 @@ CancelBtn.CornerRadius = 15;
             await this.Navigation.PopAsync();
         }
 
-        private void L7_OnTextChanged(object sender, TextChangedEventArgs e)
+        private void GrossPremiumId_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            l1.Text = "YOUR_MERCHANT_ID";
-            l3.Text = "false";
+            merchantKey.Text = "YOUR_MERCHANT_ID";
+            sendInvoice.Text = "false";
             var tempDate = DateTime.Now;
-            l4.Text = l7.Text + tempDate.ToString("G");
-            l5.Text = "e-insurance@insurer.example";
+            orderCode.Text = grossPremiumId.Text + tempDate.ToString("G");
+            emailOrMobileNumber.Text = "e-insurance@insurer.example";
         }
 
         private void DelvOpt_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             var del_Charge = Convert.ToDouble(LocalCache.Instance.DeliveryAmount); // Delivery Charge
-            var xx = Convert.ToDouble(l6.Text); // Total Amount
+            var xx = Convert.ToDouble(totalAmount.Text); // Total Amount
 
             var selectedVal = ((Picker)sender).SelectedIndex;
             if (selectedVal == 0)
@@ -221,12 +221,12 @@ CancelBtn.CornerRadius = 15;
 
                     var total = Convert.ToDecimal(xx) + delCharge;
                     
-                    l6.Text = total.Value.ToString("N");
+                    totalAmount.Text = total.Value.ToString("N");
                 }
                 else
                 {
                     var amt = xx + del_Charge;
-                    l6.Text = amt.ToString("N");    
+                    totalAmount.Text = amt.ToString("N");    
                 }
                 
                 sPostalAddress.IsVisible = true;
@@ -249,12 +249,12 @@ CancelBtn.CornerRadius = 15;
 
                     var total = Convert.ToDecimal(xx) - delCharge;
                     
-                    l6.Text = total.Value.ToString("N");
+                    totalAmount.Text = total.Value.ToString("N");
                 }
                 else
                 {
                     var amt = xx - del_Charge;
-                    l6.Text = amt.ToString("N");
+                    totalAmount.Text = amt.ToString("N");
                 }
                 
                 
@@ -324,12 +324,12 @@ CancelBtn.CornerRadius = 15;
 		            decimal.TryParse(this.extraPrem.Text, out var xpPrem);
 		            var netPrem = LocalCache.Instance.staticPrem;
 		            var newPremium = xpPrem + netPrem + DeliveryCharge();
-		            l6.Text = $"{newPremium:f2}";
+		            totalAmount.Text = $"{newPremium:f2}";
 		            
 	            }
 	            else
 	            {
-		            l6.Text = $"{LocalCache.Instance.staticPrem + DeliveryCharge():f2}";
+		            totalAmount.Text = $"{LocalCache.Instance.staticPrem + DeliveryCharge():f2}";
 		            
 	            }
             }
@@ -349,7 +349,7 @@ CancelBtn.CornerRadius = 15;
 			        break;
 			    case 1 :
 				    extraPrem.IsVisible = false;
-				    l6.Text = $"{LocalCache.Instance.staticPrem + DeliveryCharge():f2}";
+				    totalAmount.Text = $"{LocalCache.Instance.staticPrem + DeliveryCharge():f2}";
 				    LocalCache.Instance.EXTRA_PREM = 0;
 	                extraPrem.Text = string.Empty;
 				    break;
