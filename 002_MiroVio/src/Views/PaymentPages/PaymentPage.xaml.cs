@@ -27,13 +27,13 @@ namespace MiroVio.Views.PaymentPages
                 Utilities.Instance.iOSUIChange(true, f, null);
             }
         }
-        public PaymentPage(string C, string A, string D)  
+        public PaymentPage(string currency, string amount, string id)  
         {
             this.InitializeComponent();
             this.BindingContext = new PaymentViewModel(this.Navigation, true);
-            lPCurrency.Text = C;
-            lPAmount.Text = A;
-            lPID.Text = D;
+            lPCurrency.Text = currency;
+            lPAmount.Text = amount;
+            lPID.Text = id;
             
             if(Device.RuntimePlatform == "iOS")
             {
@@ -210,7 +210,7 @@ CancelBtn.CornerRadius = 15;
         private void DelvOpt_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             var del_Charge = Convert.ToDouble(LocalCache.Instance.DeliveryAmount); // Delivery Charge
-            var xx = Convert.ToDouble(totalAmount.Text); // Total Amount
+            var currentTotal = Convert.ToDouble(totalAmount.Text); // Total Amount
 
             var selectedVal = ((Picker)sender).SelectedIndex;
             if (selectedVal == 0)
@@ -219,13 +219,13 @@ CancelBtn.CornerRadius = 15;
                 {
                     var delCharge = Convert.ToDecimal(del_Charge) / LocalCache.Instance.PaymmentPageData.Json.CURRENCY_RATE;
 
-                    var total = Convert.ToDecimal(xx) + delCharge;
+                    var total = Convert.ToDecimal(currentTotal) + delCharge;
                     
                     totalAmount.Text = total.Value.ToString("N");
                 }
                 else
                 {
-                    var amt = xx + del_Charge;
+                    var amt = currentTotal + del_Charge;
                     totalAmount.Text = amt.ToString("N");    
                 }
                 
@@ -247,13 +247,13 @@ CancelBtn.CornerRadius = 15;
                 {
                     var delCharge = Convert.ToDecimal(del_Charge) / LocalCache.Instance.PaymmentPageData.Json.CURRENCY_RATE;
 
-                    var total = Convert.ToDecimal(xx) - delCharge;
+                    var total = Convert.ToDecimal(currentTotal) - delCharge;
                     
                     totalAmount.Text = total.Value.ToString("N");
                 }
                 else
                 {
-                    var amt = xx - del_Charge;
+                    var amt = currentTotal - del_Charge;
                     totalAmount.Text = amt.ToString("N");
                 }
                 
@@ -335,7 +335,7 @@ CancelBtn.CornerRadius = 15;
             }
             catch (Exception exception)
             {
-	            var e1 = exception.Message;
+	            var message = exception.Message;
             }
         }
 
