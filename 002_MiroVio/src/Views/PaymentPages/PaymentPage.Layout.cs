@@ -484,7 +484,7 @@ namespace MiroVio.Views.PaymentPages
                     Tablet = 24
                 }
             };
-            CancelBtn.Clicked += btnC_OnClicked;
+            CancelBtn.Clicked += CancelBtn_OnClicked;
             Grid.SetColumn(CancelBtn, 0);
             btnPay = new Button
             {

@@ -23,8 +23,8 @@ namespace MiroVio.Views.PaymentPages
                 CancelBtn.CornerRadius = 15;
 
 
-                List<Frame> f = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
-                Utilities.Instance.iOSUIChange(true, f, null);
+                List<Frame> frames = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
+                Utilities.Instance.iOSUIChange(true, frames, null);
             }
         }
         public PaymentPage(string currency, string amount, string id)  
@@ -41,8 +41,8 @@ namespace MiroVio.Views.PaymentPages
                 CancelBtn.CornerRadius = 15;
 
 
-                List<Frame> f = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
-                Utilities.Instance.iOSUIChange(true, f, null);
+                List<Frame> frames = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
+                Utilities.Instance.iOSUIChange(true, frames, null);
             }
         }
 
@@ -74,8 +74,8 @@ namespace MiroVio.Views.PaymentPages
                 btnPay.CornerRadius = 15;
 CancelBtn.CornerRadius = 15;
 
-                List<Frame> f = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
-                Utilities.Instance.iOSUIChange(true, f, null);
+                List<Frame> frames = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
+                Utilities.Instance.iOSUIChange(true, frames, null);
             }
         }
         public PaymentPage(PaymentPageData data)
@@ -154,8 +154,8 @@ CancelBtn.CornerRadius = 15;
             {
                 btnPay.CornerRadius = 15;
                 CancelBtn.CornerRadius = 15;
-                List<Frame> f = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
-                Utilities.Instance.iOSUIChange(true, f, null);
+                List<Frame> frames = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
+                Utilities.Instance.iOSUIChange(true, frames, null);
             }
         }
 
@@ -188,12 +188,12 @@ CancelBtn.CornerRadius = 15;
                 CancelBtn.CornerRadius = 15;
 
 
-                List<Frame> f = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
-                Utilities.Instance.iOSUIChange(true, f, null);
+                List<Frame> frames = new List<Frame>{additPrem, ProductFrame, DeliveryFrame, ReferralFrame};
+                Utilities.Instance.iOSUIChange(true, frames, null);
             }
         }
 
-        private async void btnC_OnClicked(object sender, EventArgs e)
+        private async void CancelBtn_OnClicked(object sender, EventArgs e)
         {
             await this.Navigation.PopAsync();
         }
