@@ -75,8 +75,7 @@ namespace MiroVio.Views.PaymentPages
                             Application.Current.MainPage = new Menus.DashboardPageMenuMaster(Page);
                             break;
                         case Device.iOS:
-                            var iosPage = new iOSPages.iOSDashboardPage(Page);
-                            Application.Current.MainPage = new NavigationPage(iosPage);
+                            Application.Current.MainPage = new NavigationPage(new iOSPages.iOSDashboardPage(Page));
                             break;
                     }
                     return;
