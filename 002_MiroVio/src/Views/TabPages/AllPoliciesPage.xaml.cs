@@ -37,7 +37,7 @@ namespace MiroVio.Views.TabPages
 
         public AllPoliciesPage(PostSigninReturnJson<ReturnUserData> userdata)
         {
-            InitializeComponent();;
+            InitializeComponent();
         }
 
         public string Product { get; set; }
