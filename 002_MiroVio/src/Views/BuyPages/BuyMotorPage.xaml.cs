@@ -224,8 +224,7 @@ namespace MiroVio.Views.BuyPages
 
         private async void Terms_Tapped(object sender, EventArgs e)
         {
-            var newPage = new TermsAndConditionsPage();
-            await Navigation.PushPopupAsync(newPage);
+            await Navigation.PushPopupAsync(new TermsAndConditionsPage());
         }
 
         private void BuyingCheckBoxNo_StateChanged(object sender, StateChangedEventArgs e)

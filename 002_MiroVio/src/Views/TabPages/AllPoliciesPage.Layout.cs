@@ -245,8 +245,7 @@ namespace MiroVio.Views.TabPages
             rootLayout.Children.Add(BusyIndicator);
             rootLayout.Children.Add(NoPoliciesFrame);
 
-            var itemTemplate = new DataTemplate(CreatePolicyCell);
-            ProdList.ItemTemplate = itemTemplate;
+            ProdList.ItemTemplate = new DataTemplate(CreatePolicyCell);
 
             Content = rootLayout;
         }
