@@ -393,14 +393,14 @@ namespace MiroVio.Views.BuyPages
 
         private void BuildingValue_Unfocused(object sender, FocusEventArgs e)
         {
-            decimal content = 0;
+            decimal total = 0;
             decimal.TryParse(BuildingValue.Text, out decimal building);
             decimal.TryParse(ContentValue.Text, out decimal contentVal);
             decimal plVal = default(decimal);
             decimal.TryParse(PlValue.Text, out plVal);
-            content = building + contentVal + plVal;
+            total = building + contentVal + plVal;
 
-            TotalValue.Text = content.ToString("F");
+            TotalValue.Text = total.ToString("F");
         }
     }
 }

@@ -200,10 +200,10 @@ namespace MiroVio.Views.BuyPages
 
                     ManYearPicker.SelectedItem = renewPremium.EP_YEAR_MANUF;
 
-                    var YearPart = renewPremium.EP_VEH_REG_NO.Substring(renewPremium.EP_VEH_REG_NO.Length - 2);
-                    foreach (var YearPicker in RegYearPicker.Items)
-                        if (YearPicker.Substring(YearPicker.Length - 2) == YearPart)
-                            RegYearPicker.SelectedItem = YearPicker;
+                    var yearPart = renewPremium.EP_VEH_REG_NO.Substring(renewPremium.EP_VEH_REG_NO.Length - 2);
+                    foreach (var year in RegYearPicker.Items)
+                        if (year.Substring(year.Length - 2) == yearPart)
+                            RegYearPicker.SelectedItem = year;
                     switch (renewPremium.EP_CC)
                     {
                         case "CC1":

@@ -57,8 +57,8 @@ namespace MiroVio.Views.BuyPages
 
             if (UsagePicker.SelectedIndex != -1)
             {
-                var folio = (makelov) picker.ItemsSource[selectedIndex];
-                UsageLabel.Text = folio.CODE;
+                var usage = (makelov) picker.ItemsSource[selectedIndex];
+                UsageLabel.Text = usage.CODE;
             }
         }
 
@@ -81,8 +81,8 @@ namespace MiroVio.Views.BuyPages
 
             if (BodyTypePicker.SelectedIndex != -1)
             {
-                var curr = (string) picker.ItemsSource[selectedIndex];
-                BodyTypeLabel.Text = curr;
+                var bodyType = (string) picker.ItemsSource[selectedIndex];
+                BodyTypeLabel.Text = bodyType;
             }
         }
 
@@ -195,8 +195,8 @@ namespace MiroVio.Views.BuyPages
             {
                 UserDialogs.Instance.ShowLoading(Constants.Loading);
 
-                var budgetModel = new VehicleMakeService();
-                var makes = await budgetModel.GetServiceRisksLov(ProductLabel.Text);
+                var vehicleMakeService = new VehicleMakeService();
+                var makes = await vehicleMakeService.GetServiceRisksLov(ProductLabel.Text);
 
                 if (makes.Any())
                 {
@@ -264,8 +264,8 @@ namespace MiroVio.Views.BuyPages
 
             if (IdPicker.SelectedIndex != -1)
             {
-                var budges = (string) picker.ItemsSource[selectedIndex];
-                IdLabel.Text = budges;
+                var idType = (string) picker.ItemsSource[selectedIndex];
+                IdLabel.Text = idType;
             }
         }
     }
