@@ -311,7 +311,7 @@ namespace MiroVio.Views.TabPages
 
         public async void ContinuePayment(INS_POLICY_HEAD policy)
         {
-            decimal xx = (policy.PH_PREM ?? 0) * (policy.PH_CUR_RATE ?? 1) + (policy.PH_DELIV_FEE ?? 0);
+            decimal amount = (policy.PH_PREM ?? 0) * (policy.PH_CUR_RATE ?? 1) + (policy.PH_DELIV_FEE ?? 0);
             try
             {
                 UserDialogs.Instance.ShowLoading(Constants.Loading);
@@ -330,13 +330,13 @@ namespace MiroVio.Views.TabPages
                         "https://www.insurer.example/eportalbackend/content/images/logo.png",
                     ReturnUrl =
                         "https://www.insurer.example/eportal/payment/mobileconfirmation", 
-                    TotalAmount = xx,
+                    TotalAmount = amount,
                     Items = new List<Item>()
                     {
                         new Item()
                         {
                             Quantity = 1, Name = Constants.PaymentDescription,
-                            UnitPrice = xx
+                            UnitPrice = amount
                         }
                     }
                 };
@@ -350,7 +350,7 @@ namespace MiroVio.Views.TabPages
                     {
 
                         CLIENT_ID = policy.PH_CLIENT_ID,
-                        AMOUNT = xx,
+                        AMOUNT = amount,
                         ADDRESS = policy.PH_DELIV_ADRS,
                         BRANCH = policy.PH_DELIV_BRNCH,
                         DELIV_YN = policy.PH_DELIV_YN,

@@ -99,22 +99,22 @@ namespace MiroVio.Views.TabPages
 
                 if (quotes.Any())
                 {
-                    foreach (var objResult in quotes)
+                    foreach (var quote in quotes)
                     {
                         switch (Device.RuntimePlatform)
                         {
                             case "Android":
-                                objResult.HasShadow = true;
+                                quote.HasShadow = true;
                                 break;
                             case "iOS":
-                                objResult.HasShadow = false;
-                                objResult.BorderColor = Color.FromHex("#d3d3d3");
+                                quote.HasShadow = false;
+                                quote.BorderColor = Color.FromHex("#d3d3d3");
                                 break;
                         }
 
-                        objResult.FormattedDate = objResult.QH_CRTE_DATE?.ToString("MM/dd/yyyy");
-                        objResult.FormattedStartDate = objResult.QH_FROM_DATE?.ToString("MM/dd/yyyy");
-                        objResult.FormattedEndDate = objResult.QH_TO_DATE?.ToString("MM/dd/yyyy");
+                        quote.FormattedDate = quote.QH_CRTE_DATE?.ToString("MM/dd/yyyy");
+                        quote.FormattedStartDate = quote.QH_FROM_DATE?.ToString("MM/dd/yyyy");
+                        quote.FormattedEndDate = quote.QH_TO_DATE?.ToString("MM/dd/yyyy");
                     }
 
                     QuotesList.ItemsSource = quotes;
