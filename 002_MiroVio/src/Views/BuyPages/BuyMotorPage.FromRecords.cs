@@ -441,7 +441,7 @@ namespace MiroVio.Views.BuyPages
 
             if (LocalCache.Instance.UserChannel == "AGT" || LocalCache.Instance.UserChannel == "ADM")
             {
-                SticerkEntry.Text = motorDetails?.MR_STICKER_NO;
+                StickerEntry.Text = motorDetails?.MR_STICKER_NO;
                 CoverEntry.Text = motorDetails?.MR_COVER_NOTE;
                 
                 CoverNote.IsVisible = true;
