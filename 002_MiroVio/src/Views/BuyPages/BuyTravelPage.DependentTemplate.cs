@@ -6,48 +6,48 @@ namespace MiroVio.Views.BuyPages {
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\BuyPages\\BuyTravelPage.xaml")]
     public partial class BuyTravelPage : global::Xamarin.Forms.ContentPage {
 
-        private sealed partial class gb {
+        private sealed partial class DependentTemplate {
 
             internal object[] parentValues;
 
             internal object LoadDataTemplate() {
-                Grid DataTemplateRoot = new Grid();
-                ViewCell DataTemplateRoot1 = new ViewCell();
-                NameScope.SetNameScope(DataTemplateRoot1, new NameScope());
+                Grid grid = new Grid();
+                ViewCell cell = new ViewCell();
+                NameScope.SetNameScope(cell, new NameScope());
 
-                DataTemplateRoot.Margin = new Thickness(10, 10, 10, 10);
-                DataTemplateRoot.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-                DataTemplateRoot.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-                DataTemplateRoot.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-                DataTemplateRoot.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                DataTemplateRoot.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                grid.Margin = new Thickness(10, 10, 10, 10);
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
                 Label nameCaption = CreateLabel(0, 0);
                 nameCaption.Text = "Name:";
-                DataTemplateRoot.Children.Add(nameCaption);
+                grid.Children.Add(nameCaption);
 
-                Label DEP_NAME = CreateLabel(0, 1);
-                DEP_NAME.SetBinding(Label.TextProperty, new Binding("DEP_NAME"));
-                DataTemplateRoot.Children.Add(DEP_NAME);
+                Label nameLabel = CreateLabel(0, 1);
+                nameLabel.SetBinding(Label.TextProperty, new Binding("DEP_NAME"));
+                grid.Children.Add(nameLabel);
 
                 Label passportCaption = CreateLabel(1, 0);
                 passportCaption.Text = "Passport no:";
-                DataTemplateRoot.Children.Add(passportCaption);
+                grid.Children.Add(passportCaption);
 
-                Label DEP_PASSPORTLabel = CreateLabel(1, 1);
-                DEP_PASSPORTLabel.SetBinding(Label.TextProperty, new Binding("DEP_PASSPORT"));
-                DataTemplateRoot.Children.Add(DEP_PASSPORTLabel);
+                Label passportLabel = CreateLabel(1, 1);
+                passportLabel.SetBinding(Label.TextProperty, new Binding("DEP_PASSPORT"));
+                grid.Children.Add(passportLabel);
 
                 Label birthCaption = CreateLabel(2, 0);
                 birthCaption.Text = "Date of birth:";
-                DataTemplateRoot.Children.Add(birthCaption);
+                grid.Children.Add(birthCaption);
 
-                Label DEP_DOB = CreateLabel(2, 1);
-                DEP_DOB.SetBinding(Label.TextProperty, new Binding("DEP_DOB"));
-                DataTemplateRoot.Children.Add(DEP_DOB);
+                Label birthLabel = CreateLabel(2, 1);
+                birthLabel.SetBinding(Label.TextProperty, new Binding("DEP_DOB"));
+                grid.Children.Add(birthLabel);
 
-                DataTemplateRoot1.View = DataTemplateRoot;
-                return DataTemplateRoot1;
+                cell.View = grid;
+                return cell;
             }
 
             private Label CreateLabel(int row, int column) {
