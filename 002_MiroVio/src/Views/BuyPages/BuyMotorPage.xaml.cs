@@ -196,11 +196,11 @@ namespace MiroVio.Views.BuyPages
                 UserDialogs.Instance.ShowLoading(Constants.Loading);
 
                 var vehicleMakeService = new VehicleMakeService();
-                var makes = await vehicleMakeService.GetServiceRisksLov(ProductLabel.Text);
+                var risks = await vehicleMakeService.GetServiceRisksLov(ProductLabel.Text);
 
-                if (makes.Any())
+                if (risks.Any())
                 {
-                    UsagePicker.ItemsSource = makes;
+                    UsagePicker.ItemsSource = risks;
                 }
 
                 UserDialogs.Instance.HideLoading();
