@@ -24,7 +24,7 @@ namespace MiroVio.Views.QuotePages
             if (LocalCache.Instance.LoginStatus)
             {
                 FullName.Text = LocalCache.Instance.FullName;
-                Contact.Text = LocalCache.Instance.UserTel; ;
+                Contact.Text = LocalCache.Instance.UserTel;
                 Email.Text = LocalCache.Instance.UserEmail;
             }
             RegYearPicker.ItemsSource = Utilities.GetManufactureYears();
@@ -45,7 +45,7 @@ namespace MiroVio.Views.QuotePages
             if (renewPremium != null && renewPremium.EP_SYS_ID > 0)
             {
                 FullName.Text = renewPremium.EP_FULLNAME;
-                Contact.Text = renewPremium.EP_PHONE; ;
+                Contact.Text = renewPremium.EP_PHONE;
                 Email.Text = renewPremium.EP_EMAIL;
                 VehicleValue.Text = renewPremium.EP_VEHICLE_VALUE.ToString();
                 Seats.Text = renewPremium.EP_NO_SEATS.ToString();
