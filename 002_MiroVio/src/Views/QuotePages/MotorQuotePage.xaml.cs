@@ -134,27 +134,27 @@ namespace MiroVio.Views.QuotePages
                         break;
                 }
 
-                var date1 = renewPremium.EP_END_DATE.Remove(renewPremium.EP_END_DATE.IndexOf(' ') + 1).Trim();
+                var previousEndDateText = renewPremium.EP_END_DATE.Remove(renewPremium.EP_END_DATE.IndexOf(' ') + 1).Trim();
 
-                DateTime dt1 = new DateTime();
-                if (DateTime.TryParseExact(date1, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _))
+                DateTime previousEndDate = new DateTime();
+                if (DateTime.TryParseExact(previousEndDateText, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _))
                 {
-                    dt1 = DateTime.ParseExact(date1, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                    previousEndDate = DateTime.ParseExact(previousEndDateText, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 }
-                else if (DateTime.TryParseExact(date1, "M/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _))
+                else if (DateTime.TryParseExact(previousEndDateText, "M/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _))
                 {
-                    dt1 = DateTime.ParseExact(date1, "M/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                    previousEndDate = DateTime.ParseExact(previousEndDateText, "M/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 }
 
-                if (dt1 < DateTime.UtcNow)
+                if (previousEndDate < DateTime.UtcNow)
                 {
                     StartDate.SetDate(DateTime.Now);
                     EndDate.SetDate(DateTime.Now.AddYears(1).Subtract(TimeSpan.FromDays(1)));
                 }
                 else
                 {
-                    StartDate.SetDate(dt1);
-                    EndDate.SetDate(dt1.AddYears(1).Subtract(TimeSpan.FromDays(1)));
+                    StartDate.SetDate(previousEndDate);
+                    EndDate.SetDate(previousEndDate.AddYears(1).Subtract(TimeSpan.FromDays(1)));
                 }
                 #endregion
             }
