@@ -136,15 +136,15 @@ namespace MiroVio.Views.QuotePages
         private void BuildingValue_Unfocused(object sender, FocusEventArgs e)
         {
 
-            decimal amount1 = 0;
-            decimal amount2 = 0;
-            decimal amount3 = 0;
+            decimal buildingAmount = 0;
+            decimal contentAmount = 0;
+            decimal liabilityAmount = 0;
 
-            decimal.TryParse(BuildingValue.Text, out amount1);
-            decimal.TryParse(ContentValue.Text, out amount2);
-            decimal.TryParse(PlValue.Text, out amount3);
+            decimal.TryParse(BuildingValue.Text, out buildingAmount);
+            decimal.TryParse(ContentValue.Text, out contentAmount);
+            decimal.TryParse(PlValue.Text, out liabilityAmount);
 
-            decimal sum = amount1 + amount2+amount3;
+            decimal sum = buildingAmount + contentAmount+liabilityAmount;
             TotalValue.Text = sum.ToString("F");
         }
     }
