@@ -171,10 +171,10 @@ namespace MiroVio.Views.QuotePages
             headingStack.Children.Add(underlineGrid);
 
             // Form grid
-            var grid3 = new Grid();
-            grid3.Style = ByIdiom(gridStyle, gridStyleTablet);
+            var formGrid = new Grid();
+            formGrid.Style = ByIdiom(gridStyle, gridStyleTablet);
             for (int i = 0; i < 8; i++)
-                grid3.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+                formGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
 
             Label FieldLabel(string text)
             {
@@ -190,7 +190,7 @@ namespace MiroVio.Views.QuotePages
             name.SetBinding(Entry.TextProperty, "PaPremium.FULL_NAME");
             name.Style = ByIdiom(entryStyle, entryStyleTablet);
             nameStack.Children.Add(name);
-            grid3.Children.Add(nameStack);
+            formGrid.Children.Add(nameStack);
 
             // Contact number
             var contactStack = new StackLayout();
@@ -200,7 +200,7 @@ namespace MiroVio.Views.QuotePages
             contact.Keyboard = Keyboard.Numeric;
             contact.Style = ByIdiom(entryStyle, entryStyleTablet);
             contactStack.Children.Add(contact);
-            grid3.Children.Add(contactStack);
+            formGrid.Children.Add(contactStack);
 
             // E-mail
             var mailStack = new StackLayout();
@@ -210,7 +210,7 @@ namespace MiroVio.Views.QuotePages
             mail.Keyboard = Keyboard.Email;
             mail.Style = ByIdiom(entryStyle, entryStyleTablet);
             mailStack.Children.Add(mail);
-            grid3.Children.Add(mailStack);
+            formGrid.Children.Add(mailStack);
 
             // Type of work
             var workStack = new StackLayout();
@@ -219,7 +219,7 @@ namespace MiroVio.Views.QuotePages
             workPicker.SetBinding(Picker.ItemsSourceProperty, "Job");
             workPicker.SetBinding(Picker.SelectedItemProperty, "PaPremium.WORK_NATURE");
             workStack.Children.Add(workPicker);
-            grid3.Children.Add(workStack);
+            formGrid.Children.Add(workStack);
 
             // Sum insured
             var sum = new Entry();
@@ -230,7 +230,7 @@ namespace MiroVio.Views.QuotePages
             sum.Keyboard = Keyboard.Numeric;
             sum.Style = ByIdiom(entryStyle, entryStyleTablet);
             sumStack.Children.Add(sum);
-            grid3.Children.Add(sumStack);
+            formGrid.Children.Add(sumStack);
 
             // Currency
             var currencyPickerStack = new StackLayout();
@@ -244,25 +244,25 @@ namespace MiroVio.Views.QuotePages
             currencyLabel.IsVisible = false;
             currencyLabel.SetBinding(Label.TextProperty, new Binding("PaPremium.CURRENCY", BindingMode.TwoWay));
             currencyPickerStack.Children.Add(currencyLabel);
-            grid3.Children.Add(currencyPickerStack);
+            formGrid.Children.Add(currencyPickerStack);
 
             // Start date
-            var stackLoss1 = new StackLayout();
-            Grid.SetRow(stackLoss1, 6);
-            stackLoss1.Children.Add(FieldLabel("START DATE"));
+            var startDateStack = new StackLayout();
+            Grid.SetRow(startDateStack, 6);
+            startDateStack.Children.Add(FieldLabel("START DATE"));
             startDate.SetBinding(StDatePicker.DateProperty, new Binding("PaPremium.START_DATE", BindingMode.TwoWay));
-            stackLoss1.Children.Add(startDate);
-            grid3.Children.Add(stackLoss1);
+            startDateStack.Children.Add(startDate);
+            formGrid.Children.Add(startDateStack);
 
             // End date
-            var stackLoss2 = new StackLayout();
-            Grid.SetRow(stackLoss2, 7);
-            stackLoss2.Children.Add(FieldLabel("END DATE"));
+            var endDateStack = new StackLayout();
+            Grid.SetRow(endDateStack, 7);
+            endDateStack.Children.Add(FieldLabel("END DATE"));
             endDate.SetBinding(StDatePicker.DateProperty, new Binding("PaPremium.END_DATE", BindingMode.TwoWay));
-            stackLoss2.Children.Add(endDate);
-            grid3.Children.Add(stackLoss2);
+            endDateStack.Children.Add(endDate);
+            formGrid.Children.Add(endDateStack);
 
-            var scroll = new ScrollView { Content = grid3 };
+            var scroll = new ScrollView { Content = formGrid };
 
             formWrap.HasShadow = true;
             formWrap.Padding = new Thickness(20.0, 40.0, 20.0, 20.0);
