@@ -50,8 +50,8 @@ namespace MiroVio.Views.QuotePages
             
             if (CurrencyPicker.SelectedIndex != -1)
             {
-                var sMake = (makelov)picker.ItemsSource[getIndex];
-                CurrencyLabel.Text = sMake.CODE;
+                var currency = (makelov)picker.ItemsSource[getIndex];
+                CurrencyLabel.Text = currency.CODE;
 
             }
         }
@@ -63,8 +63,8 @@ namespace MiroVio.Views.QuotePages
 
             if (pCountry.SelectedIndex != -1)
             {
-                var sMake = (string)picker.ItemsSource[getIndex];
-                lCountry.Text = sMake;
+                var country = (string)picker.ItemsSource[getIndex];
+                lCountry.Text = country;
 
             }
         }
@@ -104,12 +104,12 @@ namespace MiroVio.Views.QuotePages
         {
             var picker = (Picker)sender;
             var getIndex = picker.SelectedIndex;
-            makelov sMake;
+            makelov destinationType;
             if (pDestType.SelectedIndex != -1)
             {
-                sMake = (makelov)picker.ItemsSource[getIndex];
-                lDestinationType.Text = sMake.CODE;
-                destTypeName.Text = sMake.NAME;
+                destinationType = (makelov)picker.ItemsSource[getIndex];
+                lDestinationType.Text = destinationType.CODE;
+                destTypeName.Text = destinationType.NAME;
 
             }
 
@@ -143,8 +143,8 @@ namespace MiroVio.Views.QuotePages
 
             if (pMultiDest.SelectedIndex != -1)
             {
-                var sMake = (makelov)picker.ItemsSource[getIndex];              
-                multiTripsLovName.Text = sMake.NAME;
+                var destinationType = (makelov)picker.ItemsSource[getIndex];              
+                multiTripsLovName.Text = destinationType.NAME;
 
             }
 
