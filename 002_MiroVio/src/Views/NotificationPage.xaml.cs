@@ -22,8 +22,8 @@ namespace MiroVio.Views
                 Message.Text = notification.Message;
                 Title.Text = notification.Title;
 
-                if ((string)notification.CustomData["imageUrl"] != string.Empty)
-                    Image.Source = (string)notification.CustomData["imageUrl"];
+                if (notification.CustomData["imageUrl"] != string.Empty)
+                    Image.Source = notification.CustomData["imageUrl"];
                 else
                 {
                     Image.IsVisible = false;
