@@ -12,8 +12,7 @@ namespace MiroVio.Views
 		{
 			InitializeComponent();
 			BindingContext = new SignInViewModel(Navigation, "Verification");
-			var message = "A code has been sent via SMS to " + phoneNumber+". Please enter it below to continue";
-			Message.Text = message;
+			Message.Text = "A code has been sent via SMS to " + phoneNumber+". Please enter it below to continue";
 			lUserName.Text = userName;
 			lPassword.Text = password;
 			lAccessToken.Text = accessToken;
