@@ -7,7 +7,6 @@ using Xamarin.Forms;
 namespace MiroVio.Views {
     public partial class ClaimsDetailsPage : Rg.Plugins.Popup.Pages.PopupPage {
 
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent() {
             var darkText = Color.FromHex("#333");
             var lightGrey = Color.FromHex("#f1f4f5");
