@@ -213,10 +213,7 @@ namespace MiroVio.Views {
                 IsVisible = false
             };
             DocsList.ItemTapped += DocsList_ItemTapped;
-            var docsTemplateLoader = new DocsListTemplateLoader { root = this };
-            var docsTemplate = new DataTemplate(docsTemplateLoader.LoadDataTemplate);
-            docsTemplateLoader.parentValues = new object[] { docsTemplate, DocsList, contentStack, scrollView, mainStack, MainFrame, rootLayout, this };
-            DocsList.ItemTemplate = docsTemplate;
+            DocsList.ItemTemplate = new DataTemplate(new DocsListTemplateLoader().LoadDataTemplate);
             contentStack.Children.Add(DocsList);
 
             NoDocs = new Label {

@@ -55,9 +55,6 @@ namespace MiroVio.Views
 
     internal class DocsListTemplateLoader
     {
-        public object root;
-        public object[] parentValues;
-
         public object LoadDataTemplate()
         {
             var name = new Label { FontAttributes = FontAttributes.Bold, TextColor = Color.FromHex("#333") };
