@@ -22,7 +22,7 @@ namespace MiroVio.Views.Menus
             Carousel.ItemTemplate = new DataTemplate(LoadDataTemplate);
             
             BtnSignIn.HorizontalTextAlignment = TextAlignment.Center;
-            BtnSignOut.HorizontalTextAlignment = TextAlignment.Center;
+            BtnSignUp.HorizontalTextAlignment = TextAlignment.Center;
         }
 
         protected override void OnAppearing()
@@ -45,7 +45,7 @@ namespace MiroVio.Views.Menus
             return;
         }
 
-        private void BtnSignOut_Clicked(System.Object sender, System.EventArgs e)
+        private void BtnSignUp_Clicked(System.Object sender, System.EventArgs e)
         {
             Navigation.PushAsync(new SignupPage());
         }

@@ -45,7 +45,7 @@ namespace MiroVio.Views.iOSPages
             Navigation.PushAsync(new SigninPage());
         }
 
-        private void BtnSignOut_Clicked(object sender, EventArgs e)
+        private void BtnSignUp_Clicked(object sender, EventArgs e)
         {
             Navigation.PushAsync(new SignupPage());
         }
