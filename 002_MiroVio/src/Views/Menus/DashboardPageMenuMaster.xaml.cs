@@ -225,14 +225,14 @@ namespace MiroVio.Views.Menus
             {
                 Device.OpenUri(new Uri("whatsapp://send?phone=233000000000&text=I%20would%20like%20to%20make%20an%20inquiry%20about%20your%20policies"));
             }
-            catch (Exception r)
+            catch (Exception ex)
             {
-                Console.WriteLine(r);
+                Console.WriteLine(ex);
                 UserDialogs.Instance.Toast("Something went wrong. Please ensure you have Whatsapp installed and try again", TimeSpan.FromSeconds(5));
             }
         }
 
-        private async void CHangePassword_Clicked(System.Object sender, System.EventArgs e)
+        private async void ChangePassword_Clicked(System.Object sender, System.EventArgs e)
         {
             await Navigation.PushPopupAsync(new ChangePasswordPage());
         }
