@@ -39,8 +39,8 @@ namespace MiroVio.Views.Menus
             {
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
-                WidthRequest = (double)new OnIdiom<double> { Phone = 80, Tablet = 120 },
-                HeightRequest = (double)new OnIdiom<double> { Phone = 80, Tablet = 120 }
+                WidthRequest = new OnIdiom<double> { Phone = 80, Tablet = 120 },
+                HeightRequest = new OnIdiom<double> { Phone = 80, Tablet = 120 }
             };
             offerImage.SetBinding(Image.SourceProperty, new Binding("Image", BindingMode.TwoWay));
             cardLayout.Children.Add(offerImage);
@@ -49,7 +49,7 @@ namespace MiroVio.Views.Menus
             {
                 Orientation = StackOrientation.Horizontal,
                 BackgroundColor = Color.LightGray,
-                Padding = (Thickness)new OnIdiom<Thickness>
+                Padding = new OnIdiom<Thickness>
                 {
                     Phone = new Thickness(0, 10, 10, 10),
                     Tablet = new Thickness(0, 20, 20, 20)
@@ -63,7 +63,7 @@ namespace MiroVio.Views.Menus
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center,
                 TextColor = Color.White,
-                FontSize = (double)new OnIdiom<double> { Phone = 16, Tablet = 26 }
+                FontSize = new OnIdiom<double> { Phone = 16, Tablet = 26 }
             };
             captionLabel.SetBinding(Label.TextProperty, new Binding("Caption", BindingMode.TwoWay));
             captionLayout.Children.Add(captionLabel);
@@ -72,8 +72,8 @@ namespace MiroVio.Views.Menus
             {
                 Source = ImageSource.FromFile("forward.png"),
                 VerticalOptions = LayoutOptions.CenterAndExpand,
-                WidthRequest = (double)new OnIdiom<double> { Phone = 20, Tablet = 50 },
-                HeightRequest = (double)new OnIdiom<double> { Phone = 20, Tablet = 50 }
+                WidthRequest = new OnIdiom<double> { Phone = 20, Tablet = 50 },
+                HeightRequest = new OnIdiom<double> { Phone = 20, Tablet = 50 }
             };
             captionLayout.Children.Add(forwardImage);
 
