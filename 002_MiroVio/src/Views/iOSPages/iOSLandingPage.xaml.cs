@@ -131,14 +131,12 @@ namespace MiroVio.Views.iOSPages
 
         private async void More_OnClicked(object sender, System.EventArgs e)
         {
-            await Rg.Plugins.Popup.Extensions.NavigationExtension.PushPopupAsync(Navigation,
-                new iOSLandingMoreMenuPage());
+            await Navigation.PushPopupAsync(new iOSLandingMoreMenuPage());
         }
 
         private async void OnNotificationReceived(object sender, PushNotificationReceivedEventArgs notification)
         {
-            var rt = Device.RuntimePlatform;
-            switch (rt)
+            switch (Device.RuntimePlatform)
             {
                 case "Android" when notification.Title == null:
                     {
