@@ -179,7 +179,7 @@ namespace MiroVio.Views.iOSPages
                     OkText = "YES",
                     CancelText = "NO",
                     Title = "Motor Policy Purchase"
-                }, null);
+                });
 
                 if (control)
                 {
@@ -201,7 +201,7 @@ namespace MiroVio.Views.iOSPages
                 OkText = "YES",
                 CancelText = "NO",
                 Title = "Travel Policy Purchase"
-            }, null);
+            });
 
             if (control)
             {
@@ -219,7 +219,7 @@ namespace MiroVio.Views.iOSPages
                 OkText = "YES",
                 CancelText = "NO",
                 Title = "PA Policy Purchase"
-            }, null);
+            });
 
             if (control)
             {
@@ -237,7 +237,7 @@ namespace MiroVio.Views.iOSPages
                 OkText = "YES",
                 CancelText = "NO",
                 Title = "Home owners Policy Purchase"
-            }, null);
+            });
 
             if (control)
             {
